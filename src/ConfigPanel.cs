@@ -4338,7 +4338,7 @@ public class ConfigPanel : MonoBehaviour
     /// Adds Count items of TowarsList child Type to the stack at location where. It returns false
     /// when no stack could be used, which callers treat as "no room".
     /// </summary>
-    public static bool AddTovarUNIVERSAL(int Type, int Count, int where, bool AUTOEQUIP = false, bool Upd_MainPanel = true)
+    public static bool AddTovarUNIVERSAL(int Type, int Count = 1, int where = 0, bool AUTOEQUIP = false, bool Upd_MainPanel = true)
     {
         Tovar TTT = Singleton.TowarsList.GetChild(Type).GetComponent<Tovar>();
         bool addTow = true;
@@ -4473,7 +4473,7 @@ public class ConfigPanel : MonoBehaviour
     /// amount from several stacks: if no single stack holds at least Count, nothing changes and it
     /// returns false.
     /// </summary>
-    public static bool DecTowarUNIVERSAL(int Type, int Count, int where = 0)
+    public static bool DecTowarUNIVERSAL(int Type, int Count = 1, int where = 0)
     {
         for (int i = 0; i < Unvrs_item_Count.Length; i++)
         {

@@ -141,7 +141,7 @@ public class H_Core : MonoBehaviour
 	/// second and third floats match what the first implies, compared after rounding. Otherwise
 	/// returns ValueInvalidSet.
 	/// </summary>
-	public static void LOAD_Zerg_int(string keyname, ref int Writeint, int ValueInvalidSet, int Default)
+	public static void LOAD_Zerg_int(string keyname, ref int Writeint, int ValueInvalidSet, int Default = 0)
 	{
 		string text = "_";
 		for (int i = 0; i < keyname.Length; i++)

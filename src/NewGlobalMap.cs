@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Remoting.Contexts;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using UnityEngine.UI;

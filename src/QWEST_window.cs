@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using AWE_global;
+using static AWE_global;
 
 // Окно заказа квестов у фракций
 public class QWEST_window : MonoBehaviour {

@@ -58,7 +58,7 @@ public class Services_Repair : MonoBehaviour
 		Pricing_Gold.text = num3.ToString();
 		// The affordability colour is checked against the raw rounded price, not the one clamped
 		// to at least 1.
-		if (ConfigPanel.PiastrEnought(Mathf.RoundToInt(num), forcemin: false))
+		if (ConfigPanel.PiastrEnought(Mathf.RoundToInt(num), ShowMessage: false))
 		{
 			Pricing_Piastr.color = new Color32(byte.MaxValue, 208, 137, byte.MaxValue);
 		}
@@ -66,7 +66,7 @@ public class Services_Repair : MonoBehaviour
 		{
 			Pricing_Piastr.color = Color.red;
 		}
-		if (ConfigPanel.GoldEnought(num3, forcemin: false))
+		if (ConfigPanel.GoldEnought(num3, ShowMessage: false))
 		{
 			Pricing_Gold.color = new Color32(byte.MaxValue, 208, 137, byte.MaxValue);
 		}
@@ -103,7 +103,7 @@ public class Services_Repair : MonoBehaviour
 		{
 			num2 = 1;
 		}
-		if (ConfigPanel.PiastrEnought(num2, forcemin: true))
+		if (ConfigPanel.PiastrEnought(num2, ShowMessage: true))
 		{
 			if (value < value3)
 			{
@@ -119,7 +119,7 @@ public class Services_Repair : MonoBehaviour
 			if (value != T_Core.MyShip.case_HP.Get() || value2 != T_Core.MyShip.parus_HP.Get())
 			{
 				ConfigPanel.ChangePiastr(-num2);
-				ConfigPanel.CalculateShipParametrs(IsWarshipStorage: true);
+				ConfigPanel.CalculateShipParametrs(DeepRefresh: true);
 				ProgerssbarChanging();
 				T_Core.MyShip.RefreshShipDamageView();
 			}
@@ -149,7 +149,7 @@ public class Services_Repair : MonoBehaviour
 		{
 			num2 = 1;
 		}
-		if (ConfigPanel.GoldEnought(num2, forcemin: true))
+		if (ConfigPanel.GoldEnought(num2, ShowMessage: true))
 		{
 			if (value < value3)
 			{
@@ -162,7 +162,7 @@ public class Services_Repair : MonoBehaviour
 			if (value != T_Core.MyShip.case_HP.Get() || value2 != T_Core.MyShip.parus_HP.Get())
 			{
 				ConfigPanel.ChangeGold(-num2);
-				ConfigPanel.CalculateShipParametrs(IsWarshipStorage: true);
+				ConfigPanel.CalculateShipParametrs(DeepRefresh: true);
 				ProgerssbarChanging();
 				T_Core.MyShip.RefreshShipDamageView();
 			}

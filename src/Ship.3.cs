@@ -590,7 +590,7 @@ public partial class Ship : MonoBehaviour
     /// Sets the fraction flag (frac true) or the ship's own flag. Index values from 100 to 399 map
     /// to a flag number by removing up to three hundreds.
     /// </summary>
-    public void SetFlag(int index, bool frac)
+    public void SetFlag(int index, bool frac = false)
     {
         // Ships whose shoot points have at most one child get no flags.
         if (MyShootPoints.childCount <= 1)

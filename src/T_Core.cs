@@ -375,7 +375,7 @@ public class T_Core: MonoBehaviour
 	/// Spawns a networked ship by hull index. Stats come from the enemy list entry with ID
 	/// "SYS_network" rather than from a config.
 	/// </summary>
-	public void InitShipAsPlayer(int CaseView, int _UniqueID, int Flag, int Frac, float SpounX, float SpounY, float Angle, bool isMy, bool isAI,  float TargetSpped, bool isqwest, Loot Loot_Index = null)
+	public void InitShipAsPlayer(int CaseView, int _UniqueID, int Flag, int Frac, float SpounX, float SpounY, float Angle, bool isMy = true, bool isAI = false,  float TargetSpped = 0f, bool isqwest = false, Loot Loot_Index = null)
 	{
 		float MAx_surrentur_value = UnityEngine.Random.Range(0,0.4f);
 		if (Flag == 1 || isqwest)MAx_surrentur_value = 0;

@@ -1,0 +1,44 @@
+// Stand-in for the Unity engine (UnityEngine.Ray, Plane): not Unity itself, written from what src/ calls.
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		Vector3 m_Origin;
+		Vector3 m_Direction;
+
+		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+
+		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+
+		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+	}
+
+	// The points p with Dot(normal, p) + distance == 0.
+	public struct Plane
+	{
+		public Vector3 normal;
+		public float distance;
+
+		public Plane(Vector3 inNormal, Vector3 inPoint)
+		{
+			normal = inNormal.normalized;
+			distance = -Vector3.Dot(normal, inPoint);
+		}
+
+		// True when the ray meets the plane in front of its origin; enter is the distance along the ray
+		// (negative behind the origin, 0 when parallel).
+		public bool Raycast(Ray ray, out float enter)
+		{
+			float vdot = Vector3.Dot(ray.direction, normal);
+			float ndot = -Vector3.Dot(ray.origin, normal) - distance;
+			if (Mathf.Abs(vdot) < 1E-06f)
+			{
+				enter = 0f;
+				return false;
+			}
+			enter = ndot / vdot;
+			return enter > 0f;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine (UnityEngine.Rect): not Unity itself, written from what src/ calls.
+namespace UnityEngine
+{
+	public struct Rect
+	{
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+	}
+}
