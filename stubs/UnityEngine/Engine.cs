@@ -103,7 +103,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static void LogException(Exception ex)
+		public static void LogException(Exception ex)
 		{
 			ExceptionCount++;
 			Console.Out.WriteLine(ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace);
@@ -126,6 +126,14 @@ namespace UnityEngine
 		// ---- objects and lifecycle ----
 		internal static void Register(GameObject g) { objects.Add(g); }
 		internal static List<GameObject> Live() { return objects; }
+		// The first live component of a type, an active one first: the scene instance a UI button is wired to.
+		public static Component FindAny(Type type)
+		{
+			foreach (Object o in FindAll(type)) return (Component)o;
+			foreach (GameObject g in objects)
+				if (!g.destroyed) foreach (Component c in g.components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
 
 		internal static List<Object> FindAll(Type type)
 		{

@@ -1,0 +1,101 @@
+// The typed commands that stand in for the player's keyboard, mouse and the UI's buttons (see README.md).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static class Commands
+{
+	public const float Frame = 1f / 60f;
+
+	// Runs one command line; false on `quit`.
+	public static bool Run(string line, TextWriter output)
+	{
+		string[] p = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (p.Length == 0 || p[0].StartsWith("#")) return true;
+		switch (p[0])
+		{
+			case "quit":
+				return false;
+			case "frames":
+				Engine.Frames(int.Parse(p[1], CultureInfo.InvariantCulture), Frame);
+				break;
+			case "wait":
+				Engine.Frames(Mathf.Max(1, Mathf.RoundToInt(float.Parse(p[1], CultureInfo.InvariantCulture) / Frame)), Frame);
+				break;
+			case "key":
+				KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), p[1], true);
+				Input.SetKey(k, true);
+				Engine.Step(Frame);
+				Input.SetKey(k, false);
+				Engine.Step(Frame);
+				break;
+			case "mouse":
+				Input.SetMousePosition(new Vector3(float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture), 0f));
+				if (p.Length > 3) Input.SetMouseButton(0, p[3] == "down");
+				Engine.Step(Frame);
+				break;
+			case "call":
+				Call(p[1], p.Skip(2).ToArray(), output);
+				Engine.Step(Frame);
+				break;
+			case "screen":
+				Screen(output);
+				break;
+			default:
+				output.WriteLine("unknown command: " + p[0]);
+				break;
+		}
+		return !Engine.Quit;
+	}
+
+	// What a UI button wired in the scene does: calls that public method on the scene's instance (or the static one).
+	public static void Call(string target, string[] args, TextWriter output)
+	{
+		int dot = target.LastIndexOf('.');
+		Type type = typeof(ConfigPanel).Assembly.GetType(target.Substring(0, dot));
+		string name = target.Substring(dot + 1);
+		MethodInfo m = type?.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)
+			.FirstOrDefault(x => x.Name == name && x.GetParameters().Count(q => !q.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
+		if (m == null) { output.WriteLine("no such method: " + target); return; }
+		ParameterInfo[] ps = m.GetParameters();
+		object[] values = new object[ps.Length];
+		for (int i = 0; i < ps.Length; i++)
+			values[i] = i < args.Length ? Parse(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+		object self = null;
+		if (!m.IsStatic)
+		{
+			self = Engine.FindAny(type);
+			if (self == null) { output.WriteLine("no instance of " + type.Name); return; }
+		}
+		try { m.Invoke(self, values); }
+		catch (TargetInvocationException ex) { Engine.LogException(ex.InnerException); }
+	}
+
+	static object Parse(string s, Type t)
+	{
+		if (t == typeof(string)) return s;
+		if (t.IsEnum) return Enum.Parse(t, s, true);
+		return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+	}
+
+	// What a player would see: the texts shown on screen, by object path.
+	public static void Screen(TextWriter output)
+	{
+		foreach (Text t in Object.FindObjectsOfType(typeof(Text)))
+		{
+			if (!t.enabled || string.IsNullOrEmpty(t.text)) continue;
+			output.WriteLine(Path(t.transform) + ": " + t.text.Replace("\n", " | "));
+		}
+	}
+
+	public static string Path(Transform t)
+	{
+		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+}

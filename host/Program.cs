@@ -1,0 +1,21 @@
+// The start: `dotnet run --project host [--dev] [--open-map] [--cheats] [--gold] [--skip-menu]`, then typed commands
+// on standard input, one a line (README.md lists them).
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		SceneBuilder.Build(args.Contains("--dev"), args.Contains("--open-map"), args.Contains("--cheats"), args.Contains("--gold"), args.Contains("--skip-menu"));
+		Engine.Step(Commands.Frame);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			if (!Commands.Run(line, Console.Out)) break;
+		}
+		PlayerPrefs.Save();
+		return 0;
+	}
+}
