@@ -26,7 +26,7 @@ public static class Commands
 				Engine.Frames(int.Parse(p[1], CultureInfo.InvariantCulture), Frame);
 				break;
 			case "wait":
-				Engine.Frames(Mathf.Max(1, Mathf.RoundToInt(float.Parse(p[1], CultureInfo.InvariantCulture) / Frame)), Frame);
+				Engine.Frames(Math.Max(1, (int)Math.Round(float.Parse(p[1], CultureInfo.InvariantCulture) / Frame)), Frame);
 				break;
 			case "key":
 				KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), p[1], true);

@@ -151,7 +151,7 @@ public static class SceneBuilder
 	}
 
 	// A prefab: kept under the inactive holder, so it never wakes; Instantiate makes active clones.
-	static GameObject Prefab(string name)
+	public static GameObject Prefab(string name)
 	{
 		GameObject g = new GameObject(name);
 		g.transform.SetParent(Prefabs.transform, false);
@@ -160,9 +160,6 @@ public static class SceneBuilder
 
 	static void BuildPrefabs(T_Core core, TowarLootLoad lootLoad, ShipListLoader ships, New_Event_Loader eventLoader, NewGlobalMap map)
 	{
-		Autofill.Parts.Add(typeof(Telegraph));
-		Autofill.Parts.Add(typeof(Boarding));
-
 		GameObject loot = Prefab("Loot");
 		loot.AddComponent<Loot>();
 		lootLoad.prefLoot = loot;
@@ -171,40 +168,7 @@ public static class SceneBuilder
 		shipParams.AddComponent<ShipParams>();
 		ships.prefShip = shipParams;
 
-		GameObject holder = Prefab("Event_HOLDER");
-		holder.AddComponent<NewEvent>();
-		eventLoader.Event_HOLDER = holder;
-
-		GameObject point = Prefab("Event_Point");
-		point.AddComponent<SpriteRenderer>();
-		for (int i = 0; i < 7; i++) Autofill.Child<SpriteRenderer>(point, "p" + i);
-		point.AddComponent<SphereCollider>();
-		point.AddComponent<PointOnMap>();
-		point.AddComponent<H_UI_button>();
-		eventLoader.Event_Point_Prefab = point;
-		GameObject radial = Prefab("Event_Radial");
-		radial.AddComponent<SpriteRenderer>();
-		eventLoader.Event_Radial_Prefab = radial;
-
-		GameObject telegraph = Prefab("Telegraph");
-		telegraph.AddComponent<MeshRenderer>();
-		for (int i = 0; i < 6; i++) Autofill.Child<Transform>(telegraph, "t" + i);
-		telegraph.AddComponent<Telegraph>();
-		core._Telegraph = telegraph;
-
-		GameObject ship = Prefab("Ship");
-		ship.tag = "Ship";
-		Rigidbody body = ship.AddComponent<Rigidbody>();
-		body.useGravity = false;
-		ship.AddComponent<BoxCollider>();
-		Ship s = ship.AddComponent<Ship>();
-		Autofill.Fill(s);
-		foreach (Telegraph t in new[] { s.Telegraph_LEFT, s.Telegraph_RIGHT })
-		{
-			t.gameObject.AddComponent<MeshRenderer>();
-			for (int i = 0; i < 6; i++) Autofill.Child<Transform>(t.gameObject, "t" + i);
-		}
-		core.Pref_Ranks = new GameObject[9];
-		for (int i = 0; i < 9; i++) core.Pref_Ranks[i] = ship;
+		ShipPrefabs.Build(core);
+		MapScene.Build(map, (Events)Autofill.Scene[typeof(Events)], eventLoader, (Location_Load)Autofill.Scene[typeof(Location_Load)], (SeaHeightGrid)Autofill.Scene[typeof(SeaHeightGrid)], (SeaWaterAnim)Autofill.Scene[typeof(SeaWaterAnim)], (WeatherController)Autofill.Scene[typeof(WeatherController)]);
 	}
 }

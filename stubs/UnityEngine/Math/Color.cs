@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Color, Color32): not Unity itself, written from what src/ calls.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Color
@@ -32,12 +30,6 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
 
-		public override bool Equals(object other) { return other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a); }
-		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	public struct Color32

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Quaternion): not Unity itself, written from what src/ calls.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -121,12 +120,5 @@ namespace UnityEngine
 		// Unity's equality: the same rotation within a tiny tolerance.
 		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
 		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-		public override bool Equals(object other) { return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
-		}
 	}
 }
