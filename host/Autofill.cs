@@ -80,7 +80,8 @@ public static class Autofill
 			if (t == typeof(GameObject)) return g;
 			if (t == typeof(Transform)) return g.transform;
 			Component c = g.GetComponent(t) ?? g.AddComponent(t);
-			if (c is Button || c is Toggle) Child<Text>(g, "Text");
+			if (c is Button) Child<Text>(g, "Text");
+			if (c is Toggle) { Child<Image>(g, "Background"); Child<Text>(g, "Label"); }
 			if (Parts.Contains(t)) Fill(c);
 			return c;
 		}

@@ -9,7 +9,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		SceneBuilder.Build(args.Contains("--dev"), args.Contains("--open-map"), args.Contains("--cheats"), args.Contains("--gold"), args.Contains("--skip-menu"));
-		Engine.Step(Commands.Frame);
+		Console.WriteLine(SceneBuilder.Summary());
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

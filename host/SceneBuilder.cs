@@ -11,6 +11,17 @@ using Object = UnityEngine.Object;
 public static class SceneBuilder
 {
 	public static GameObject Prefabs;
+
+	// What the loaders built from the data files, as the start prints it.
+	public static string Summary()
+	{
+		return "data: goods " + ConfigPanel.Singleton.TowarsList.childCount
+			+ ", loot lists " + T_Core.MySelf.LootTable.childCount
+			+ ", start items " + TowarStartSetup_Load.singletone.StartType.Length
+			+ ", ships " + ShipListLoader.SingletoneEnemy.transform.childCount
+			+ ", events " + NewGlobalMap.singletone.GetComponentsInChildren<NewEvent>(true).Length
+			+ ", shop offers " + Monetiz.PRICE.Length;
+	}
 	static readonly List<GameObject> awakeOrder = new List<GameObject>();
 	static readonly Dictionary<string, GameObject> byName = new Dictionary<string, GameObject>();
 
@@ -32,7 +43,6 @@ public static class SceneBuilder
 		Prefabs = new GameObject("Prefabs");
 		Prefabs.SetActive(false);
 		Transform goods = new GameObject("TowarsList").transform;
-		Transform loot = new GameObject("LootTable").transform;
 
 		// Scene objects in Start order (components start in the order they were added).
 		H_input input = Add<H_input>("H_input");
@@ -60,7 +70,7 @@ public static class SceneBuilder
 		config.TowarsList = goods;
 		Events events = Add<Events>("Events");
 		T_Core core = Add<T_Core>("T_Core");
-		core.LootTable = loot;
+		core.LootTable = lootLoad.transform;
 		NEW_UI_aditional ui = Add<NEW_UI_aditional>("NEW_UI_aditional");
 		NewGlobalMap map = Add<NewGlobalMap>("NewGlobalMap");
 		MapLoader mapLoader = Add<MapLoader>("MapLoader");
@@ -89,9 +99,17 @@ public static class SceneBuilder
 		hcore.TutorMech = tutorial;
 		hcore.TutorialGAMEOBJECT = tutorial.gameObject;
 		H_Menu menu = Add<H_Menu>("H_Menu");
+		menu.Menu = Autofill.Child<Transform>(menu.gameObject, "Menu").gameObject;
+		menu.Play_btn = Label(menu.Menu, "Play_btn", "mm_play");
+		menu.Resume_btn = Label(menu.Menu, "Resume_btn", "mm_resume");
+		menu.Resume_btn.SetActive(false);
+		Label(menu.Menu, "Settings_btn", "mm_settings");
+		Label(menu.Menu, "Exit_btn", "mm_exit");
 		GameObject profile = new GameObject("Profile");
 		profile.SetActive(false);
 		profile.AddComponent<H_profile>();
+		Label(profile, "Title", "profile_title");
+		Autofill.Child<InputField>(profile, "Name");
 		menu.Profile = profile;
 		new GameObject("_MainMenuBG");
 
@@ -101,7 +119,7 @@ public static class SceneBuilder
 		startSetup.TovarList = goods;
 		ships.TovarList = goods;
 		eventLoader.TovarList = goods;
-		eventLoader.LootList = loot;
+		eventLoader.LootList = lootLoad.transform;
 		resultWin.MySelf = resultWin.gameObject;
 		ui.UI_evnt_revard = resultWin.gameObject;
 		ui.UI_Journal = journal.gameObject;
@@ -116,16 +134,73 @@ public static class SceneBuilder
 		startSetup.StartType = new int[0];
 		startSetup.StartCount = new int[0];
 
+		config.AllSlots_New = Slots(config.transform);
+		Autofill.Sizes["H_Settings.Resol"] = 9;
+		Autofill.Sizes["ConfigPanel.TowarsListSprite"] = 64;
+		Autofill.Sizes["Trum_managment_new.Market_Categories"] = 11;
+		Autofill.Sizes["Monetiz.MonetizBtn"] = 15;
 		BuildPrefabs(core, lootLoad, ships, eventLoader, map);
 
 		foreach (GameObject g in awakeOrder)
 			foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Autofill.Fill(mb);
 
 		// Awake order the scripts rely on (H_Core last); objects not named here wake in creation order before it.
-		string[] first = { "H_input", "Tutorial", "NEW_UI_aditional", "NewControlling", "T_Core", "Events", "H_Menu", "H_Message", "H_Settings", "H_Sound_Music", "ShipListLoader", "TowarListLoad", "ConfigPanel", "NewGlobalMap" };
+		string[] first = { "H_input", "TowarListLoad", "ConfigPanel", "Tutorial", "NEW_UI_aditional", "NewControlling", "T_Core", "Events", "H_Menu", "H_Message", "H_Settings", "H_Sound_Music", "ShipListLoader", "NewGlobalMap" };
 		foreach (string n in first) byName[n].SetActive(true);
 		foreach (GameObject g in awakeOrder) if (g != hcore.gameObject) g.SetActive(true);
 		hcore.gameObject.SetActive(true);
+
+		// The first frame runs every Start; then the panels a player opens later are closed.
+		Engine.Step(1f / 60f);
+		foreach (GameObject panel in new[] { monetiz.gameObject, bought.gameObject, journal.gameObject, qwest.gameObject, repair.gameObject, resultWin.gameObject, zoom.gameObject })
+			panel.SetActive(false);
+	}
+
+	// The 64 equipment slots of the outfitting screen: groups of a main slot and two perk slots, then single slots.
+	static EquipSlot_new[] Slots(Transform parent)
+	{
+		var types = new AWE_global.SlotType[64];
+		var main = new int[64];
+		void Group(int at, AWE_global.SlotType t) { for (int i = 0; i < 3; i++) { types[at + i] = t; main[at + i] = at; } }
+		for (int i = 0; i < 64; i++) { types[i] = AWE_global.SlotType.RedO; main[i] = i; }
+		Group(0, AWE_global.SlotType.Parus); Group(3, AWE_global.SlotType.Parus); Group(6, AWE_global.SlotType.Parus);
+		Group(9, AWE_global.SlotType.Zoom);
+		Group(12, AWE_global.SlotType.Case); Group(15, AWE_global.SlotType.Case); Group(18, AWE_global.SlotType.Case);
+		Group(21, AWE_global.SlotType.Guns);
+		for (int g = 24; g < 36; g += 3) Group(g, AWE_global.SlotType.Artefact);
+		Group(36, AWE_global.SlotType.Canons); Group(39, AWE_global.SlotType.Canons); Group(60, AWE_global.SlotType.Canons);
+		AWE_global.SlotType[] single = { AWE_global.SlotType.Herb, AWE_global.SlotType.Case_color, AWE_global.SlotType.decor_nose, AWE_global.SlotType.decor_bort, AWE_global.SlotType.decor_aura, AWE_global.SlotType.decor_water, AWE_global.SlotType.decor_patch };
+		for (int i = 0; i < single.Length; i++) types[42 + i] = single[i];
+		types[50] = AWE_global.SlotType.Officer_Parus; types[51] = AWE_global.SlotType.Officer_Canon; types[52] = AWE_global.SlotType.Officer_Abordage;
+		types[58] = AWE_global.SlotType.Flag; types[59] = AWE_global.SlotType.SHIP; types[63] = AWE_global.SlotType.Fraction;
+		var slots = new EquipSlot_new[64];
+		for (int i = 0; i < 64; i++)
+		{
+			GameObject g = new GameObject("Slot" + i);
+			g.transform.SetParent(parent, false);
+			g.AddComponent<Image>();
+			Autofill.Child<Image>(g, "Icon");
+			Autofill.Child<Image>(g, "Lock");
+			EquipSlot_new e = g.AddComponent<EquipSlot_new>();
+			e.EquipType = types[i];
+			e.Auto_InedxNumber = i;
+			e.MyMainLink = main[i];
+			bool grouped = main[i] != i || (i + 1 < 64 && main[i + 1] == i);
+			e.MyPerkLink_1 = grouped ? main[i] + 1 : -1;
+			e.MyPerkLink_2 = grouped ? main[i] + 2 : -1;
+			e.MyPerkLink_3 = -1;
+			e.CanBeEquipedAnywhere = types[i] >= AWE_global.SlotType.Artefact && types[i] != AWE_global.SlotType.SHIP;
+			slots[i] = e;
+		}
+		return slots;
+	}
+
+	// A text the scene shows as it is: a child with a Text from the language table.
+	static GameObject Label(GameObject parent, string name, string key)
+	{
+		Text t = Autofill.Child<Text>(parent, name);
+		t.text = H_Localization.GetTextLang(key);
+		return t.gameObject;
 	}
 
 	static T Add<T>(string name) where T : MonoBehaviour

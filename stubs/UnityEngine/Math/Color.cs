@@ -21,7 +21,6 @@ namespace UnityEngine
 
 		public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
 		public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
-		public static Color operator *(float d, Color c) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
 		// Unity's equality: the four channels differ by less than 1e-5 as a whole.
 		public static bool operator ==(Color x, Color y)
 		{
@@ -29,7 +28,6 @@ namespace UnityEngine
 			return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
 		}
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
-
 	}
 
 	public struct Color32

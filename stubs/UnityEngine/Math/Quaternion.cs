@@ -35,9 +35,10 @@ namespace UnityEngine
 				float ex, ey, ez;
 				if (Math.Abs(m12) < 0.999999f)
 				{
-					ex = (float)Math.Asin(-m12);
+					float m10 = 2f * (x * y + w * z), m11 = 1f - 2f * (x * x + z * z);
+					ex = Mathf.Atan2(-m12, Mathf.Sqrt(m10 * m10 + m11 * m11));
 					ey = Mathf.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-					ez = Mathf.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
+					ez = Mathf.Atan2(m10, m11);
 				}
 				else
 				{
@@ -98,8 +99,6 @@ namespace UnityEngine
 			return n > 0f ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : identity;
 		}
 
-		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(
@@ -116,9 +115,5 @@ namespace UnityEngine
 			Vector3 t = 2f * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-
-		// Unity's equality: the same rotation within a tiny tolerance.
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 	}
 }

@@ -3,22 +3,19 @@ namespace UnityEngine
 {
 	public struct Ray
 	{
-		Vector3 m_Origin;
-		Vector3 m_Direction;
+		public readonly Vector3 origin;
+		public readonly Vector3 direction;
 
-		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 
-		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	// The points p with Dot(normal, p) + distance == 0.
 	public struct Plane
 	{
-		public Vector3 normal;
-		public float distance;
+		readonly Vector3 normal;
+		readonly float distance;
 
 		public Plane(Vector3 inNormal, Vector3 inPoint)
 		{
