@@ -26,35 +26,37 @@ namespace UnityEngine
 
 		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
-		// Degrees, each in 0..360, such that Euler(eulerAngles) gives this rotation back.
+		// Degrees, each in 0..360, such that Euler(eulerAngles) gives this rotation back (worked in double).
 		public Vector3 eulerAngles
 		{
 			get
 			{
-				float m12 = 2f * (y * z - w * x);
-				float ex, ey, ez;
-				if (Math.Abs(m12) < 0.999999f)
+				double n = Math.Sqrt((double)x * x + (double)y * y + (double)z * z + (double)w * w);
+				if (n == 0.0) return Vector3.zero;
+				double qx = x / n, qy = y / n, qz = z / n, qw = w / n;
+				double m12 = 2.0 * (qy * qz - qw * qx), m10 = 2.0 * (qx * qy + qw * qz), m11 = 1.0 - 2.0 * (qx * qx + qz * qz);
+				double cx = Math.Sqrt(m10 * m10 + m11 * m11);
+				double ex = Math.Atan2(-m12, cx), ey, ez;
+				if (cx > 1E-9)
 				{
-					float m10 = 2f * (x * y + w * z), m11 = 1f - 2f * (x * x + z * z);
-					ex = Mathf.Atan2(-m12, Mathf.Sqrt(m10 * m10 + m11 * m11));
-					ey = Mathf.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-					ez = Mathf.Atan2(m10, m11);
+					ey = Math.Atan2(2.0 * (qx * qz + qw * qy), 1.0 - 2.0 * (qx * qx + qy * qy));
+					ez = Math.Atan2(m10, m11);
 				}
 				else
 				{
-					ex = m12 < 0f ? Mathf.PI * 0.5f : -Mathf.PI * 0.5f;
-					ey = Mathf.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-					ez = 0f;
+					ey = Math.Atan2(-2.0 * (qx * qz - qw * qy), 1.0 - 2.0 * (qy * qy + qz * qz));
+					ez = 0.0;
 				}
-				return new Vector3(Wrap360(ex * Mathf.Rad2Deg), Wrap360(ey * Mathf.Rad2Deg), Wrap360(ez * Mathf.Rad2Deg));
+				return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
 			}
 		}
 
-		static float Wrap360(float a)
+		static float Wrap360(double radians)
 		{
-			a %= 360f;
-			if (a < 0f) a += 360f;
-			return a >= 360f ? 0f : a;
+			double a = radians * (180.0 / Math.PI) % 360.0;
+			if (a <= 0.0) a += 360.0; // 0 and -0 become 360, then 0 below
+			float f = (float)a;
+			return f >= 360f ? 0f : f;
 		}
 
 		// A rotation whose forward (Z) axis is along forward and whose Y axis leans to upwards.

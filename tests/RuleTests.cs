@@ -1,0 +1,62 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The rules of the game's own classes that the jobs rest on.
+public class MathRules
+{
+	[Fact]
+	public void FadeMovesBySpeedPerSecondAndLandsExactlyOnItsTarget()
+	{
+		Engine.Reset();
+		Engine.Step(0.5f);
+		float v = 0f;
+		H_math.Fade(ref v, 1f, 1.5f);
+		Assert.Equal(0.75f, v, 4);
+		H_math.Fade(ref v, 1f, 1.5f);
+		Assert.Equal(1f, v);
+		H_math.Fade(ref v, -1f, 10f);
+		Assert.Equal(-1f, v);
+	}
+
+	[Fact]
+	public void FlowEasesByItsWeights()
+	{
+		float v = 0f;
+		H_math.Flow(ref v, 10f, 1f, 2f);
+		Assert.Equal(5f, v);
+		H_math.Flow(ref v, 10f, 2f, 3f);
+		Assert.Equal(20f / 3f, v, 4);
+	}
+
+	[Fact]
+	public void AnglesTakeTheShortWayRoundAndKeepTheirLimit()
+	{
+		Assert.Equal(0f, H_math.GetAngle2D(0f, 5f, 0f, 0f), 5);
+		Assert.Equal(H_math.PI05, H_math.GetAngle2D(3f, 0f, 0f, 0f), 5);
+		// From just below +pi to just above -pi is a small positive turn, not a long negative one.
+		Assert.Equal(0.2832f, H_math.AngularInterpol_RAD_noTimeFactor(3f, -3f, 1f), 3);
+		Assert.Equal(-0.1f, H_math.AngularInterpol_RAD_noTimeFactor(1f, 0f, 0.1f), 5);
+		Assert.Equal(25f, H_math.FindDistance2D_opt(new Vector2(0f, 0f), new Vector2(3f, 4f)));
+		Assert.Equal(5f, H_math.FindDistance3D(new Vector3(0f, 0f, 0f), new Vector3(0f, 3f, 4f)), 5);
+	}
+}
+
+public class ReputationRules
+{
+	[Fact]
+	public void ReputationIsClampedAndVariantsCountAsTheirBaseFaction()
+	{
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-rep-" + System.Guid.NewGuid().ToString("N"));
+		Fractions.Frac2Player[6].Set(0);
+		Fractions.ChangeFrac2Player(106, 300);
+		Assert.Equal(300, Fractions.Frac2Player[6].Get());
+		Fractions.ChangeFrac2Player(6, 5000);
+		Assert.Equal(1000, Fractions.Frac2Player[6].Get());
+		Fractions.ChangeFrac2Player(6, -3000);
+		Assert.Equal(-1000, Fractions.Frac2Player[6].Get());
+		Fractions.ChangeFrac2Player(-1, 50);
+		Assert.Equal(-1000, Fractions.Frac2Player[6].Get());
+		File.Delete(PlayerPrefs.FilePath);
+	}
+}
