@@ -135,6 +135,20 @@ public static class SceneBuilder
 		startSetup.StartCount = new int[0];
 
 		config.AllSlots_New = Slots(config.transform);
+		notify.Notify = new Image[9];
+		for (int i = 0; i < 9; i++)
+		{
+			notify.Notify[i] = Autofill.Child<Image>(notify.gameObject, "Notify" + i);
+			for (int c = 0; c < 4; c++) Autofill.Child<Image>(notify.Notify[i].gameObject, "Part" + c);
+			Autofill.Child<Text>(notify.Notify[i].gameObject, "Text");
+		}
+		Autofill.Sizes["H_Notify.NotifyIcon"] = 9;
+		Autofill.Sizes["H_Message.Btns"] = 3;
+		message.MsgWin = Autofill.Child<Transform>(message.gameObject, "MsgWin").gameObject;
+		message.MsgWin.SetActive(false);
+		message.MessageText = Autofill.Child<Text>(message.MsgWin, "MessageText");
+		message.Btns = new Button[3];
+		for (int i = 0; i < 3; i++) message.Btns[i] = (Button)Autofill.Make(typeof(Button), "Btn" + i, message.MsgWin.transform);
 		Autofill.Sizes["H_Settings.Resol"] = 9;
 		Autofill.Sizes["ConfigPanel.TowarsListSprite"] = 64;
 		Autofill.Sizes["Trum_managment_new.Market_Categories"] = 11;
@@ -222,6 +236,8 @@ public static class SceneBuilder
 		cam.enabled = on;
 		h.Orbit = name != "CameraNPC" && name != "CameraNPCship";
 		if (on) h.gameObject.tag = "MainCamera";
+		h.FirstEyeCamera = Autofill.Child<Camera>(h.gameObject, "FirstEyeCamera").gameObject;
+		h.SecondEyeCamera = Autofill.Child<Camera>(h.gameObject, "SecondEyeCamera").gameObject;
 		return h;
 	}
 

@@ -1286,7 +1286,7 @@ public class NewGlobalMap : MonoBehaviour
             if (MainUIenablCheck.interactable)
             {
                 if (!NEW_UI_aditional.singletne.UI_evnt_revard.activeSelf)
-                    if (!((!(H_blackScreen.singletone.gameObject.activeSelf)||H_blackScreen.ShowingPeek)))
+                    if ((!(H_blackScreen.singletone.gameObject.activeSelf)||H_blackScreen.ShowingPeek))
                         if (!NEW_UI_aditional.singletne.UI_Journal.activeSelf)
                         {
 
