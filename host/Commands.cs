@@ -13,6 +13,9 @@ public static class Commands
 {
 	public const float Frame = 1f / 60f;
 
+	// What else the scene's button runs beside the method (its other onClick listeners), by "Class.Method".
+	public static readonly Dictionary<string, Action> Wiring = new Dictionary<string, Action>();
+
 	// Runs one command line; false on `quit`.
 	public static bool Run(string line, TextWriter output)
 	{
@@ -75,6 +78,7 @@ public static class Commands
 		}
 		try { m.Invoke(self, values); }
 		catch (TargetInvocationException ex) { Engine.LogException(ex.InnerException); }
+		if (Wiring.TryGetValue(target, out Action also)) also();
 	}
 
 	static object Parse(string s, Type t)

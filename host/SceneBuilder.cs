@@ -79,6 +79,14 @@ public static class SceneBuilder
 		H_Message message = Add<H_Message>("H_Message");
 		H_Settings settings = Add<H_Settings>("H_Settings");
 		settings.zoomCam = zoomCam;
+		// The key bindings the scene ships with: 0-9 and their second keys 10-19 (sails up, down, left, right, fire,
+		// next ammo, elevation down, up, journal, map), 20-21 zoom, 30-37 the four artefacts.
+		KeyCode[] keys = { KeyCode.W, KeyCode.S, KeyCode.A, KeyCode.D, KeyCode.Space, KeyCode.Tab, KeyCode.Q, KeyCode.E, KeyCode.J, KeyCode.M,
+			KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.KeypadEnter, KeyCode.KeypadPeriod, KeyCode.KeypadMinus, KeyCode.KeypadPlus, KeyCode.F1, KeyCode.F2,
+			KeyCode.Z, KeyCode.KeypadMultiply, KeyCode.None, KeyCode.None, KeyCode.None, KeyCode.None, KeyCode.None, KeyCode.None, KeyCode.None, KeyCode.None,
+			KeyCode.Alpha1, KeyCode.Keypad1, KeyCode.Alpha2, KeyCode.Keypad2, KeyCode.Alpha3, KeyCode.Keypad3, KeyCode.Alpha4, KeyCode.Keypad4 };
+		settings.KeysArray = Array.ConvertAll(keys, k => (int)k);
+		Autofill.Sizes["H_Settings.KeyTitle"] = keys.Length;
 		settings.mainCam = mainCam;
 		H_Sound_Music music = Add<H_Sound_Music>("H_Sound_Music");
 		Tutorial tutorial = Add<Tutorial>("Tutorial");
@@ -105,6 +113,9 @@ public static class SceneBuilder
 		menu.Resume_btn.SetActive(false);
 		Label(menu.Menu, "Settings_btn", "mm_settings");
 		Label(menu.Menu, "Exit_btn", "mm_exit");
+		Commands.Wiring.Clear();
+		Commands.Wiring["H_Menu.MM_Play"] = () => menu.Menu.SetActive(false);
+		Commands.Wiring["H_Menu.MM_ResumeOrPause"] = () => { if (!H_Core.Pause) menu.Menu.SetActive(false); };
 		GameObject profile = new GameObject("Profile");
 		profile.SetActive(false);
 		profile.AddComponent<H_profile>();

@@ -109,6 +109,7 @@ public static class ShipPrefabs
 		GameObject visual = Autofill.Child<Transform>(model, "Visual").gameObject;
 		WithRenderer(Autofill.Child<Transform>(visual, "Hull").gameObject);
 
+		g.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 1.5f);
 		Rigidbody body = g.AddComponent<Rigidbody>();
 		body.useGravity = false;
 		body.isKinematic = tower;

@@ -169,9 +169,9 @@ namespace UnityEngine
 			Vector3 oc = o - c;
 			float b = oc.x * dir.x + oc.y * dir.y + oc.z * dir.z, q = oc.sqrMagnitude - r * r, disc = b * b - q;
 			normal = Vector3.zero;
-			if (disc < 0f) return -1f;
+			// As in Unity, a ray that starts inside the collider does not hit it.
+			if (disc < 0f || q <= 0f) return -1f;
 			float sq = (float)Math.Sqrt(disc), t = -b - sq;
-			if (t < 0f) t = -b + sq;
 			if (t < 0f) return -1f;
 			normal = (o + dir * t - c) / r;
 			return t;
@@ -208,8 +208,10 @@ namespace UnityEngine
 				if (t2 < tmax) tmax = t2;
 				if (tmin > tmax) return -1f;
 			}
-			Vector3 n = axis == 0 ? new Vector3(sign, 0f, 0f) : axis == 1 ? new Vector3(0f, sign, 0f) : axis == 2 ? new Vector3(0f, 0f, sign) : dir * -1f;
-			normal = axis < 0 ? n : transform.rotation * n;
+			// As in Unity, a ray that starts inside the collider does not hit it.
+			if (axis < 0) return -1f;
+			Vector3 n = axis == 0 ? new Vector3(sign, 0f, 0f) : axis == 1 ? new Vector3(0f, sign, 0f) : new Vector3(0f, 0f, sign);
+			normal = transform.rotation * n;
 			return tmin;
 		}
 	}
