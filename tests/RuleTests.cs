@@ -60,3 +60,27 @@ public class ReputationRules
 		File.Delete(PlayerPrefs.FilePath);
 	}
 }
+
+public class GoodsRules
+{
+	[Fact]
+	public void GoodsListIndexesEachGoodByItsPlaceAndNamesTheGoodsTheCodeUses()
+	{
+		Engine.Reset();
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-goods-" + System.Guid.NewGuid().ToString("N"));
+		Transform list = new GameObject("TowarsList").transform;
+		GameObject loader = new GameObject("TowarListLoad");
+		loader.SetActive(false);
+		loader.AddComponent<TowarListLoad>().TovarList = list;
+		loader.SetActive(true);
+
+		for (int i = 0; i < list.childCount; i++) Assert.Equal(i, list.GetChild(i).GetComponent<Tovar>()._SysIndex);
+		Assert.Equal("crew_W1", TowarListLoad.TEAM_rank_Wund1._ID);
+		Assert.Equal("crew_P5", TowarListLoad.TEAM_rank_P5._ID);
+		Assert.Equal(AWE_global.SlotType.XP_poin, TowarListLoad.XP_pointTowar._Type);
+		// A wounded man heals for medicine: the price goods point at other goods of the list.
+		Assert.Equal("medicine", TowarListLoad.TEAM_rank_Wund1._Price_TOW[0]._ID);
+		Assert.Same(list.GetChild(TowarListLoad.LeviatansClaw._SysIndex).GetComponent<Tovar>(), TowarListLoad.LeviatansClaw);
+		File.Delete(PlayerPrefs.FilePath);
+	}
+}
