@@ -379,6 +379,11 @@ public class M_Event_ResultWin : MonoBehaviour
             MySelf.SetActive(false);
         }
     }
+    // The reward buttons: Choose[index] picks trophy index.
+    public void SelectTrophy(int index)
+    {
+        SelectedTrophy = index;
+    }
     public void DeclineBtnAct()
     {
         ConfigPanel.Singleton.BackBtn.SetActive(BackWasVisible);
