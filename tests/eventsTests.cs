@@ -1,0 +1,95 @@
+using Xunit;
+
+// Scripted events (Events_NEW run by Events.NEW_DisablingEnablingEventsPoint) and the journal.
+public class EventTests
+{
+	const string Play = "call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;";
+	// A route dropped on the legend's circle at map (-0.2,-0.3).
+	const string ToLegend = "mouse 959.2 539.32 down;mouse 959.2 539.32 up;";
+	const string Statistics = "key J;call Journal.ShowTab 4;screen;call Journal.Close_Journal;";
+
+	[Fact]
+	public void TheClockAndTheRouteRunTheEventsWhichPayAndAreSaved()
+	{
+		using var game = new GameRun();
+		string output = game.Play(Play + ToLegend + "screen;wait 12;screen;call M_Event_ResultWin.AcceptBtnAct;wait 1;screen;"
+			+ "call Events.FightBarActAuto 0;wait 1;" + Statistics);
+		string[] screens = output.Split("UI_InfoBar/label");
+		// The legend's circle is shown on the map where the route ends.
+		Assert.Contains("NewGlobalMap/QwestList/QwestListText: Legendary isle", screens[0]);
+		// Inside the circle its text opens with the rewards; the clock has filled the patrol's fight bar.
+		Assert.Contains("UI_evnt_revard/EventTitle: Legendary isle", screens[1]);
+		Assert.Contains("UI_evnt_revard/Choose/Choose0/Count: +300", screens[1]);
+		Assert.Contains("UI_evnt_revard/TrophyToChoose: You gained:", screens[1]);
+		Assert.Contains("Events/FightBARs/FightBAR0/Title: Dominion patrol", screens[1]);
+		// Accepted: paid, window closed; the patrol resolved without a fight counts a kill.
+		Assert.Contains("H_Notify/Notify0/Text: +300", screens[2]);
+		Assert.DoesNotContain("UI_evnt_revard/", screens[2]);
+		Assert.Contains("Stat_Done_Legends: 1 |", screens[3]);
+		Assert.Contains("Stat_Kills: 1 |", screens[3]);
+		Assert.DoesNotContain("Stat_SummarGold: 0 |", screens[3]);
+
+		string next = game.Play(Play + "key J;call Journal.ShowTab 1;screen;call Journal.ShowTab 4;screen");
+		Assert.Contains("UI_Journal/Legend/Text: Legends | Legendary isle - done", next);
+		Assert.Contains("Stat_Done_Legends: 1 |", next);
+	}
+
+	[Fact]
+	public void TheJournalShowsTheEventsGoodsReputationAndCounters()
+	{
+		using var game = new GameRun();
+		string output = game.Play(Play + "key J;screen;call Journal.ShowTab 1;screen;call Journal.ShowTab 2;screen;call Journal.Goods_Show 1;screen;"
+			+ "call Journal.ShowTab 3;screen;call Journal.ShowTab 4;screen;call Journal.Close_Journal;screen");
+		string[] screens = output.Split("UI_InfoBar/label");
+		Assert.Contains("UI_Journal/Task/Text: Tasks", screens[0]);
+		Assert.Contains("UI_Journal/Legend/Text: Legends | Legendary isle - in progress", screens[1]);
+		Assert.DoesNotContain("UI_Journal/Task/", screens[1]);
+		Assert.Contains("UI_Journal/Goods/Text: Hold | Sloop x1 |", screens[2]);
+		Assert.Contains("Iron cannonballs x300", screens[2]);
+		Assert.Contains("UI_Journal/Goods/Text: Storage", screens[3]);
+		Assert.DoesNotContain("Iron cannonballs", screens[3]);
+		// The start event's DO_FRAC_RATE 6 -500.
+		Assert.Contains("Dominion: -500 Hostile", screens[4]);
+		Assert.Contains("UI_Journal/Statistic/Text: Statistics | Stat_Kills: 0 |", screens[5]);
+		Assert.DoesNotContain("UI_Journal/", screens[6]);
+	}
+}
+
+// The step commands the events rest on.
+public class EventStepTests
+{
+	const string Play = "call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;";
+
+	[Fact]
+	public void AChosenRewardIsTheOnlyOnePaid()
+	{
+		using var game = new GameRun();
+		// A route dropped on the wreck's circle at map (0.2,0.3); its text asks to choose one reward.
+		string output = game.Play(Play + "mouse 960.795 540.68 down;mouse 960.795 540.68 up;wait 12;screen;"
+			+ "call M_Event_ResultWin.SelectTrophy 1;call M_Event_ResultWin.AcceptBtnAct;wait 1;"
+			+ "key J;call Journal.ShowTab 2;screen;call Journal.ShowTab 4;screen");
+		string[] screens = output.Split("UI_InfoBar/label");
+		Assert.Contains("UI_evnt_revard/EventTitle: Wreck", screens[0]);
+		Assert.Contains("UI_evnt_revard/TrophyToChoose: Choose a reward:", screens[0]);
+		Assert.Contains("UI_evnt_revard/Choose/Choose1/Count: +30", screens[0]);
+		Assert.Contains("Chain shot x130", screens[1]);
+		Assert.Contains("Stat_SummarGold: 0 |", screens[2]);
+	}
+
+	[Fact]
+	public void AWaitHoldsTheEncounterForItsHoursAndAFoughtOneEndsWhenTheEnemyIsLeftBehind()
+	{
+		using var game = new GameRun();
+		string output = game.Play(Play + "mouse 1200 700 down;mouse 1200 700 up;wait 5;screen;wait 3;screen;"
+			+ "call Events.FightBarAct 0;wait 1;screen;wait 30;key J;call Journal.ShowTab 4;screen");
+		string[] screens = output.Split("UI_InfoBar/label");
+		Assert.Contains("NewGlobalMap/Timer: 12:00", screens[0]);
+		Assert.DoesNotContain("FightBAR0/Title", screens[0]);
+		Assert.Contains("Events/FightBARs/FightBAR0/Title: Dominion patrol", screens[1]);
+		// Fought: the map closes into the open world with the patrol's ship; sailing on leaves it behind.
+		Assert.DoesNotContain("NewGlobalMap/Timer", screens[2]);
+		Assert.DoesNotContain("FightBAR0/Title", screens[2]);
+		Assert.Contains("ESCAPE", screens[3]);
+		Assert.Contains("Stat_Escape: 1 |", screens[3]);
+	}
+}
