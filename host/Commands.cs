@@ -65,6 +65,14 @@ public static class Commands
 		string name = target.Substring(dot + 1);
 		MethodInfo m = type?.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)
 			.FirstOrDefault(x => x.Name == name && x.GetParameters().Count(q => !q.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
+		if (m == null && type?.GetField(name)?.GetValue(Engine.FindAny(type)) is Selectable widget)
+		{
+			// A toggle or slider of the scene's panel: a click flips the toggle (or sets the value given), a drag sets the
+			// slider; its onValueChanged runs the handler the scene wired to it.
+			if (widget is Toggle t) t.isOn = args.Length > 0 ? bool.Parse(args[0]) : !t.isOn;
+			if (widget is Slider s) s.value = float.Parse(args[0], CultureInfo.InvariantCulture);
+			return;
+		}
 		if (m == null) { output.WriteLine("no such method: " + target); return; }
 		ParameterInfo[] ps = m.GetParameters();
 		object[] values = new object[ps.Length];

@@ -108,7 +108,7 @@ public class Tutorial : MonoBehaviour {
 	void Update () {
 
 		// The whole tutorial freezes while H_Menu is open. Timers neither advance nor reset.
-		if (!H_Menu.singletone.gameObject.activeSelf ) {
+		if (!H_Menu.singletone.Menu.activeSelf ) {
 
 			if (NewGlobalMap.MapShowed && !NEW_UI_aditional.singletne.UI_Journal.activeSelf && !M_Event_ResultWin.singletone.MySelf.activeSelf) {
 			if (!ANY_TUT_SHOWED) {
