@@ -165,6 +165,7 @@ public static class SceneBuilder
 		Autofill.Sizes["Trum_managment_new.Market_Categories"] = 11;
 		Autofill.Sizes["Monetiz.MonetizBtn"] = 15;
 		BuildPrefabs(core, lootLoad, ships, eventLoader, map);
+		Scene_settings.Build();
 
 		Scene_events.Build(journal, resultWin, ui, control);
 		Scene_crew.Build(team, qwest, config);
