@@ -51,7 +51,7 @@ public static class ShipPrefabs
 		cb.HitFX_layer3 = Effect("HitFX_layer3", 0.5f);
 		core.AllSnarTypeList = new[] { ball, ball, ball, ball };
 
-		// Pickups: prefab 0 coins, 1 and 2 goods; a renderer and three children (Put_PickUp hides or drops them).
+		// Pickups: prefab 0 coins, 1 and 2 goods; tagged for the loot scan, a renderer and three children (Put_PickUp hides or drops them).
 		core.Pref_PickUp = new[] { BuildPickUp("PickUp_Coins"), BuildPickUp("PickUp_Barrel"), BuildPickUp("PickUp_Crate") };
 
 		GameObject delay = SceneBuilder.Prefab("DelayAttak");
@@ -254,6 +254,7 @@ public static class ShipPrefabs
 	static GameObject BuildPickUp(string name)
 	{
 		GameObject g = SceneBuilder.Prefab(name);
+		g.tag = "PickUp";
 		WithRenderer(g);
 		Autofill.Child<ParticleSystem>(g, "Glow");
 		Autofill.Child<ParticleSystem>(g, "Sparkle");
