@@ -166,6 +166,7 @@ public static class SceneBuilder
 		Autofill.Sizes["Monetiz.MonetizBtn"] = 15;
 		BuildPrefabs(core, lootLoad, ships, eventLoader, map);
 		Scene_settings.Build();
+		Scene_loot.Build(control, config, network);
 
 		Scene_events.Build(journal, resultWin, ui, control);
 		Scene_crew.Build(team, qwest, config);
