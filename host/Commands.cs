@@ -47,6 +47,13 @@ public static class Commands
 				Call(p[1], p.Skip(2).ToArray(), output);
 				Engine.Step(Frame);
 				break;
+			case "slider":
+				// A slider dragged to a value: the active Slider of that object name.
+				Slider s = Object.FindObjectsOfType(typeof(Slider)).Cast<Slider>().FirstOrDefault(x => x.name == p[1]);
+				if (s == null) output.WriteLine("no slider " + p[1]);
+				else s.value = float.Parse(p[2], CultureInfo.InvariantCulture);
+				Engine.Step(Frame);
+				break;
 			case "screen":
 				Screen(output);
 				break;
@@ -61,7 +68,11 @@ public static class Commands
 	public static void Call(string target, string[] args, TextWriter output)
 	{
 		int dot = target.LastIndexOf('.');
-		Type type = typeof(ConfigPanel).Assembly.GetType(target.Substring(0, dot));
+		// `Class[i].Method` picks the i-th instance in scene order (one of several slots or rows).
+		string cls = target.Substring(0, dot);
+		int nth = cls.EndsWith("]") ? int.Parse(cls.Substring(cls.IndexOf('[') + 1).TrimEnd(']'), CultureInfo.InvariantCulture) : -1;
+		if (nth >= 0) cls = cls.Substring(0, cls.IndexOf('['));
+		Type type = typeof(ConfigPanel).Assembly.GetType(cls);
 		string name = target.Substring(dot + 1);
 		MethodInfo m = type?.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)
 			.FirstOrDefault(x => x.Name == name && x.GetParameters().Count(q => !q.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
@@ -73,12 +84,19 @@ public static class Commands
 		object self = null;
 		if (!m.IsStatic)
 		{
-			self = Engine.FindAny(type);
+			self = nth < 0 ? Engine.FindAny(type) : Nth(type, nth);
 			if (self == null) { output.WriteLine("no instance of " + type.Name); return; }
 		}
 		try { m.Invoke(self, values); }
 		catch (TargetInvocationException ex) { Engine.LogException(ex.InnerException); }
 		if (Wiring.TryGetValue(target, out Action also)) also();
+	}
+
+	// The i-th instance in scene order under the roots that hold an active one (hidden slots count, prefabs don't).
+	static Component Nth(Type type, int i)
+	{
+		return Object.FindObjectsOfType(type).Cast<Component>().Select(c => c.transform.root).Distinct()
+			.SelectMany(r => r.GetComponentsInChildren<Component>(true)).Where(type.IsInstanceOfType).ElementAtOrDefault(i);
 	}
 
 	static object Parse(string s, Type t)
