@@ -168,11 +168,12 @@ public static class SceneBuilder
 
 		foreach (GameObject g in awakeOrder)
 			foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Autofill.Fill(mb);
+		Scene_map.Build(awakeOrder);
 
 		// Awake order the scripts rely on (H_Core last); objects not named here wake in creation order before it.
 		string[] first = { "H_input", "TowarListLoad", "ConfigPanel", "Tutorial", "NEW_UI_aditional", "NewControlling", "T_Core", "Events", "H_Menu", "H_Message", "H_Settings", "H_Sound_Music", "ShipListLoader", "NewGlobalMap" };
 		foreach (string n in first) byName[n].SetActive(true);
-		foreach (GameObject g in awakeOrder) if (g != hcore.gameObject) g.SetActive(true);
+		foreach (GameObject g in awakeOrder) if (g != hcore.gameObject && Array.IndexOf(first, g.name) < 0) g.SetActive(true);
 		hcore.gameObject.SetActive(true);
 
 		// The first frame runs every Start; then the panels a player opens later are closed.

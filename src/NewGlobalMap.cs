@@ -201,8 +201,8 @@ public class NewGlobalMap : MonoBehaviour
                     // Event locations use a 9 by 9 cell window (plus or minus 4), one ring wider
                     // than the 7 by 7 scenery window, so a location loads before the scenery
                     // around it.
-                    if (EvCrdX >= cellNowX - 4 && EvCrdX <= cellNowX + 4)
-                        if (EvCrdY >= cellNowY - 4 && EvCrdY <= cellNowY + 4)
+                    if (EvCrdX >= cellNowX - 4 && EvCrdX <= cellNowX + 4 &&
+                        EvCrdY >= cellNowY - 4 && EvCrdY <= cellNowY + 4)
                         {
                             // The comparison uses the absolute cell indices, not offsets from the
                             // ship, so it only excludes the single cell at grid (4, 4) and its
@@ -407,8 +407,8 @@ public class NewGlobalMap : MonoBehaviour
                         int EvCrdX = WrldToGridX(evn.SCR[i].param_flo[0] / SCALE_COORD);
                         int EvCrdY = WrldToGridY(evn.SCR[i].param_flo[1] / SCALE_COORD);
 
-                        if (EvCrdX >= cellNowX - 4 && EvCrdX <= cellNowX + 4)
-                            if (EvCrdY >= cellNowY - 4 && EvCrdY <= cellNowY + 4)
+                        if (EvCrdX >= cellNowX - 4 && EvCrdX <= cellNowX + 4 &&
+                            EvCrdY >= cellNowY - 4 && EvCrdY <= cellNowY + 4)
                             {
                                 if (Mathf.Abs(EvCrdY) != 4 || Mathf.Abs(EvCrdX) != 4)
                                 {
@@ -766,12 +766,13 @@ public class NewGlobalMap : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivates the map right after registering the instance; ShowMap turns it on again, so
-    /// Start runs only on the first time the map is shown.
+    /// Makes the fog tiles, so the fog can load before the map is first shown, then deactivates
+    /// the map right after registering the instance; ShowMap turns it on again.
     /// </summary>
     void Awake()
     {
         singletone = this;
+        MakeFog();
         this.gameObject.SetActive(false);
     }
 
@@ -1221,7 +1222,7 @@ public class NewGlobalMap : MonoBehaviour
     /// Creates the 512 fog tiles in a 16 by 32 grid spaced 0.1422222 apart and centred on the map,
     /// each with its own slice from AllMapSliced. The template is destroyed afterwards.
     /// </summary>
-    void Start()
+    void MakeFog()
     {
         int w1 = 0;
         for (int x = 0; x < 16; x++)
