@@ -15,6 +15,8 @@ public static class Program
 		{
 			if (!Commands.Run(line, Console.Out)) break;
 		}
+		// The player closes the game: scripts get OnApplicationQuit, as in Unity.
+		Application.Quit();
 		PlayerPrefs.Save();
 		return 0;
 	}

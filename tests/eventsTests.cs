@@ -5,7 +5,7 @@ public class EventTests
 {
 	const string Play = "call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;";
 	// A route dropped on the legend's circle at map (-0.2,-0.3).
-	const string ToLegend = "mouse 959.2 539.32 down;mouse 959.2 539.32 up;";
+	const string ToLegend = "mouse 864.28 457.65 down;mouse 864.28 457.65 up;";
 	const string Statistics = "key J;call Journal.ShowTab 4;screen;call Journal.Close_Journal;";
 
 	[Fact]
@@ -65,7 +65,7 @@ public class EventStepTests
 	{
 		using var game = new GameRun();
 		// A route dropped on the wreck's circle at map (0.2,0.3); its text asks to choose one reward.
-		string output = game.Play(Play + "mouse 960.795 540.68 down;mouse 960.795 540.68 up;wait 12;screen;"
+		string output = game.Play(Play + "mouse 1036.48 605.8 down;mouse 1036.48 605.8 up;wait 12;screen;"
 			+ "call M_Event_ResultWin.SelectTrophy 1;call M_Event_ResultWin.AcceptBtnAct;wait 1;"
 			+ "key J;call Journal.ShowTab 2;screen;call Journal.ShowTab 4;screen");
 		string[] screens = output.Split("UI_InfoBar/label");
@@ -80,7 +80,7 @@ public class EventStepTests
 	public void AWaitHoldsTheEncounterForItsHoursAndAFoughtOneEndsWhenTheEnemyIsLeftBehind()
 	{
 		using var game = new GameRun();
-		string output = game.Play(Play + "mouse 1200 700 down;mouse 1200 700 up;wait 5;screen;wait 3;screen;"
+		string output = game.Play(Play + "mouse 1350 540 down;mouse 1350 540 up;wait 5;screen;wait 3;screen;"
 			+ "call Events.FightBarAct 0;wait 1;screen;wait 30;key J;call Journal.ShowTab 4;screen");
 		string[] screens = output.Split("UI_InfoBar/label");
 		Assert.Contains("NewGlobalMap/Timer: 12:00", screens[0]);

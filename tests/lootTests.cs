@@ -8,7 +8,7 @@ public class LootTests
 	const string Play = "call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;";
 	const string OpenWorld = "call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;";
 	// Six game hours' sailing on the map: the artefact energy refills and the patrol's fight bar appears.
-	const string SailMap = "mouse 1200 700 down;mouse 1200 700 up;wait 10;";
+	const string SailMap = "mouse 1350 540 down;mouse 1350 540 up;wait 10;";
 
 	// Each `screen` ends with the network status line.
 	static string[] Screens(string output) { string[] p = output.Split("H_Network/RegionText"); return p.Take(p.Length - 1).ToArray(); }
