@@ -47,13 +47,6 @@ public static class Commands
 				Call(p[1], p.Skip(2).ToArray(), output);
 				Engine.Step(Frame);
 				break;
-			case "slider":
-				// A slider dragged to a value: the active Slider of that object name.
-				Slider s = Object.FindObjectsOfType(typeof(Slider)).Cast<Slider>().FirstOrDefault(x => x.name == p[1]);
-				if (s == null) output.WriteLine("no slider " + p[1]);
-				else s.value = float.Parse(p[2], CultureInfo.InvariantCulture);
-				Engine.Step(Frame);
-				break;
 			case "screen":
 				Screen(output);
 				break;

@@ -54,9 +54,9 @@ public class TownTests
 		Saved(game, "f playershpcrdXX0 -0.3", "f playershpcrdYY0 0.1");
 		// 300 piastres after the fee; offer 1.2: poison shot 4 -> 5 each, medicine sells 10 -> 12, spyglass 300 -> 360.
 		string output = game.Play(ToSea + PayAndEnter + "call ConfigPanel.Call_Trum_Store_Storage;"
-			+ "call ConfigPanel.Show_MARKET_TOWAR 3;call PredlogItem[1].ClickOnMe;call ConfigPanel.BUY_DEFAULT;slider Slider 10;call ConfigPanel.Universal_Counter_OK;screen;"
-			+ "call PredlogItem[1].ClickOnMe;call ConfigPanel.BUY_PREMIUM;slider Slider 3;call ConfigPanel.Universal_Counter_OK;call ConfigPanel.Show_TRUMED_TOWAR 3;screen;"
-			+ "call ConfigPanel.Show_TRUMED_TOWAR 7;call PredlogItem[0].ClickOnMe;call ConfigPanel.SELL_Selected;slider Slider 2;call ConfigPanel.Universal_Counter_OK;screen;"
+			+ "call ConfigPanel.Show_MARKET_TOWAR 3;call PredlogItem[1].ClickOnMe;call ConfigPanel.BUY_DEFAULT;call ConfigPanel.Universal_ProgBar 10;call ConfigPanel.Universal_Counter_OK;screen;"
+			+ "call PredlogItem[1].ClickOnMe;call ConfigPanel.BUY_PREMIUM;call ConfigPanel.Universal_ProgBar 3;call ConfigPanel.Universal_Counter_OK;call ConfigPanel.Show_TRUMED_TOWAR 3;screen;"
+			+ "call ConfigPanel.Show_TRUMED_TOWAR 7;call PredlogItem[0].ClickOnMe;call ConfigPanel.SELL_Selected;call ConfigPanel.Universal_ProgBar 2;call ConfigPanel.Universal_Counter_OK;screen;"
 			+ "call ConfigPanel.Show_MARKET_TOWAR 5;call PredlogItem[0].ClickOnMe;call ConfigPanel.BUY_DEFAULT;call ConfigPanel.Universal_Counter_OK;screen");
 		string[] s = Screens(output);
 		Assert.Contains("ConfigPanel/PiastrOutput: 250", s[1]);
@@ -89,8 +89,8 @@ public class TownTests
 	{
 		using var game = new GameRun();
 		string output = game.Play(Named + ";" + ToSea + "call ConfigPanel.Call_Trum_Store_Storage;"
-			+ "call ConfigPanel.Show_TRUMED_TOWAR 7;call PredlogItem[0].ClickOnMe;call ConfigPanel.Click_To_STORAGE;slider Slider 2;call ConfigPanel.Universal_Counter_OK;screen;"
-			+ "call ConfigPanel.Show_STORED_TOWAR 7;screen;call PredlogItem[0].ClickOnMe;call ConfigPanel.Click_To_TRUM;slider Slider 1;call ConfigPanel.Universal_Counter_OK;"
+			+ "call ConfigPanel.Show_TRUMED_TOWAR 7;call PredlogItem[0].ClickOnMe;call ConfigPanel.Click_To_STORAGE;call ConfigPanel.Universal_ProgBar 2;call ConfigPanel.Universal_Counter_OK;screen;"
+			+ "call ConfigPanel.Show_STORED_TOWAR 7;screen;call PredlogItem[0].ClickOnMe;call ConfigPanel.Click_To_TRUM;call ConfigPanel.Universal_ProgBar 1;call ConfigPanel.Universal_Counter_OK;"
 			+ "call ConfigPanel.Show_TRUMED_TOWAR 7;screen;"
 			+ "call ConfigPanel.DropAllToStorage;call ConfigPanel.Show_TRUMED_TOWAR 3;screen;call ConfigPanel.Show_STORED_TOWAR 3;screen;"
 			+ "call ConfigPanel.DropAllToTrum;call ConfigPanel.Show_STORED_TOWAR 3;screen;call ConfigPanel.Show_TRUMED_TOWAR 3;screen");
@@ -136,7 +136,7 @@ public class TownTests
 		using var game = new GameRun();
 		// A hit taken at sea before the town (200 to the hull, 1 defence): 261 of 450 hull HP.
 		string output = game.Play(Named + ";call H_Menu.MM_Play False;wait 2;call Ship.DamageShip 200 0 0;"
-			+ "call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;call ConfigPanel.CallEquipment;screen;slider RepairVal 50;screen;"
+			+ "call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;call ConfigPanel.CallEquipment;screen;call Services_Repair.RepairVal 50;screen;"
 			+ "call Services_Repair.Repair_Act_Btn;screen;call Services_Repair.Repair_PREM_Act_Btn;screen");
 		string[] s = Screens(output);
 		Assert.Contains("UI_RepairServ/Pricing_Piastr: 94", s[1]); // 189 missing x 0.5 at 100%
