@@ -167,6 +167,7 @@ public static class SceneBuilder
 		BuildPrefabs(core, lootLoad, ships, eventLoader, map);
 
 		Scene_events.Build(journal, resultWin, ui, control);
+		Scene_monsters.Build(n => byName[n], events, location, core);
 		foreach (GameObject g in awakeOrder)
 			foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Autofill.Fill(mb);
 

@@ -100,7 +100,7 @@ public static class ShipPrefabs
 		core.Pref_Towers = new[] { Hull("Tower", true, 1, shoot) };
 	}
 
-	static GameObject Hull(string name, bool tower, int artefacts, GameObject shoot)
+	public static GameObject Hull(string name, bool tower, int artefacts, GameObject shoot)
 	{
 		GameObject g = SceneBuilder.Prefab(name);
 		g.tag = "Ship";

@@ -83,7 +83,7 @@ public class Telegraph : MonoBehaviour
 		if (!dmgStarted)
 		{
 			dmgStarted = true;
-			nextDmg = shownTime;
+			nextDmg = DmgStartAfterSec;
 			if (DmgStartAditionalFunc != null) DmgStartAditionalFunc();
 		}
 		// Ticks land on the start time and then every DmgFrecSec until the end time.

@@ -1,0 +1,100 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Weather, day and night (Events.SetWeather, WeatherController) and the sea monsters.
+public class MonsterTests
+{
+	const string Play = "call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;";
+	const string OpenWorld = "call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;";
+
+	// The hull HP the info bar shows, screen by screen.
+	static int[] Hulls(string output)
+	{
+		var m = System.Text.RegularExpressions.Regex.Matches(output, @"UI_InfoBar/out_HP_case: (\d+)");
+		int[] hp = new int[m.Count];
+		for (int i = 0; i < hp.Length; i++) hp[i] = int.Parse(m[i].Groups[1].Value);
+		return hp;
+	}
+
+	[Fact]
+	public void CheatKeysDamageHealPayAndTurnTheClock()
+	{
+		using var game = new GameRun();
+		string output = game.Play(Play + "mouse 1200 700 down;mouse 1200 700 up;wait 3;" + OpenWorld + "wait 3;screen;"
+			+ "key L;key L;key L;key L;key L;key L;key L;key L;key L;key L;wait 1;screen;key H;wait 1;screen;key P;"
+			+ "key T;key M;wait 3;mouse 1200 700 down;mouse 1200 700 up;wait 2;screen;key J;call Journal.ShowTab 4;screen", "--cheats");
+		int[] hp = Hulls(output);
+		Assert.Equal(460, hp[0]);
+		Assert.True(hp[1] < 230, "L damages the own ship: " + hp[1]);
+		Assert.True(hp[2] > hp[1], "H heals");
+		// T sets the clock to 23:03, so a little sailing on the map turns the date.
+		Assert.Contains("NewGlobalMap/DateOutput: 2 May 1650", output);
+		Assert.Contains("Stat_SummarGold: 1000 |", output);
+
+		using var fresh = new GameRun();
+		string off = fresh.Play(Play + "mouse 1200 700 down;mouse 1200 700 up;wait 3;" + OpenWorld + "wait 3;key L;key P;wait 1;screen");
+		Assert.Equal(new[] { 460 }, Hulls(off));
+	}
+
+	[Fact]
+	public void TheLeviathanTheKrakenAndTheSerpentComeFromTheirLocations()
+	{
+		using var game = new GameRun();
+		// The Leviathan's deep at map (-0.1, 0.15): its location arms four attacks; it marks the ship and smashes it.
+		string levi = game.Play(Play + "mouse 959.60125 540.34 down;mouse 959.60125 540.34 up;wait 8;" + OpenWorld + "wait 2;screen;wait 20;screen");
+		int[] hp = Hulls(levi);
+		Assert.Equal(460, hp[0]);
+		Assert.True(hp[1] <= 460 - 300, "the smash: " + hp[1]);
+
+		// The kraken's lair at map (0.2, -0.1): its tentacles strike the ship beside it every few seconds.
+		using var game2 = new GameRun();
+		string kraken = game2.Play(Play + "mouse 960.7975 539.77333 down;mouse 960.7975 539.77333 up;wait 11;" + OpenWorld + "wait 1;screen;wait 15;screen");
+		hp = Hulls(kraken);
+		Assert.Equal(460, hp[0]);
+		Assert.True(hp[1] <= 460 - 100, "the strikes: " + hp[1]);
+
+		// The serpent's reef at map (0, -0.2): sunk (cheat K), it goes down and pays as a monster kill.
+		using var game3 = new GameRun();
+		string serpent = game3.Play(Play + "mouse 960 539.54667 down;mouse 960 539.54667 up;wait 11;" + OpenWorld + "wait 8;"
+			+ "key K;key K;key K;key K;key K;key K;key K;wait 30;key J;call Journal.ShowTab 4;screen", "--cheats");
+		Assert.Contains("Stat_Kills_Monstr: 1 |", serpent);
+	}
+}
+
+// The hour's weather and light (Events.SetWeather) on the scene the host builds.
+public class WeatherRules
+{
+	[Fact]
+	public void TheHourRollsTheWeatherAndBlendsTheLightOfTwoHours()
+	{
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-weather-" + System.Guid.NewGuid().ToString("N"));
+		SceneBuilder.Build();
+		NewGlobalMap.MapShowed = false;
+		Events e = Events.Singletone;
+		for (int i = 0; i < 40; i++)
+		{
+			NewGlobalMap.DayProc = 6f;
+			Events.SetWeather(true);
+			Assert.Equal(Events.RAIN ? 3f : 6f, WeatherController.WEA_FireTime);
+			Assert.Equal(1f - (Events.WIND ? 0.05f : 0f) - (Events.RAIN ? 0.15f : 0f), WeatherController.WEA_PrecissinOffset, 4);
+			// Dawn adds its fog to the roll.
+			Assert.InRange(Events.FogPowerTarg, 0.08f, 0.03f + 0.045f + 0.025f + 0.17f);
+		}
+		Events.RAIN = false;
+		Events.RainPower = 0f;
+		NewGlobalMap.DayProc = 14.25f;
+		Events.SetWeather(false);
+		Color light = e.HoursColor_Light[13] * 0.75f + e.HoursColor_Light[14] * 0.25f;
+		Assert.Equal(light.r, WeatherController.dirmain.color.r, 4);
+		Assert.Equal(light.b, WeatherController.dirmain.color.b, 4);
+		Assert.True(e.Sun.gameObject.activeSelf);
+		NewGlobalMap.DayProc = 2f;
+		Events.SetWeather(false);
+		Assert.False(e.Sun.gameObject.activeSelf);
+		Assert.True(e.Moon.gameObject.activeSelf || e.MoonHalf.gameObject.activeSelf);
+		Assert.True(WeatherController.dirmain.color.r < light.r, "night is darker");
+		File.Delete(PlayerPrefs.FilePath);
+	}
+}
+
