@@ -166,6 +166,7 @@ public static class SceneBuilder
 		Autofill.Sizes["Monetiz.MonetizBtn"] = 15;
 		BuildPrefabs(core, lootLoad, ships, eventLoader, map);
 
+		Scene_boarding.Build(control);
 		foreach (GameObject g in awakeOrder)
 			foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Autofill.Fill(mb);
 

@@ -327,9 +327,7 @@ public Transform CameraCentrate;
 		{
 
 
-			// UnderAbordage is not null-checked here; this relies on this component being disabled
-			// while no boarding is active.
-			if (MyShip.DEFEATED || MyShip.UnderAbordage.DEFEATED) LoseOrWin();
+			if (MyShip.UnderAbordage!=null) if (MyShip.DEFEATED || MyShip.UnderAbordage.DEFEATED) LoseOrWin();
 		}
 
 	}
