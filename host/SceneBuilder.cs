@@ -167,11 +167,11 @@ public static class SceneBuilder
 		BuildPrefabs(core, lootLoad, ships, eventLoader, map);
 		Scene_settings.Build();
 		Scene_loot.Build(control, config, network);
-
 		Scene_events.Build(journal, resultWin, ui, control);
 		Scene_crew.Build(team, qwest, config);
 		Scene_towns.Build(config, ui, core, repair);
 		Scene_monsters.Build(n => byName[n], events, location, core);
+		Scene_boarding.Build(control);
 		foreach (GameObject g in awakeOrder)
 			foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Autofill.Fill(mb);
 		Scene_map.Build(awakeOrder);
