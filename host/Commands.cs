@@ -72,9 +72,10 @@ public static class Commands
 		if (m == null && type?.GetField(name)?.GetValue(Engine.FindAny(type)) is Selectable widget)
 		{
 			// A toggle or slider of the scene's panel: a click flips the toggle (or sets the value given), a drag sets the
-			// slider; its onValueChanged runs the handler the scene wired to it.
+			// slider; its onValueChanged runs the handler the scene wired to it. An input field gets the words typed.
 			if (widget is Toggle t) t.isOn = args.Length > 0 ? bool.Parse(args[0]) : !t.isOn;
 			if (widget is Slider s) s.value = float.Parse(args[0], CultureInfo.InvariantCulture);
+			if (widget is InputField f) f.text = string.Join(" ", args);
 			return;
 		}
 		if (m == null) { output.WriteLine("no such method: " + target); return; }

@@ -171,6 +171,7 @@ public static class SceneBuilder
 		Scene_events.Build(journal, resultWin, ui, control);
 		Scene_crew.Build(team, qwest, config);
 		Scene_towns.Build(config, ui, core, repair);
+		Scene_coop.Build(ui, bought, network);
 		foreach (GameObject g in awakeOrder)
 			foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Autofill.Fill(mb);
 		Scene_map.Build(awakeOrder);

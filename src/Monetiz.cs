@@ -317,7 +317,7 @@ public class Monetiz : MonoBehaviour {
 		if(PhotonNetwork.connectionState == ConnectionState.Connected && WEB_alldone == false && OutputOnce == false) {
 			bool AD = true;
 			for(int i = 0; i < 10; i++) {
-				if(ImageFilename[i + 5].Length > 0) {
+				if(!string.IsNullOrEmpty(ImageFilename[i + 5])) {
 					if(WEB_SpriteSetuped[i] == false) {
 						AD = false;
 					}

@@ -1,6 +1,8 @@
 // Stand-in for Photon PUN (PhotonView, PhotonTargets, PunRPC): not Photon itself, written from what src/ calls.
 // RPC runs the [PunRPC] method by name on the MonoBehaviours of the view's GameObject when the targets include the
-// local player; as in PUN, nothing runs outside a room, and nobody else is ever here to receive "Others".
+// local player; as in PUN, nothing runs outside a room, and nobody else is ever here to receive "Others": such a call
+// is only matched against the receivers the other players' copy of this view holds, and logged if none takes it, as
+// PUN logs it at their end.
 using System;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -27,7 +29,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
 			Debug.Log("RPCs can only be sent in rooms. Call of \"" + methodName + "\" is not executed.");
 			return;
 		}
-		if (target != PhotonTargets.All) return;
 		if (parameters == null) parameters = new object[0];
 		bool found = false;
 		foreach (UnityEngine.MonoBehaviour mb in GetComponents<UnityEngine.MonoBehaviour>())
@@ -35,16 +36,24 @@ public class PhotonView : UnityEngine.MonoBehaviour
 			for (Type t = mb.GetType(); t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
 			{
 				MethodInfo m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
-					x => x.Name == methodName && x.IsDefined(typeof(PunRPC), false) && x.GetParameters().Length == parameters.Length);
+					x => x.Name == methodName && x.IsDefined(typeof(PunRPC), false) && Takes(x.GetParameters(), parameters));
 				if (m != null)
 				{
-					Call(m, mb, parameters);
+					if (target == PhotonTargets.All) Call(m, mb, parameters);
 					found = true;
 					break;
 				}
 			}
 		}
-		if (!found) Debug.Log("PhotonView on \"" + gameObject.name + "\" has no method \"" + methodName + "\" marked with [PunRPC] that takes " + parameters.Length + " argument(s).");
+		if (!found) Debug.Log("PhotonView on \"" + gameObject.name + "\" has no method \"" + methodName + "\" marked with [PunRPC] that takes " + parameters.Length + " argument(s) of these types.");
+	}
+
+	static bool Takes(ParameterInfo[] ps, object[] args)
+	{
+		if (ps.Length != args.Length) return false;
+		for (int i = 0; i < ps.Length; i++)
+			if (args[i] == null ? ps[i].ParameterType.IsValueType : !ps[i].ParameterType.IsInstanceOfType(args[i])) return false;
+		return true;
 	}
 
 	// Invokes and lets the method's own exception through, not the reflection wrapper.

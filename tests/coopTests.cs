@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using Xunit;
+
+// The shop and co-op (J28, J29), from a new game on the world map.
+public class CoopTests
+{
+	const string Play = "call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;";
+
+	// Each `screen` ends with the network status line.
+	static string[] Screens(string output) { string[] p = output.Split("H_Network/RegionText"); return p.Take(p.Length - 1).ToArray(); }
+
+	[Fact]
+	public void TheShopSpendsGoldOnAnOfferShowsWhatWasBoughtAndRefusesWhenGoldIsShort()
+	{
+		using var game = new GameRun();
+		// Connected, the web script has failed (no network): the local offers stay.
+		string output = game.Play(Play + "call NEW_UI_aditional.Call_Monetization;wait 3;screen;"
+			+ "call Monetiz.Act_Monetiz_BTN 0;screen;call Monetiz.Act_Monetiz_BTN 1;screen", "--gold");
+		string[] s = Screens(output);
+		Assert.Contains("UI_monetization/ActionText: Captain's offers", s[0]);
+		Assert.Contains("ConfigPanel/GoldOutput: 10\n", s[0]);
+		// Offer 0: 10 gold for 1000 piastres.
+		Assert.Contains("-10 Gold wasted!", output);
+		Assert.Contains("UI_monetization_bougth/TowImage0/Count: +1000", s[1]);
+		Assert.Contains("ConfigPanel/GoldOutput: 0\n", s[1]);
+		Assert.Contains("ConfigPanel/PiastrOutput: 1500", s[1]);
+		// Offer 1 costs 20 gold: refused with its message, nothing granted.
+		Assert.Contains("H_Message/MsgWin/MessageText: Not enough gold.", s[2]);
+		Assert.Contains("ConfigPanel/PiastrOutput: 1500", s[2]);
+		Assert.DoesNotContain("TowImage1", s[2]);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void WithoutTheGoldSwitchTheShopStaysShut()
+	{
+		using var game = new GameRun();
+		string[] s = Screens(game.Play(Play + "call NEW_UI_aditional.Call_Monetization;screen"));
+		Assert.DoesNotContain("UI_monetization/", s[0]);
+	}
+
+	[Fact]
+	public void CoopJoinsARoomSetsItsOptionsChatsChangesRegionAndLeaves()
+	{
+		using var game = new GameRun();
+		string output = game.Play(Play + "call H_Network.Say 0;call H_Network.RoomName Abc;call H_Network.JoinOrCreate;wait 1;screen;"
+			+ "call H_Network.RoomName Harbor;call H_Network.JoinOrCreate;wait 1;screen;"
+			+ "call H_Network.Toggle_openToPublic;call H_Network.Toggle_allay;wait 1;screen;"
+			+ "call NEW_UI_aditional.ToggleChatList;call H_Network.Say 1;key Return;call H_Network.NewChatInput Land ho;key Return;screen;"
+			+ "call H_Network.ChangeRegion 1;wait 1;screen;call H_Network.BTN_JoinRandomGme;wait 1;call H_Network.LeaveRoom;wait 1;screen");
+		string[] s = Screens(output);
+		// Outside a room the quick chat is not sent, and a name of three letters joins nothing.
+		Assert.Contains("Call of \"Chat\" is not executed.", output);
+		Assert.Contains("H_Network/StatusText: Connected", s[0]);
+		Assert.DoesNotContain("JoinedTo", s[0]);
+		// The named room is joined (created, as nobody else holds it) with the local player.
+		Assert.Contains("H_Network/ANYGAME/JoinedTo: Joined: Harbor", s[1]);
+		Assert.Contains("H_Network/ANYGAME/player1_name: Anne", s[1]);
+		Assert.Contains("H_Network/NewChatText: Failed join to `Harbor` room. Trying to create it. | joined the game", s[1]);
+		Assert.Contains("H_Network/ON_allies", s[1]);
+		Assert.DoesNotContain("ON_openpublic", s[1]);
+		// The options flip.
+		Assert.Contains("H_Network/OpenPublicBtn/ON_openpublic: Open to anyone", s[2]);
+		Assert.DoesNotContain("ON_allies", s[2]);
+		// A quick phrase and a typed line (Return opens the line, Return sends it) show in the chat window.
+		Assert.Contains("H_Network/NewChatText: <color=#00BFFFFF>[Anne]</color> Follow me! | Land ho", s[3]);
+		// Another region: saved, the room left, connected again.
+		Assert.Contains("Leave Room\nDisconnected\nConnected\n", output);
+		Assert.StartsWith(": EU", output.Split("H_Network/RegionText")[5]);
+		Assert.DoesNotContain("OpenPublicBtn", s[4]);
+		// A random game is joined, then left.
+		Assert.Contains("H_Network/ANYGAME/JoinedTo: Joined: a random game", s[5]);
+		Assert.Contains("H_Network/NewChatText: joined the game | has left the game", s[5]);
+		Assert.Contains("Invoke Disconnect!\nLeave Room\n", output);
+		Assert.DoesNotContain("Exception", output);
+		// The next start loads the region and the options.
+		string next = game.Play("screen");
+		Assert.Contains("H_Network/RegionText: EU", next);
+		Assert.DoesNotContain("ON_allies", next);
+	}
+
+	[Fact]
+	public void InARoomTheShipSyncOfAFightFindsItsReceivers()
+	{
+		using var game = new GameRun();
+		// The patrol's fight on the map, fought in the open world, while in a room: our ship's and the patrol's state
+		// go out to the other players every sync period, each call matched against its [PunRPC] receiver.
+		string output = game.Play(Play + "call H_Network.RoomName Harbor;call H_Network.JoinOrCreate;wait 1;"
+			+ "mouse 1350 540 down;mouse 1350 540 up;wait 8;call Events.FightBarAct 0;wait 6;screen");
+		string[] s = Screens(output);
+		Assert.Contains("H_Network/ANYGAME/JoinedTo: Joined: Harbor", s[0]);
+		Assert.Contains("NewControlling/SelectedAmunText", s[0]);
+		Assert.DoesNotContain("has no method", output);
+		Assert.DoesNotContain("Exception", output);
+	}
+}
