@@ -172,6 +172,7 @@ public static class SceneBuilder
 		Scene_towns.Build(config, ui, core, repair);
 		Scene_monsters.Build(n => byName[n], events, location, core);
 		Scene_boarding.Build(control);
+		Scene_coop.Build(ui, bought, network);
 		foreach (GameObject g in awakeOrder)
 			foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Autofill.Fill(mb);
 		Scene_map.Build(awakeOrder);
