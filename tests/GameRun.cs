@@ -23,6 +23,7 @@ public sealed class GameRun : IDisposable
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 		foreach (string o in options) start.ArgumentList.Add(o);
 		start.Environment["PLAYERPREFS_PATH"] = Prefs;
+		start.Environment["RANDOM_SEED"] = "7";
 		using Process p = Process.Start(start);
 		var error = p.StandardError.ReadToEndAsync();
 		var output = p.StandardOutput.ReadToEndAsync();

@@ -3,7 +3,8 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static readonly System.Random rng = new System.Random();
+		// Seeded like Unity (differently each run) unless the RANDOM_SEED setting fixes the sequence, as the tests do.
+		static readonly System.Random rng = int.TryParse(System.Environment.GetEnvironmentVariable("RANDOM_SEED"), out int seed) ? new System.Random(seed) : new System.Random();
 
 		// Int range: max is excluded; with min > max the result lies in (max, min], as in Unity; min == max gives min.
 		public static int Range(int min, int max)
