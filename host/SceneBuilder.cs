@@ -165,6 +165,7 @@ public static class SceneBuilder
 		Autofill.Sizes["Trum_managment_new.Market_Categories"] = 11;
 		Autofill.Sizes["Monetiz.MonetizBtn"] = 15;
 		BuildPrefabs(core, lootLoad, ships, eventLoader, map);
+		Scene_combat.Build(config, network, control, settings, ui);
 
 		foreach (GameObject g in awakeOrder)
 			foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Autofill.Fill(mb);
