@@ -84,3 +84,33 @@ public class GoodsRules
 		File.Delete(PlayerPrefs.FilePath);
 	}
 }
+
+public class TargetingRules
+{
+	[Fact]
+	public void ASideCueListsTheEnemyInsideItsConeNearestFirstAndNotTheOneOutside()
+	{
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-aim-" + System.Guid.NewGuid().ToString("N"));
+		SceneBuilder.Build();
+		Ship me = T_Core.MyShip;
+		Telegraph left = me.Telegraph_LEFT, right = me.Telegraph_RIGHT;
+		Engine.Step(0.02f);
+		Vector3 side = left.transform.rotation * Vector3.forward;
+		Vector3 Spot(float d) => me.transform.position + side * (left.Radius * d);
+		Ship Spawn(Vector3 at)
+		{
+			T_Core.MySelf.InitShipAsPlayer(0, 0, 0, 6, at.x, at.z, 0f, false, true, 0f, false);
+			return T_Core.LastSpounedShip;
+		}
+		Ship far = Spawn(Spot(0.8f)), near = Spawn(Spot(0.3f)), beyond = Spawn(Spot(1.5f));
+		Ship.RecalcShipList();
+		Engine.Step(0.02f);
+		Assert.Same(near, left.MyTargets[0]);
+		Assert.Same(far, left.MyTargets[1]);
+		Assert.Equal(0, left.MyTargZone[0]);
+		Assert.Equal(2, left.MyTargZone[1]);
+		Assert.DoesNotContain(beyond, left.MyTargets);
+		Assert.DoesNotContain(near, right.MyTargets);
+		File.Delete(PlayerPrefs.FilePath);
+	}
+}
