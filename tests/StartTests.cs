@@ -7,7 +7,7 @@ public class StartTests
 	{
 		using var game = new GameRun();
 		string output = game.Play("screen");
-		Assert.Contains("data: goods 50, loot lists 4, start items 15, ships 6", output);
+		Assert.Contains("data: goods 51, loot lists 4, start items 16, ships 6", output);
 		Assert.Contains("shop offers 5", output);
 		Assert.Contains("Profile/", output);
 		Assert.DoesNotContain("H_Menu/Menu/", output);

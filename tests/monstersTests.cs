@@ -60,6 +60,27 @@ public class MonsterTests
 			+ "key K;key K;key K;key K;key K;key K;key K;wait 30;key J;call Journal.ShowTab 4;screen", "--cheats");
 		Assert.Contains("Stat_Kills_Monstr: 1 |", serpent);
 	}
+
+	[Fact]
+	public void TheOctopusArtefactRisesBesideTheNearEnemyAndStrikesIt()
+	{
+		using var game = new GameRun();
+		// The start kit's octopus waits in the hold (the sloop has one artefact slot): in the harbour it takes the shield's place.
+		string equip = "call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;call ConfigPanel.CallEquipment;call EquipSlot_new[24].ClickME;"
+			+ "call PredlogItem[0].ClickOnMe;call ConfigPanel.Click_Change_or_Equip;screen;call ConfigPanel.Call_BACK;key M;wait 3;";
+		// The patrol closes in; key 1 finds it too far until it is near, then the octopus costs 40 energy and cools down 20 s.
+		string cast = string.Concat(System.Linq.Enumerable.Repeat("key Alpha1;wait 1;", 10));
+		string scan = string.Concat(System.Linq.Enumerable.Repeat("wait 0.1;", 70));
+		string output = game.Play(Play + equip + "mouse 1350 540 down;mouse 1350 540 up;wait 10;call Events.FightBarAct 0;" + cast
+			+ "screen;call NewControlling.Zoom_Btn_Act;" + scan + "screen");
+		Assert.Contains("ConfigPanel/DescribeParam_1: 40  | 100 % | +20.0  s |", output);
+		Assert.Contains("H_Notify/Notify0/Text: Too far", output);
+		Assert.Contains("sound: SinkinSound", output);
+		Assert.Contains("NewControlling/Artefact_reload_culldown0: 17", output);
+		// The strike: 40 sails, 30 crew and 40 hull less the sloop's defence.
+		Assert.Contains("UI_Zoom/InfoText: Dominion sloop | Dominion |  | sails HP 110 | crew HP 31 | hull HP 162 | ", output);
+		Assert.DoesNotContain("Exception", output);
+	}
 }
 
 // The hour's weather and light (Events.SetWeather) on the scene the host builds.
