@@ -4441,9 +4441,8 @@ public class ConfigPanel : MonoBehaviour
             if (!Found)
             {
                 {
-                    // A negative where picks the hold message, and any other value picks the
-                    // storage message.
-                    if(where < 0)
+                    // The hold (where 0) gets the hold message, a town's storage the storage message.
+                    if(where == 0)
                     {
                         H_Notify.AddNotify(H_Notify.singletone.Overload, 5.0f, false, H_Localization.GetTextLang("trum_no_place", string.Empty), false, false, false);
 

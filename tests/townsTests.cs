@@ -148,4 +148,43 @@ public class TownTests
 		Assert.Contains("ConfigPanel/GoldOutput: 9", s[4]);
 		Assert.Contains("UI_InfoBar/out_HP_case: 403", s[4]);
 	}
+
+	const string BuyCannon = "call ConfigPanel.Show_MARKET_TOWAR 2;call PredlogItem[0].ClickOnMe;call ConfigPanel.BUY_DEFAULT;call ConfigPanel.Universal_Counter_OK;";
+
+	[Fact]
+	public void AHullOrFlagIsHeldOnceAndCannonsFillOnlyTheHullsCannonSlots()
+	{
+		using var game = new GameRun();
+		// A saved game: the brig as hull (two cannon slots, one cannon fitted) and a doubled Jolly Roger.
+		Saved(game, "i playeruntTw0 1", "i playeruntCo7 2", "i playerpiastr 5000");
+		string output = game.Play(ToSea + "call ConfigPanel.Call_Trum_Store_Storage;call ConfigPanel.Show_MARKET_TOWAR 18;screen;"
+			+ "call ConfigPanel.Show_TRUMED_TOWAR 20;screen;" + BuyCannon + BuyCannon + "call ConfigPanel.Show_TRUMED_TOWAR 2;screen;"
+			+ "call ConfigPanel.Call_BACK;call ConfigPanel.CallEquipment;screen");
+		string[] s = Screens(output);
+		Assert.DoesNotContain("ItemPredlog", s[1]);                   // the harbour's brig is not offered to its owner
+		Assert.Single(s[2].Split('\n'), l => l.Contains("ItemPredlog(Clone)/Count:  ")); // one flag on loading, not two
+		Assert.Contains("ConfigPanel/PiastrOutput: 3800", s[3]);
+		Assert.Single(s[3].Split('\n'), l => l.Contains("ItemPredlog(Clone)/Count:  ")); // the second one bought stays spare
+		Assert.Contains("ConfigPanel/___info_SHIP_shootCount: 14", s[4]); // the first one fills the brig's second slot
+	}
+
+	[Fact]
+	public void AFullHoldIsOverloadedAndANewStackPastTheLastFreeOneIsRefusedWithTheHoldsMessage()
+	{
+		using var game = new GameRun();
+		// A saved game: 149 rum in the hold (99.85 of 100) and every other stack entry taken by medicine stored
+		// in this town, as rounds of buying one and storing all leave it.
+		Saved(game, new[] { "i playeruntTw15 43", "i playeruntCo15 149" }.Concat(Enumerable.Range(16, 984)
+			.SelectMany(n => new[] { $"i playeruntTw{n} 41", $"i playeruntWe{n} 1", $"i playeruntCo{n} 1" })).ToArray());
+		string output = game.Play(ToSea + "call ConfigPanel.Call_Trum_Store_Storage;"
+			+ "call ConfigPanel.Show_MARKET_TOWAR 7;call PredlogItem[1].ClickOnMe;call ConfigPanel.BUY_DEFAULT;call ConfigPanel.Universal_Counter_OK;screen;"
+			+ "call ConfigPanel.Show_MARKET_TOWAR 3;call PredlogItem[2].ClickOnMe;call ConfigPanel.BUY_DEFAULT;call ConfigPanel.Universal_ProgBar 10;call ConfigPanel.Universal_Counter_OK;"
+			+ "call ConfigPanel.Show_TRUMED_TOWAR 3;screen");
+		string[] s = output.Split("sound: BuySound");
+		Assert.Contains("ConfigPanel/___info_Tov_Gruzopod: 100<color=#665544>.35 </color>/ 100", s[1]); // one rum more, into its stack
+		Assert.Contains("H_Notify/Notify0/Text: Overloaded", s[1]);
+		Assert.DoesNotContain("No room", s[1]);
+		Assert.Contains("H_Notify/Notify1/Text: No room in the hold", s[2]); // grape shot would need a new stack
+		Assert.Equal(2, s[2].Split("ItemPredlog(Clone)").Length - 1);     // iron and chain shot only
+	}
 }
