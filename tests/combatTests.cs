@@ -13,7 +13,8 @@ public class CombatTests
 	public void SailKeysTurnAndClickToSailMoveTheShip()
 	{
 		using var game = new GameRun();
-		string output = game.Play(Named + "call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;screen;wait 5;screen;"
+		// Off east first: the ship starts in the free harbour, and the Leviathan's deep lies near it.
+		string output = game.Play(Named + "mouse 1350 540 down;mouse 1350 540 up;wait 3;call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;screen;wait 5;screen;"
 			+ "key W;key W;wait 20;key J;call Journal.ShowTab 4;screen;call Journal.Close_Journal;"
 			+ "key S;key S;wait 15;screen;call NewControlling.setLeft_touch True;wait 15;call NewControlling.setLeft_touch False;screen;"
 			+ "call H_Settings.SetMouseSwim;mouse 960 1000 down;mouse 960 1000 up;wait 20;call NEW_UI_aditional.Call_Journal;screen");
@@ -39,9 +40,9 @@ public class CombatTests
 		string output = game.Play(Named + "mouse 1350 540 down;mouse 1350 540 up;wait 10;screen;call Events.FightBarAct 0;wait 2;key S;key S;"
 			+ "call NewControlling.OpenList;screen;call NewControlling.SelectAmunitionSlot 0;"
 			+ "call NewControlling.RotateTelegraph_DECREASE True;wait 1;call NewControlling.RotateTelegraph_DECREASE False;screen;"
-			+ fire + "screen;call NEW_UI_aditional.Call_Journal;call Journal.ShowTab 4;screen");
+			+ fire + "screen;call NEW_UI_aditional.Call_Journal;call Journal.ShowTab 4;screen;call Journal.ShowTab 2;screen");
 		string[] s = output.Split("UI_InfoBar/label");
-		string end = s[^2];
+		string end = s[^3];
 		Assert.Contains("Events/FightBARs/FightBAR0/Title: Dominion patrol", s[0]);
 		// The ammo list offers the chain shot beside the loaded iron balls; choosing it loads it.
 		Assert.Equal("100", Line(s[1], "NewControlling/AmunList_text0"));
@@ -54,6 +55,6 @@ public class CombatTests
 		int fired = Stat(end, "Stat_Canonballs");
 		Assert.True(fired > 0 && fired % 8 == 0, end);
 		Assert.InRange(100 - left, fired - 7 * (fired / 8), fired);
-		Assert.Contains("Chain shot x" + left, end);
+		Assert.Contains("| Chain shot x" + left + " |", s[^2]);
 	}
 }

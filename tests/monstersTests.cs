@@ -54,10 +54,11 @@ public class MonsterTests
 		Assert.Equal(460, hp[0]);
 		Assert.True(hp[1] <= 460 - 100, "the strikes: " + hp[1]);
 
-		// The serpent's reef at map (0, -0.2): sunk (cheat K), it goes down and pays as a monster kill.
+		// The serpent's reef at map (0, -0.2): sunk (cheat K), it goes down and pays as a monster kill (read before
+		// the Dominion patrol sails up and the fight hides the journal's button).
 		using var game3 = new GameRun();
 		string serpent = game3.Play(Play + "mouse 960 487.31 down;mouse 960 487.31 up;wait 11;" + OpenWorld + "wait 8;"
-			+ "key K;key K;key K;key K;key K;key K;key K;wait 30;key J;call Journal.ShowTab 4;screen", "--cheats");
+			+ "key K;key K;key K;key K;key K;key K;key K;wait 15;key J;call Journal.ShowTab 4;screen", "--cheats");
 		Assert.Contains("Stat_Kills_Monstr: 1 |", serpent);
 	}
 }
