@@ -561,10 +561,10 @@ public partial class Ship : MonoBehaviour
 							NearestEnemyShip = null;
 						
 						// With no living target, the nearest ship is searched over an effectively
-						// unlimited range. ProximityToEnemy then holds whatever distance that
-						// search left.
+						// unlimited range; a kept target's distance is measured anew.
 						if(NearestEnemyShip == null)
 						 { FindNearesShip(true, 1111111f, false, false); }
+						else NearestEnemyShip_dst = H_math.FindDistance2D_opt(new Vector2(MyTransform.position.x, MyTransform.position.z), new Vector2(NearestEnemyShip.transform.position.x, NearestEnemyShip.transform.position.z));
 							ProximityToEnemy = NearestEnemyShip_dst;
 						
 						bool AIescape = false;

@@ -56,5 +56,28 @@ public class CombatTests
 		Assert.True(fired > 0 && fired % 8 == 0, end);
 		Assert.InRange(100 - left, fired - 7 * (fired / 8), fired);
 		Assert.Contains("| Chain shot x" + left + " |", s[^2]);
+		// The patrol turned on the player and fired back.
+		Assert.True(int.Parse(Line(s[^2], "UI_InfoBar/out_HP_case").Split(' ')[0]) < 460, s[^2]);
+	}
+
+	[Fact]
+	public void BroadsidesSinkThePatrolWhichPaysItsLootReputationAndKillCount()
+	{
+		using var game = new GameRun();
+		string fire = "";
+		for (int i = 0; i < 190; i++) fire += "wait 1;key Space;";
+		// The patrol met on the way east; at anchor, the helm held left swings the broadsides round onto it as it circles.
+		string output = game.Play(Named + "mouse 1350 540 down;mouse 1350 540 up;wait 10;call Events.FightBarAct 0;wait 2;key S;key S;"
+			+ "call NewControlling.setLeft_touch True;" + fire + "call NewControlling.setLeft_touch False;screen;call NewControlling.PickUP;wait 1;screen;"
+			+ "key J;call Journal.ShowTab 4;screen;call Journal.ShowTab 3;screen");
+		string[] s = output.Split("UI_InfoBar/label");
+		// Sunk, it left its loot: picking it up pays piastres, which the journal counts with the kill.
+		int before = int.Parse(Line(s[0], "ConfigPanel/PiastrOutput")), after = int.Parse(Line(s[1], "ConfigPanel/PiastrOutput"));
+		Assert.True(after > before, s[1]);
+		Assert.Equal(1, Stat(s[2], "Stat_Kills"));
+		Assert.Equal(after - before, Stat(s[2], "Stat_SummarGold"));
+		// The Dominion (-500 from the start) likes the player less, the player's own pirates more.
+		Assert.Contains("Pirates: +10 Neutral", s[3]);
+		Assert.Contains("Dominion: -520 Enemy", s[3]);
 	}
 }
