@@ -174,7 +174,7 @@ public class TownTests
 		using var game = new GameRun();
 		// A saved game: 149 rum in the hold (99.85 of 100) and every other stack entry taken by medicine stored
 		// in this town, as rounds of buying one and storing all leave it.
-		Saved(game, new[] { "i playeruntTw15 43", "i playeruntCo15 149" }.Concat(Enumerable.Range(16, 984)
+		Saved(game, new[] { "i playeruntTw16 43", "i playeruntCo16 149" }.Concat(Enumerable.Range(17, 983)
 			.SelectMany(n => new[] { $"i playeruntTw{n} 41", $"i playeruntWe{n} 1", $"i playeruntCo{n} 1" })).ToArray());
 		string output = game.Play(ToSea + "call ConfigPanel.Call_Trum_Store_Storage;"
 			+ "call ConfigPanel.Show_MARKET_TOWAR 7;call PredlogItem[1].ClickOnMe;call ConfigPanel.BUY_DEFAULT;call ConfigPanel.Universal_Counter_OK;screen;"
