@@ -18,9 +18,6 @@ public static class Scene_combat
 		config.BackBtn.SetActive(false);
 		network.NewChatInput = Autofill.Child<InputField>(network.gameObject, "NewChatInput");
 		network.NewChatInput.gameObject.SetActive(false);
-		// The boarding result window opens only after a boarding; while open it holds the sails.
-		control.BoardingResult = Autofill.Child<Transform>(control.gameObject, "BoardingResult").gameObject;
-		control.BoardingResult.SetActive(false);
 		// The ammunition list opens from the ammo button.
 		control.AmunList_group = Autofill.Child<Transform>(control.gameObject, "AmunList_group").gameObject;
 		control.AmunList_group.SetActive(false);

@@ -5,53 +5,63 @@ using Xunit;
 
 public class BoardingTests
 {
-	// From the map, the patrol's fight bar; in the open world, holding the right-turn button brings the ship alongside.
-	const string ToBoarding = "call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;mouse 1200 700 down;mouse 1200 700 up;wait 10;"
-		+ "call Events.FightBarAct 0;wait 1;call NewControlling.setRight_touch True;wait 4;call NewControlling.setRight_touch False;wait 20;";
+	// The east route meets the patrol's fight bar; in the open world the patrol comes up ahead on the right.
+	public const string ToPatrol = "call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;mouse 1350 540 down;mouse 1350 540 up;wait 10;"
+		+ "call Events.FightBarAct 0;wait 1;";
 
 	[Fact]
-	public void ShipsAlongsideBoardAndTheCrewsFightUntilOneSideIsGone()
+	public void ShipsAlongsideBoardTheCrewsFightAndTheWinPaysTheChosenReward()
 	{
 		using var game = new GameRun();
-		string fly = "call NewControlling.AbordFlyBTN_ACT;wait 5;";
-		string output = game.Play(ToBoarding + "screen;" + fly + fly + "screen;wait 600;screen;call NewControlling.AfterBoardRepair;screen");
-		string[] screens = output.Split("H_Network/RegionText");
-		// The boarding starts: the hint, and the 8 boarders beyond the deck's 4 slots as reinforcements.
-		Assert.Contains("Abordage_Hint/HintText: Boarding! | Click an enemy sailor", screens[0]);
-		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 4", screens[0]);
-		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 2", screens[1]);
+		string fly = "call NewControlling.AbordFlyBTN_ACT;";
+		// Holding the right-turn button 5 s brings the ship alongside.
+		string output = game.Play(ToPatrol + "call NewControlling.setRight_touch True;wait 5;call NewControlling.setRight_touch False;wait 11;screen;" + fly + fly + "screen;" + fly + fly + "screen;wait 140;screen;"
+			+ "call NewControlling.AfterBoardTeam;screen;call NEW_UI_aditional.Call_Journal;call Journal.ShowTab 4;screen");
+		string[] s = output.Split("H_Network/RegionText");
 		Assert.DoesNotContain("Exception", output);
-		if (screens[2].Contains("NewControlling/BoardingResult/"))
-		{
-			// A win: the result panel with the trophy goal for this hull (a sloop, as the player's own); the repair pays and closes it.
-			Assert.DoesNotContain("Abordage_Hint", screens[2]);
-			Assert.Contains("BoardingResult/TrophyShipTextCount: Trophy ship: | 3 more boardings needed", screens[2]);
-			Assert.DoesNotContain("BoardingResult", screens[3]);
-			Assert.Contains("UI_InfoBar/out_HP_case: 460", screens[3]);
-			Assert.Matches(@"H_Notify/Notify\d/Text: \+[1-2]\d\d ", screens[3]);
-		}
-		else
-		{
-			// A loss: the crew is gone, the ship taken, the player wakes in port.
-			Assert.DoesNotContain("Abordage_Hint", screens[2]);
-			Assert.Contains("MsgWin/MessageText: Your ship is lost.", screens[2]);
-		}
+		// The boarding starts: the hint, and the 8 boarding crew beyond the deck's 4 slots as 4 boarders to send.
+		Assert.Contains("Abordage_Hint/HintText: Boarding! | Click an enemy sailor", s[0]);
+		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 4", s[0]);
+		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 2", s[1]);
+		Assert.DoesNotContain("Abordage_FlyBtn", s[2]);
+		// With all four sent the enemy's crew falls: the result panel, with the trophy goal for the patrol's hull.
+		Assert.DoesNotContain("Abordage_Hint", s[3]);
+		Assert.Contains("BoardingResult/AfterBoardRepair", s[3]);
+		Assert.Contains("BoardingResult/TrophyShipTextCount: Trophy ship: | 5 more boardings needed", s[3]);
+		Assert.Contains("BoardingResult/CountToTrophy: 0/5", s[3]);
+		// The crew reward hires sailors up to the ship's crew size, pays piastres and the enemy's ammunition, closes the panel.
+		Assert.DoesNotContain("BoardingResult", s[4]);
+		Assert.Matches(@"Notify\d/Text: \+1\n", s[4]);
+		Assert.Matches(@"H_Notify/Notify\d/Text: \+[1-2]\d\d ", s[4]);
+		Assert.Contains("Stat_Abordaged: 1 | Stat_Abordaged_fail: 0", s[5]);
 	}
 }
 
-// The end of a boarding (Boarding.FixedUpdate), played in-process up to the fight, then one side's fighters cut down.
+// The end of a boarding (Boarding.FixedUpdate), played in-process up to the fight, then one side's fighters cut down;
+// a win's result buttons pay their rewards.
 public class BoardingEndRule
 {
 	static Ship Board(string prefs)
 	{
+		File.Delete(prefs);
 		PlayerPrefs.FilePath = prefs;
 		SceneBuilder.Build();
-		foreach (string line in (
-			"call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;mouse 1200 700 down;mouse 1200 700 up;wait 10;"
-			+ "call Events.FightBarAct 0;wait 1;call NewControlling.setRight_touch True;wait 4;call NewControlling.setRight_touch False;wait 20").Split(';'))
-			Commands.Run(line, TextWriter.Null);
-		Assert.NotNull(T_Core.MyShip.UnderAbordage);
-		return T_Core.MyShip;
+		foreach (string line in BoardingTests.ToPatrol.Split(';')) Commands.Run(line, TextWriter.Null);
+		// Steered as a player would: the turn button held toward the patrol until the ships are alongside.
+		Ship me = T_Core.MyShip, enemy = null;
+		foreach (GameObject g in Ship.ShipsArray) if (g != me.gameObject) enemy = g.GetComponent<Ship>();
+		for (int i = 0; i < 120 && me.UnderAbordage == null; i++)
+		{
+			Vector3 to = enemy.transform.position - me.transform.position;
+			bool right = me.transform.forward.x * to.z - me.transform.forward.z * to.x > 0;
+			NewControlling.singletone.setRight_touch(right);
+			NewControlling.singletone.setLeft_touch(!right);
+			Engine.Frames(15);
+		}
+		NewControlling.singletone.setRight_touch(false);
+		NewControlling.singletone.setLeft_touch(false);
+		Assert.NotNull(me.UnderAbordage);
+		return me;
 	}
 
 	static void CutDown(Boarding b, int from, int to)
@@ -59,19 +69,44 @@ public class BoardingEndRule
 		for (int i = from; i < to; i++) b._CrewAsCrew[i].HPmul20 = 0;
 	}
 
+	// Every fighter gone on both sides: a win, the enemy's crew is taken and the result panel shows.
+	static Ship Win(string prefs)
+	{
+		Ship me = Board(prefs);
+		Ship enemy = me.UnderAbordage;
+		int fails = Journal.Stat_Abordaged_fail, wins = Journal.Stat_Abordaged;
+		CutDown(me.BoardingMAIN, 0, me.BoardingMAIN._Crew.Length);
+		CutDown(enemy.BoardingMAIN, 0, enemy.BoardingMAIN._Crew.Length);
+		Engine.Frames(2);
+		Assert.Equal(wins + 1, Journal.Stat_Abordaged);
+		Assert.Equal(fails, Journal.Stat_Abordaged_fail);
+		Assert.Equal(0, enemy.team_HP.Get());
+		Assert.True(me.team_HP.Get() > 0);
+		Assert.Null(me.UnderAbordage);
+		Assert.Same(enemy, NewControlling.singletone.WasUnderBoarding);
+		Assert.True(NewControlling.singletone.BoardingResult.activeSelf);
+		return me;
+	}
+
 	[Fact]
-	public void TheSideWithNoFightersLeftLosesAndBothGoneCountsAsAWin()
+	public void TheSideWithNoFightersLeftLosesABothGoneWinShowsTheRewards()
 	{
 		string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 		try
 		{
-			// Only the player's fighters gone (own deck and boarders on the enemy's deck): a loss.
+			// A boarder whose defender falls during the swing lands to shoot, not to a sword fight with no one.
 			Ship me = Board(prefs);
 			Ship enemy = me.UnderAbordage;
+			NewControlling.singletone.AbordFlyBTN_ACT();
+			enemy.BoardingMAIN._CrewAsCrew[0].GetDamage(1000);
+			Engine.Frames(90);
+			Assert.False(enemy.BoardingMAIN._CrewAsCrew[enemy.BoardingMAIN.HalfCrew].SwordFight);
+
+			// Only the player's fighters gone (own deck and boarders on the enemy's deck): a loss.
 			int fails = Journal.Stat_Abordaged_fail, wins = Journal.Stat_Abordaged;
 			CutDown(me.BoardingMAIN, 0, me.BoardingMAIN.HalfCrew);
 			CutDown(enemy.BoardingMAIN, enemy.BoardingMAIN.HalfCrew, enemy.BoardingMAIN._Crew.Length);
-			Engine.Step(1f / 60f);
+			Engine.Frames(2);
 			Assert.Equal(0, me.team_HP.Get());
 			Assert.Equal(fails + 1, Journal.Stat_Abordaged_fail);
 			Assert.Equal(wins, Journal.Stat_Abordaged);
@@ -79,21 +114,29 @@ public class BoardingEndRule
 			Assert.Null(enemy.UnderAbordage);
 			Assert.False(NewControlling.singletone.BoardingResult.activeSelf);
 
-			// Every fighter gone on both sides: a win, the enemy's crew is taken and the result panel shows.
-			File.Delete(prefs);
-			me = Board(prefs);
-			enemy = me.UnderAbordage;
-			fails = Journal.Stat_Abordaged_fail;
-			wins = Journal.Stat_Abordaged;
-			CutDown(me.BoardingMAIN, 0, me.BoardingMAIN._Crew.Length);
-			CutDown(enemy.BoardingMAIN, 0, enemy.BoardingMAIN._Crew.Length);
-			Engine.Step(1f / 60f);
-			Assert.Equal(wins + 1, Journal.Stat_Abordaged);
-			Assert.Equal(fails, Journal.Stat_Abordaged_fail);
-			Assert.Equal(0, enemy.team_HP.Get());
-			Assert.True(me.team_HP.Get() > 0);
-			Assert.True(NewControlling.singletone.BoardingResult.activeSelf);
-			Assert.Null(me.UnderAbordage);
+			// A win: the repair mends hull and sails, pays 100-299 piastres and leaves the taken ship with one sailor.
+			me = Win(prefs);
+			enemy = NewControlling.singletone.WasUnderBoarding;
+			int piastres = ConfigPanel.Piastr.Get();
+			Assert.True(me.case_HP.Get() < me.Max_HP_case.Get());
+			NewControlling.singletone.AfterBoardRepair();
+			Assert.Equal(me.Max_HP_case.Get(), me.case_HP.Get());
+			Assert.Equal(me.Max_HP_parus.Get(), me.parus_HP.Get());
+			Assert.InRange(ConfigPanel.Piastr.Get() - piastres, 100, 299);
+			Assert.Equal(1, enemy.team_HP.Get());
+			Assert.False(NewControlling.singletone.BoardingResult.activeSelf);
+
+			// The trophy: a patrol brig won for the fifth time brings its hull into the hold.
+			me = Win(prefs);
+			Tovar brig = ConfigPanel.Singleton.TowarsList.GetChild(1).GetComponent<Tovar>();
+			Assert.Equal("ship_brig", brig._ID);
+			H_Core.SAVE_Zerg_int("recTroph2", 4);
+			NewControlling.singletone.AfterBoarTrophyShip();
+			Assert.Equal(1, ConfigPanel.GetTowarCountUNIVERSAL(brig._SysIndex));
+			int captures = 0;
+			H_Core.LOAD_Zerg_int("recTroph2", ref captures, 0);
+			Assert.Equal(5, captures);
+			Assert.False(NewControlling.singletone.BoardingResult.activeSelf);
 		}
 		finally { File.Delete(prefs); PlayerPrefs.FilePath = null; }
 	}
