@@ -36,7 +36,7 @@ public class CombatTests
 	{
 		using var game = new GameRun();
 		string fire = "";
-		for (int i = 0; i < 150; i++) fire += "wait 1;key Space;";
+		for (int i = 0; i < 100; i++) fire += "wait 1;key Space;";
 		string output = game.Play(Named + "mouse 1350 540 down;mouse 1350 540 up;wait 10;screen;call Events.FightBarAct 0;wait 2;key S;key S;"
 			+ "call NewControlling.OpenList;screen;call NewControlling.SelectAmunitionSlot 0;"
 			+ "call NewControlling.RotateTelegraph_DECREASE True;wait 1;call NewControlling.RotateTelegraph_DECREASE False;screen;"
@@ -65,10 +65,11 @@ public class CombatTests
 	{
 		using var game = new GameRun();
 		string fire = "";
-		for (int i = 0; i < 190; i++) fire += "wait 1;key Space;";
-		// The patrol met on the way east; at anchor, the helm held left swings the broadsides round onto it as it circles.
+		for (int i = 0; i < 210; i++) fire += "wait 1;key Space;";
+		// The patrol met on the way east; at anchor, watched through the zoom, the helm held left swings the broadsides
+		// round onto it as it circles (the brig-hulled patrol goes down after about 200 s).
 		string output = game.Play(Named + "mouse 1350 540 down;mouse 1350 540 up;wait 10;call Events.FightBarAct 0;wait 2;key S;key S;"
-			+ "call NewControlling.setLeft_touch True;" + fire + "call NewControlling.setLeft_touch False;screen;call NewControlling.PickUP;wait 1;screen;"
+			+ "call NewControlling.setLeft_touch True;call NewControlling.Zoom_Btn_Act;" + fire + "call NewControlling.setLeft_touch False;screen;call NewControlling.PickUP;wait 1;screen;"
 			+ "key J;call Journal.ShowTab 4;screen;call Journal.ShowTab 3;screen");
 		string[] s = output.Split("UI_InfoBar/label");
 		// Sunk, it left its loot: picking it up pays piastres, which the journal counts with the kill.

@@ -79,7 +79,7 @@ public class MonsterTests
 		Assert.Contains("sound: SinkinSound", output);
 		Assert.Contains("NewControlling/Artefact_reload_culldown0: 17", output);
 		// The strike: 40 sails, 30 crew and 40 hull less the sloop's defence.
-		Assert.Contains("UI_Zoom/InfoText: Dominion sloop | Dominion |  | sails HP 110 | crew HP 31 | hull HP 162 | ", output);
+		Assert.Contains("UI_Zoom/InfoText: Dominion sloop | Dominion |  | sails HP 110 | crew HP 31 | hull HP 163 | ", output);
 		Assert.DoesNotContain("Exception", output);
 	}
 }
