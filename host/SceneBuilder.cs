@@ -166,8 +166,8 @@ public static class SceneBuilder
 		Autofill.Sizes["Monetiz.MonetizBtn"] = 15;
 		BuildPrefabs(core, lootLoad, ships, eventLoader, map);
 		Scene_settings.Build();
-		Scene_loot.Build(control, config, network);
-		Scene_events.Build(journal, resultWin, ui, control);
+		Scene_loot.Build(control);
+		Scene_events.Build(journal, resultWin);
 		Scene_crew.Build(team, qwest, config);
 		Scene_towns.Build(config, ui, core, repair);
 		Scene_monsters.Build(n => byName[n], events, location, core);

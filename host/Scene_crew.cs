@@ -7,15 +7,6 @@ public static class Scene_crew
 {
 	public static void Build(Team_managment_new team, QWEST_window qwest, ConfigPanel config)
 	{
-		// The town's price badge: the offer text inside its own Image (ShowMap and TownPanel hide its parent).
-		if (config.OffersOutput == null)
-			config.OffersOutput = Autofill.Child<Text>(Autofill.Child<Image>(config.gameObject, "Offers").gameObject, "OffersOutput");
-		// The town's count of quests to take: child 0 its number (ConfigPanel.CountAvailableQwests).
-		if (config.AvailableQwestsCounter == null)
-		{
-			config.AvailableQwestsCounter = (GameObject)Autofill.Make(typeof(GameObject), "AvailableQwestsCounter", config.transform);
-			Autofill.Child<Text>(config.AvailableQwestsCounter, "Count");
-		}
 		// The panel slides by its RectTransform (Team_managment_new:257, ConfigPanel:1915).
 		if (!(team.transform is RectTransform)) team.gameObject.AddComponent<RectTransform>();
 		// Icons: hire slots P2..P4, tavern rest A2..A5, ranks 1..5 of wounded, sails, boarding, cannon.
