@@ -21,11 +21,18 @@ public static class Scene_coop
 			Autofill.Child<Text>(Autofill.Child<Transform>(ui.UI_chat_list, "Phrase" + i).gameObject, "Text").text = H_Localization.GetTextLang("chat_" + i);
 		ui.UI_chat_list.SetActive(false);
 
+		// The inspector's numbers: three players (the panel's three names), the ship state sent each second and the
+		// boarding and hull state twice a second (the receivers glide over 0.5 s), a reconnection try each second.
+		network.Room_Players_Max = 3;
+		network.SendDataFrequency1 = 1f;
+		network.SendDataFrequency2 = 0.5f;
+		network.ReconectrFrequencySec = 1f;
 		network.ANYGAME = Autofill.Child<Transform>(network.gameObject, "ANYGAME").gameObject;
 		network.JoinedTo = Autofill.Child<Text>(network.ANYGAME, "JoinedTo");
 		network.player1_name = Autofill.Child<Text>(network.ANYGAME, "player1_name");
 		network.player2_name = Autofill.Child<Text>(network.ANYGAME, "player2_name");
 		network.player3_name = Autofill.Child<Text>(network.ANYGAME, "player3_name");
+		network.player2_name.text = network.player3_name.text = "-";
 		network.OpenPublicBtn = Autofill.Child<Transform>(network.gameObject, "OpenPublicBtn").gameObject;
 		network.ON_openpublic = Autofill.Child<Text>(network.OpenPublicBtn, "ON_openpublic").gameObject;
 		network.ON_openpublic.GetComponent<Text>().text = H_Localization.GetTextLang("mul_open");

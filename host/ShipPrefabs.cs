@@ -171,6 +171,8 @@ public static class ShipPrefabs
 
 		s.BoardingMAIN = BuildBoarding(visual, s);
 
+		// The equipment screen's close-ups (EquipSlot_new.ClickME): 8 the nose, 9 the herb, 10 flag and fraction, 11 colour and decor.
+		Autofill.Sizes["Ship.LeftRightDamageCamera"] = 12;
 		Autofill.Fill(s);
 		// References the ship fills in while it plays stay empty: their placeholders go again.
 		foreach (GameObject o in s.ArtefactGO) Object.DestroyImmediate(o);

@@ -1,8 +1,7 @@
 // Stand-in for Photon PUN (PhotonView, PhotonTargets, PunRPC): not Photon itself, written from what src/ calls.
 // RPC runs the [PunRPC] method by name on the MonoBehaviours of the view's GameObject when the targets include the
-// local player; as in PUN, nothing runs outside a room, and nobody else is ever here to receive "Others": such a call
-// is only matched against the receivers the other players' copy of this view holds, and logged if none takes it, as
-// PUN logs it at their end.
+// local player, and sends it to the other players in the room (PhotonNetwork), whose view of the same name runs it;
+// as in PUN, nothing runs outside a room, and a call that no receiver takes is logged.
 using System;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -30,6 +29,13 @@ public class PhotonView : UnityEngine.MonoBehaviour
 			return;
 		}
 		if (parameters == null) parameters = new object[0];
+		Run(methodName, parameters, target == PhotonTargets.All);
+		PhotonNetwork.SendRPC(gameObject.name, methodName, parameters);
+	}
+
+	// Finds the receiver of an RPC on this view's GameObject and, if asked, runs it.
+	internal void Run(string methodName, object[] parameters, bool call)
+	{
 		bool found = false;
 		foreach (UnityEngine.MonoBehaviour mb in GetComponents<UnityEngine.MonoBehaviour>())
 		{
@@ -39,7 +45,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 					x => x.Name == methodName && x.IsDefined(typeof(PunRPC), false) && Takes(x.GetParameters(), parameters));
 				if (m != null)
 				{
-					if (target == PhotonTargets.All) Call(m, mb, parameters);
+					if (call) Call(m, mb, parameters);
 					found = true;
 					break;
 				}
