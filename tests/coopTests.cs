@@ -81,17 +81,32 @@ public class CoopTests
 	}
 
 	[Fact]
-	public void InARoomTheShipSyncOfAFightFindsItsReceivers()
+	public void TwoPlayersInARoomSeeEachOthersShipsNamesAndChat()
 	{
-		using var game = new GameRun();
-		// The patrol's fight on the map, fought in the open world, while in a room: our ship's and the patrol's state
-		// go out to the other players every sync period, each call matched against its [PunRPC] receiver.
-		string output = game.Play(Play + "call H_Network.RoomName Harbor;call H_Network.JoinOrCreate;wait 1;"
-			+ "mouse 1350 540 down;mouse 1350 540 up;wait 8;call Events.FightBarAct 0;wait 6;screen");
-		string[] s = Screens(output);
-		Assert.Contains("H_Network/ANYGAME/JoinedTo: Joined: Harbor", s[0]);
-		Assert.Contains("NewControlling/SelectedAmunText", s[0]);
-		Assert.DoesNotContain("has no method", output);
-		Assert.DoesNotContain("Exception", output);
+		using var anne = new GameRun();
+		using var bob = new GameRun { Rooms = anne.Rooms, Seed = "11" };
+		anne.Start();
+		bob.Start();
+		// Each game runs its step while the other waits, so the messages of one step arrive in the other's next.
+		const string Join = "call H_Menu.MM_Play False;wait 2;call H_Network.RoomName Harbor;call H_Network.JoinOrCreate;wait 1;";
+		const string Sea = "call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;";
+		anne.Type("call H_profile.SetName Anne;" + Join + Sea);
+		bob.Type("call H_profile.SetName Bob;" + Join + Sea + "call H_Network.Say 2;wait 1");
+		string a = anne.Type("wait 2;call NewControlling.Zoom_Btn_Act;wait 1;screen");
+		string b = bob.Type("wait 2;screen");
+		// Bob joined Anne's room: each sees the other's name, ship and chat line; Anne's zoom reads Bob's hull as his
+		// game sends it (a sloop's replica starts from the list's 300).
+		Assert.Contains("H_Network/ANYGAME/player2_name: Bob", a);
+		Assert.Contains("H_Network/NewChatText: <color=#00BFFFFF>[Bob]</color> joined the game | <color=#00BFFFFF>[Bob]</color> Help!", a);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(a, "Marker\\(Clone\\)/Label: Bob"));
+		Assert.Contains("UI_Zoom/InfoText: Bob | Pirates |  | sails HP 340 | crew HP 180 | hull HP 460", a);
+		Assert.Contains("H_Network/ANYGAME/player2_name: Anne", b);
+		Assert.Contains("Marker(Clone)/Label: Anne", b);
+		// Anne leaves: Bob reads her goodbye and his panel clears her name.
+		anne.Type("call H_Network.LeaveRoom;wait 1");
+		b = bob.Type("wait 1;screen");
+		Assert.Contains("H_Network/ANYGAME/player2_name: -", b);
+		Assert.Contains("[Anne]</color> has left the game", b);
+		Assert.DoesNotContain("Exception", a + b);
 	}
 }

@@ -2,7 +2,8 @@
 // There is no Photon server: connecting succeeds at once, and the rooms are folders on this machine (the setting
 // PHOTON_ROOMS, by default "photon-rooms" in the temp folder), so the games started here meet in them. A room's folder
 // holds its options ("room": visible, open, max players), a file per player in it (named by its process id, the oldest
-// is the master) and that player's outgoing RPCs ("<id>.rpc", one a line), which the others read each fixed step.
+// is the master) and its outgoing RPCs ("<id>.rpc", one a line, kept after it leaves until the room is empty), which
+// the others read, a line a fixed step.
 // Callbacks (OnConnectedToPhoton, OnJoinedRoom, OnPhotonJoinRoomFailed, ...) are sent by name to every MonoBehaviour, as PUN does.
 using System;
 using System.Collections.Generic;
@@ -191,7 +192,6 @@ public static class PhotonNetwork
 		string dir = room.dir;
 		room = null;
 		File.Delete(Path.Combine(dir, Me));
-		File.Delete(Path.Combine(dir, Me + ".rpc"));
 		if (Players(dir).Length == 0) Directory.Delete(dir, true);
 	}
 
@@ -230,45 +230,56 @@ public static class PhotonNetwork
 		return new Vector3(c[0], c[1], c[2]);
 	}
 
-	// Each fixed step in a room: players who came or went, then the RPCs the others sent since the last step.
+	// Each fixed step in a room: a message from each other player; those who left are read to the end (their last
+	// words were sent before they went), then their going is told; newcomers are told of.
 	static void Receive()
 	{
 		if (!inRoom) return;
 		string[] players = Players(room.dir).Where(p => p != Me).ToArray();
-		foreach (string p in read.Keys.Except(players).ToArray())
+		foreach (string p in read.Keys.ToArray())
 		{
-			read.Remove(p);
-			Send("OnPhotonPlayerDisconnected", new PhotonPlayer());
-		}
-		foreach (string p in players)
-		{
-			if (!read.ContainsKey(p))
-			{
-				read[p] = 0;
-				Send("OnPhotonPlayerConnected", new PhotonPlayer());
-			}
-			string text;
-			try
-			{
-				using (var f = new FileStream(Path.Combine(room.dir, p + ".rpc"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-				{
-					f.Seek(read[p], SeekOrigin.Begin);
-					text = new StreamReader(f).ReadToEnd();
-				}
-			}
-			catch (FileNotFoundException) { continue; }
-			int end = text.LastIndexOf('\n') + 1;
-			read[p] += Encoding.UTF8.GetByteCount(text.Substring(0, end));
-			foreach (string line in text.Substring(0, end).Split('\n', StringSplitOptions.RemoveEmptyEntries))
+			bool gone = !players.Contains(p);
+			for (string line = Next(p); line != null; line = gone ? Next(p) : null)
 			{
 				string[] parts = line.Split('\t');
-				string view = Uri.UnescapeDataString(parts[0]);
 				object[] args = parts.Skip(2).Select(Decode).ToArray();
 				foreach (PhotonView pv in UnityEngine.Object.FindObjectsOfType(typeof(PhotonView)))
-					if (pv.gameObject.name == view) pv.Run(parts[1], args, true);
+					if (pv.gameObject.name == Uri.UnescapeDataString(parts[0])) pv.Run(parts[1], args, true);
 				if (!inRoom) return;
 			}
+			if (gone)
+			{
+				read.Remove(p);
+				Send("OnPhotonPlayerDisconnected", new PhotonPlayer());
+			}
 		}
+		foreach (string p in players.Where(p => !read.ContainsKey(p)))
+		{
+			read[p] = 0;
+			Send("OnPhotonPlayerConnected", new PhotonPlayer());
+		}
+	}
+
+	// The next whole line a player sent, or null: one message a sender each step, as they would arrive over time, so a
+	// game that waited its turn while the other played drains the backlog step by step (and a ship one message
+	// spawns has started before the next).
+	static string Next(string player)
+	{
+		byte[] rest;
+		try
+		{
+			using (var f = new FileStream(Path.Combine(room.dir, player + ".rpc"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+			{
+				f.Seek(read[player], SeekOrigin.Begin);
+				rest = new byte[f.Length - read[player]];
+				f.ReadExactly(rest);
+			}
+		}
+		catch (FileNotFoundException) { return null; }
+		int end = Array.IndexOf(rest, (byte)'\n');
+		if (end < 0) return null;
+		read[player] += end + 1;
+		return Encoding.UTF8.GetString(rest, 0, end);
 	}
 
 	// Calls the method of that name, taking these arguments, on every MonoBehaviour that has one.
