@@ -32,10 +32,11 @@ public static class Commands
 				Engine.Frames(Math.Max(1, (int)Math.Round(float.Parse(p[1], CultureInfo.InvariantCulture) / Frame)), Frame);
 				break;
 			case "key":
-				KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), p[1], true);
-				Input.SetKey(k, true);
+				// `key F Alpha1`: the keys held together for one frame.
+				KeyCode[] keys = p.Skip(1).Select(x => (KeyCode)Enum.Parse(typeof(KeyCode), x, true)).ToArray();
+				foreach (KeyCode k in keys) Input.SetKey(k, true);
 				Engine.Step(Frame);
-				Input.SetKey(k, false);
+				foreach (KeyCode k in keys) Input.SetKey(k, false);
 				Engine.Step(Frame);
 				break;
 			case "mouse":
@@ -116,6 +117,13 @@ public static class Commands
 			if (!t.enabled || string.IsNullOrEmpty(t.text)) continue;
 			output.WriteLine(Path(t.transform) + ": " + t.text.Replace("\n", " | "));
 		}
+		// The host draws nothing: what the sky shows, from the camera's rain and wind (children 0, 1), the fog and the light.
+		Transform cam = H_camera.CurCamera.transform;
+		Func<int, string> on = i => cam.childCount > i && cam.GetChild(i).GetComponent<ParticleSystem>()?.enableEmission == true ? "on" : "off";
+		Color c = WeatherController.dirmain.color;
+		Events e = Events.Singletone;
+		output.WriteLine(string.Format(CultureInfo.InvariantCulture, "weather: rain {0}, wind {1}, fog {2:0.000}, light {3:0.00} {4:0.00} {5:0.00}, {6}", on(0), on(1),
+			RenderSettings.fogDensity, c.r, c.g, c.b, e.Sun.gameObject.activeSelf ? "sun" : e.Moon.gameObject.activeSelf ? "moon" : "half moon"));
 	}
 
 	public static string Path(Transform t)

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -22,8 +23,8 @@ public class MonsterTests
 	{
 		using var game = new GameRun();
 		string output = game.Play(Play + "mouse 1350 540 down;mouse 1350 540 up;wait 3;" + OpenWorld + "wait 3;screen;"
-			+ "key L;key L;key L;key L;key L;key L;key L;key L;key L;key L;wait 1;screen;key H;wait 1;screen;key P;"
-			+ "key T;key M;wait 3;mouse 1350 540 down;mouse 1350 540 up;wait 2;screen;key J;call Journal.ShowTab 4;screen", "--cheats");
+			+ "key L;key L;key L;key L;key L;key L;key L;key L;key L;key L;wait 1;screen;key H;wait 1;screen;key P;key F Alpha1;key F Alpha1;key F Alpha2;"
+			+ "key T;key M;wait 3;mouse 1350 540 down;mouse 1350 540 up;wait 2;screen;key J;call Journal.ShowTab 4;screen;call Journal.ShowTab 3;screen", "--cheats");
 		int[] hp = Hulls(output);
 		Assert.Equal(460, hp[0]);
 		Assert.True(hp[1] < 230, "L damages the own ship: " + hp[1]);
@@ -31,10 +32,38 @@ public class MonsterTests
 		// T sets the clock to 23:03, so a little sailing on the map turns the date.
 		Assert.Contains("NewGlobalMap/DateOutput: 2 May 1650", output);
 		Assert.Contains("Stat_SummarGold: 1000 |", output);
+		// F with 1 lowers, F with 2 raises the standing with every faction but the Returned (index 1) by 200.
+		Assert.Contains("Status | Pirates: -200 Unfriendly | The Returned: 0 Neutral | Seekers: -200 Unfriendly |", output);
+		Assert.Contains("Dominion: -700 Enemy | Order: -200 Unfriendly | Protectorate: -200 Unfriendly |", output);
 
 		using var fresh = new GameRun();
-		string off = fresh.Play(Play + "mouse 1350 540 down;mouse 1350 540 up;wait 3;" + OpenWorld + "wait 3;key L;key P;wait 1;screen");
+		string off = fresh.Play(Play + "mouse 1350 540 down;mouse 1350 540 up;wait 3;" + OpenWorld + "wait 3;key L;key P;key F Alpha1;wait 1;key J;call Journal.ShowTab 3;screen");
 		Assert.Equal(new[] { 460 }, Hulls(off));
+		Assert.Contains("Status | Pirates: 0 Neutral | The Returned: 0 Neutral |", off);
+	}
+
+	[Fact]
+	public void TheClockRunsAsTheShipSailsAndTheSkyFollowsTheHour()
+	{
+		using var game = new GameRun();
+		string output = game.Play(Play + "screen;mouse 1350 540 down;mouse 1350 540 up;wait 2;screen;wait 2;screen;wait 2;screen;"
+			+ OpenWorld + "wait 3;screen;key T;wait 1;screen", "--cheats");
+		string[] sky = Lines(output, "weather: "), clock = Lines(output, "NewGlobalMap/Timer: ");
+		// Each hour on the map rolls the rain and the wind anew (the seeded rolls), the fog with them.
+		Assert.Equal(new[] { "7:00", "9:00", "11:00", "13:00" }, clock);
+		Assert.Equal(new[] { "rain off, wind off, fog 0.040", "rain on, wind on, fog 0.047", "rain off, wind on, fog 0.053", "rain on, wind off, fog 0.053" },
+			sky.Take(4).Select(x => x.Remove(x.IndexOf(", light"))));
+		// In the open world the light follows the hour: the day's under the sun, then the night's (T sets 23:03) under the moon.
+		Assert.EndsWith(", sun", sky[4]);
+		Assert.EndsWith(", half moon", sky[5]);
+		Assert.True(Red(sky[5]) < Red(sky[4]) - 0.3, "night is darker: " + sky[4] + " / " + sky[5]);
+	}
+
+	static double Red(string sky) { return double.Parse(System.Text.RegularExpressions.Regex.Match(sky, @"light ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture); }
+
+	static string[] Lines(string output, string start)
+	{
+		return System.Text.RegularExpressions.Regex.Matches(output, "(?m)^" + start + "(.*)$").Select(x => x.Groups[1].Value).ToArray();
 	}
 
 	[Fact]
