@@ -109,4 +109,47 @@ public class CoopTests
 		Assert.Contains("[Anne]</color> has left the game", b);
 		Assert.DoesNotContain("Exception", a + b);
 	}
+
+	[Fact]
+	public void APlayerBoardsAnotherPlayersShipAndTheBoardingPlaysOnBothSides()
+	{
+		using var anne = new GameRun();
+		using var bob = new GameRun { Rooms = anne.Rooms, Seed = "11" };
+		anne.Start();
+		bob.Start("--cheats");
+		// Both leave "allied with every player"; out at sea, under other colours, each is the other's enemy.
+		const string Join = "call H_Menu.MM_Play False;wait 2;call H_Network.RoomName Harbor;call H_Network.JoinOrCreate;wait 1;call H_Network.Toggle_allay;";
+		anne.Type("call H_profile.SetName Anne;" + Join);
+		bob.Type("call H_profile.SetName Bob;" + Join);
+		anne.Type("call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 0.5");
+		bob.Type("wait 0.7;call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 0.5");
+		// Short turns: a ship that is not heard of for some 10 s is taken over by the AI (Ship.7).
+		foreach (string step in new[] { "wait 0.5", "wait 0.5" }) { anne.Type(step); bob.Type(step); }
+		// Bob buys and flies the Dominion colours, sails out, then stops with his sails torn (cheat key L).
+		bob.Type("call ConfigPanel.Call_Trum_Store_Storage;call ConfigPanel.Show_MARKET_TOWAR 19;call PredlogItem[0].ClickOnMe;call ConfigPanel.BUY_DEFAULT;"
+			+ "call ConfigPanel.Universal_Counter_OK;call ConfigPanel.Call_BACK;call ConfigPanel.CallEquipment;call EquipSlot_new[63].ClickME;"
+			+ "call PredlogItem[1].ClickOnMe;call ConfigPanel.Call_BACK;key W;key W;wait 6");
+		foreach (string step in new[] { "wait 6", "wait 4;key S;key S;key L;key L;wait 2", "wait 6" }) { anne.Type("wait 1"); bob.Type(step); }
+		// Anne sails out along his course and runs alongside: her game starts the boarding, Bob's learns it from her state.
+		foreach (string step in new[] { "key W;key W;wait 6", "wait 6", "wait 6" }) { anne.Type(step); bob.Type("wait 2"); }
+		string a = anne.Type("wait 6;screen");
+		string b = bob.Type("wait 1;screen");
+		const string Hint = "NewControlling/Abordage_Hint/HintText: Boarding! | Click an enemy sailor to attack him.";
+		Assert.Contains(Hint, a);
+		Assert.Contains(Hint, b);
+		Assert.Contains("UI_InfoBar/out_HP_abor: 27      180", b);
+		// Anne sends boarders and wins: Bob's crew falls as her game reports it, and Bob loses his ship.
+		a = anne.Type("call NewControlling.AbordFlyBTN_ACT;call NewControlling.AbordFlyBTN_ACT;wait 1;screen");
+		Assert.Contains("Abordage_FlyCnt: 2", a);
+		for (int i = 0; i < 3; i++) { anne.Type("wait 6"); bob.Type("wait 6"); }
+		a = anne.Type("wait 6;screen");
+		b = bob.Type("wait 6;screen");
+		Assert.Contains("NewControlling/BoardingResult/TrophyShipTextCount: Trophy ship: | 3 more boardings needed", a);
+		Assert.Contains("UI_InfoBar/out_HP_abor: 0      180", b);
+		anne.Type("wait 6");
+		anne.Type("wait 6");
+		b = bob.Type("wait 6;wait 6;screen");
+		Assert.Contains("H_Message/MsgWin/MessageText: Your ship is lost. You wake up in the last port with a tavern.", b);
+		Assert.DoesNotContain("Exception", a + b);
+	}
 }
