@@ -144,11 +144,6 @@ public static class MapScene
 		foreach (string f in new[] { "FightBAR_skipSpeed", "FightBAR_skipValue", "FightBar_event", "FightBAR_appearCURR", "FightBAR_appearTARG", "FightBAR_slide_CURR", "FightBAR_slide_TARG" })
 			Autofill.Sizes["Events." + f] = 3;
 
-		// Plain day colours, the same every hour (Events:3123 reads 24 of each).
-		events.HoursColor_Light = Hours(new Color(1f, 1f, 1f, 1f));
-		events.HoursColor_HAZE = Hours(new Color(1f, 1f, 1f, 0.2f));
-		events.HoursColor_Fog = Hours(new Color(0.6f, 0.7f, 0.8f, 1f));
-		events.HoursColor_Shadow = Hours(new Color(0.4f, 0.4f, 0.4f, 1f));
 		events.skipEnem1 = events.skipEnem2 = events.skipEnem3 = new Color(1f, 0.2f, 0.2f, 1f);
 		events.skipAllay1 = events.skipAllay2 = events.skipAllay3 = new Color(0.2f, 0.4f, 1f, 1f);
 
@@ -182,13 +177,6 @@ public static class MapScene
 		}
 		events.FightBAR_shadow = Child<Image>("FightBAR_shadow", events.transform);
 		events.FightBAR_shadow.gameObject.SetActive(false);
-	}
-
-	static Color[] Hours(Color c)
-	{
-		Color[] a = new Color[24];
-		for (int i = 0; i < a.Length; i++) a[i] = c;
-		return a;
 	}
 
 	static void BuildLocations(Location_Load location)

@@ -173,7 +173,7 @@ public static class SceneBuilder
 		Scene_monsters.Build(n => byName[n], events, location, core);
 		Scene_boarding.Build(control);
 		Scene_coop.Build(ui, bought, network);
-		Scene_combat.Build(config, network, control, settings, ui);
+		Scene_combat.Build(config, network, control, ui);
 		foreach (GameObject g in awakeOrder)
 			foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Autofill.Fill(mb);
 		Scene_map.Build(awakeOrder);

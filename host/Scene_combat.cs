@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public static class Scene_combat
 {
-	public static void Build(ConfigPanel config, H_Network network, NewControlling control, H_Settings settings, NEW_UI_aditional ui)
+	public static void Build(ConfigPanel config, H_Network network, NewControlling control, NEW_UI_aditional ui)
 	{
 		// The outfitting panels open from the ship menu; while one is open the journal button and the sea view wait.
 		foreach (string n in new[] { "UI_conf_equip", "UI_conf_artef", "UI_conf_decor", "UI_conf_skill", "UI_slot_predlog", "UI_slot_details", "UI_slot_details_BG" })
@@ -21,9 +21,5 @@ public static class Scene_combat
 		// The ammunition list opens from the ammo button.
 		control.AmunList_group = Autofill.Child<Transform>(control.gameObject, "AmunList_group").gameObject;
 		control.AmunList_group.SetActive(false);
-		// The settings' click-to-sail toggle: a click flips it and its change runs the handler.
-		settings.ClickToSwim = (Toggle)Autofill.Make(typeof(Toggle), "ClickToSwim", settings.transform);
-		settings.ClickToSwim.onValueChanged.AddListener(on => settings.SetMouseSwim());
-		Commands.Wiring["H_Settings.SetMouseSwim"] = () => settings.ClickToSwim.isOn = !settings.ClickToSwim.isOn;
 	}
 }

@@ -10,7 +10,11 @@ public static class Scene_monsters
 		foreach (string cam in new[] { "H_Camera_Main", "H_Camera_Map", "H_Camera_Zoom", "FreeCamera", "CameraNPC", "CameraNPCship" })
 			RainAndWind(scene(cam).transform);
 
-		// Night from hour 23 to 4 (Events.SetWeather shows the moon then), the brightest light at midday.
+		// Night from hour 23 to 4 (Events.SetWeather shows the moon then), the brightest light at midday (Events:3123 reads 24 of each).
+		events.HoursColor_Light = new Color[24];
+		events.HoursColor_HAZE = new Color[24];
+		events.HoursColor_Fog = new Color[24];
+		events.HoursColor_Shadow = new Color[24];
 		for (int h = 0; h < 24; h++)
 		{
 			float b = Mathf.Clamp01(Mathf.Sin((h - 4f) / 19f * Mathf.PI));
@@ -52,7 +56,11 @@ public static class Scene_monsters
 			RainAndWind(cams[i].transform);
 		}
 		foreach (string n in new[] { "Smash", "Spray", "Sinking", "Rise", "Foam" })
-			Autofill.Child<ParticleSystem>(g, n).gameObject.AddComponent<OneShotParticles>().Seconds = 1f;
+		{
+			ParticleSystem p = Autofill.Child<ParticleSystem>(g, n);
+			p.loop = false;
+			p.duration = 1f;
+		}
 		ColossusAttack c = g.AddComponent<ColossusAttack>();
 		c.MyCollosus = monster;
 		c.MyTelegraph = mark;
@@ -139,20 +147,5 @@ public static class Scene_monsters
 		Telegraph t = g.AddComponent<Telegraph>();
 		t.SetParams_Circle(radius);
 		return t;
-	}
-}
-
-// Stands in for a particle system that is not looping: it stops playing after its duration, as Unity's does.
-public class OneShotParticles : MonoBehaviour
-{
-	public float Seconds;
-	float played;
-
-	void Update()
-	{
-		ParticleSystem p = GetComponent<ParticleSystem>();
-		if (!p.isPlaying) { played = 0f; return; }
-		played += Time.deltaTime;
-		if (played >= Seconds) p.Stop();
 	}
 }

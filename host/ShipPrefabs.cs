@@ -111,7 +111,6 @@ public static class ShipPrefabs
 
 		g.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 1.5f);
 		Rigidbody body = g.AddComponent<Rigidbody>();
-		body.useGravity = false;
 		body.isKinematic = tower;
 		body.drag = 0.3f;
 		body.angularDrag = 2f;

@@ -17,7 +17,7 @@ public class CombatTests
 		string output = game.Play(Named + "mouse 1350 540 down;mouse 1350 540 up;wait 3;call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;screen;wait 5;screen;"
 			+ "key W;key W;wait 20;key J;call Journal.ShowTab 4;screen;call Journal.Close_Journal;"
 			+ "key S;key S;wait 15;screen;call NewControlling.setLeft_touch True;wait 15;call NewControlling.setLeft_touch False;screen;"
-			+ "call H_Settings.SetMouseSwim;mouse 960 1000 down;mouse 960 1000 up;wait 20;call NEW_UI_aditional.Call_Journal;screen");
+			+ "call H_Settings.ClickToSwim;mouse 960 1000 down;mouse 960 1000 up;wait 20;call NEW_UI_aditional.Call_Journal;screen");
 		string[] s = output.Split("UI_InfoBar/label");
 		const string wind = "NewControlling/Speed_Percent_text";
 		// At anchor nothing moves: the wind-on-sails reading (heading and place) holds.

@@ -71,19 +71,6 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void ATamperedCrossCheckedSaveIsCaught()
-	{
-		using var game = new GameRun();
-		string first = game.Play(Named + "call H_Menu.MM_Play False;wait 2;call NEW_UI_aditional.Call_Journal;wait 1;call Journal.ShowTab 2;screen");
-		Assert.Contains("Iron cannonballs x300 |", first);
-		// One of the three cross-checked copies of the first-run flag is edited outside the game.
-		File.AppendAllText(game.Prefs, "f\tplayer_F5ir7stTime\t5\n");
-		string second = game.Play("call H_Menu.MM_Play False;wait 2;call NEW_UI_aditional.Call_Journal;wait 1;call Journal.ShowTab 2;screen");
-		// The check fails, the flag reads as unset and the start kit is granted again.
-		Assert.Contains("Iron cannonballs x600 |", second);
-	}
-
-	[Fact]
 	public void MusicFollowsTheMapAndTownsAndOneShotsPlay()
 	{
 		using var game = new GameRun();
@@ -113,38 +100,35 @@ public class SettingsTests
 		Assert.DoesNotContain("Tutorial/", screens[2]);
 	}
 
-	[Fact]
-	public void MessageWindowShowsItsButtonsAndClosesOnAClick()
-	{
-		using var game = new GameRun();
-		string output = game.Play("call H_profile.SetName Al;screen;call H_Message.Act_Btn_1;screen");
-		string[] screens = output.Split("H_Network/RegionText");
-		Assert.Contains("H_Message/MsgWin/MessageText: The name needs at least 3 letters.", screens[0]);
-		Assert.Contains("H_Message/MsgWin/Btn0/Text: OK", screens[0]);
-		Assert.DoesNotContain("MsgWin/Btn1", screens[0]);
-		Assert.DoesNotContain("MsgWin", screens[1]);
-		Assert.Contains("Profile/", screens[1]);
-	}
 }
 
 // The rules under messages, notices and the cross-checked saves, on a scene built in-process.
 public class MessageAndSaveRules
 {
 	[Fact]
-	public void ThreeButtonMessageRunsTheClickedCallbackAfterClosing()
+	public void MessageWindowShowsItsButtonsAndRunsTheClickedCallbackAfterClosing()
 	{
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-msg-" + System.Guid.NewGuid().ToString("N") + ".txt");
 		SceneBuilder.Build();
+		// A name too short: the window with its one OK button; the click closes it over the profile screen.
+		Commands.Run("call H_profile.SetName Al", TextWriter.Null);
+		Assert.Equal("The name needs at least 3 letters.", H_Message.singletone.MessageText.text);
+		Assert.Equal("OK", H_Message.singletone.Btns[0].transform.GetChild(0).GetComponent<Text>().text);
+		Assert.False(H_Message.singletone.Btns[1].gameObject.activeSelf);
+		Assert.False(H_Message.singletone.Btns[2].gameObject.activeSelf);
+		Commands.Run("call H_Message.Act_Btn_1", TextWriter.Null);
+		Assert.False(H_Message.singletone.MsgWin.activeSelf);
+		Assert.True(((H_Menu)Autofill.Scene[typeof(H_Menu)]).Profile.activeSelf);
 		string ran = "";
 		H_Message.ShowMessage("OpenModule", "a", "b", "c", () => ran += "1", () => ran += "2", () => ran += H_Message.singletone.MsgWin.activeSelf ? "open" : "3");
 		Assert.All(H_Message.singletone.Btns, b => Assert.True(b.gameObject.activeSelf));
 		Assert.Equal("c", H_Message.singletone.Btns[2].transform.GetChild(0).GetComponent<Text>().text);
 		H_Message.singletone.Act_Btn_3();
 		Assert.Equal("3", ran);
-		// Two buttons leave the third hidden; one button hides both others.
+		// Two buttons leave the third hidden.
 		H_Message.ShowMessage("x", "ok", "no", null, null);
 		Assert.False(H_Message.singletone.Btns[2].gameObject.activeSelf);
-		H_Message.ShowMessage("x", "ok", null);
-		Assert.False(H_Message.singletone.Btns[1].gameObject.activeSelf);
+		File.Delete(PlayerPrefs.FilePath);
 	}
 
 	[Fact]

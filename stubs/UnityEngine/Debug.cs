@@ -6,8 +6,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
 		public static bool Quit;
 		// Raised once per fixed step, right after the FixedUpdate calls.
 		public static event Action<float> PhysicsStep;
-		// Exceptions thrown by scripts are logged (as Unity does) and counted here.
-		public static int ExceptionCount;
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -26,7 +24,7 @@ namespace UnityEngine
 		static double fixedAccum;
 		static bool purge;
 
-		class InvokeEntry { public MonoBehaviour mb; public string name; public double at; public float repeat; }
+		class InvokeEntry { public MonoBehaviour mb; public string name; public double at; }
 
 		// ---- frame loop ----
 		public static void Frames(int n, float dt = 1f / 60f) { for (int i = 0; i < n && !Quit; i++) Step(dt); }
@@ -60,7 +58,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in objects.ToArray()) if (!g.destroyed && g.tr.parentT == null) DestroyNow(g);
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-			fixedAccum = 0; purge = false; Quit = false; ExceptionCount = 0;
+			fixedAccum = 0; purge = false; Quit = false;
 			Time.Reset(); Input.Reset(); Screen.Reset(); Cursor.Reset(); PlayerPrefs.Reset();
 		}
 
@@ -105,7 +103,6 @@ namespace UnityEngine
 
 		public static void LogException(Exception ex)
 		{
-			ExceptionCount++;
 			Console.Out.WriteLine(ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace);
 		}
 
@@ -350,19 +347,9 @@ namespace UnityEngine
 
 		internal static void StopCoroutines(MonoBehaviour mb) { foreach (Coroutine c in coroutines) if (c.owner == (object)mb) c.done = true; }
 
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour mb, string name, float time)
 		{
-			invokes.Add(new InvokeEntry { mb = mb, name = name, at = Time.timeD + time, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour mb, string name)
-		{
-			invokes.RemoveAll(e => e.mb == (object)mb && (name == null || e.name == name));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			return invokes.Exists(e => e.mb == (object)mb && e.name == name);
+			invokes.Add(new InvokeEntry { mb = mb, name = name, at = Time.timeD + time });
 		}
 
 		static void RunInvokes()
@@ -371,7 +358,7 @@ namespace UnityEngine
 			{
 				if (e.mb.destroyed) { invokes.Remove(e); continue; }
 				if (Time.timeD < e.at || !invokes.Contains(e)) continue;
-				if (e.repeat > 0f) e.at += e.repeat; else invokes.Remove(e);
+				invokes.Remove(e);
 				CallByName(e.mb, e.name, null);
 			}
 		}

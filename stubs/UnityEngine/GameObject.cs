@@ -29,7 +29,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
 		public string tag { get { return tagName; } set { tagName = value ?? "Untagged"; } }
-		public bool CompareTag(string tag) { return tagName == tag; }
 
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy
@@ -84,7 +83,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName, object value = null)
+		internal void SendMessage(string methodName, object value = null)
 		{
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour mb && !mb.destroyed) Engine.CallByName(mb, methodName, value);

@@ -10,7 +10,7 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 		public static float time { get { return (float)timeD; } }
 		public static float realtimeSinceStartup { get { return (float)realtimeD; } }
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 
 		internal static void BeginFrame(float seconds)
 		{

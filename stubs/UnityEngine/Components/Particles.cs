@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (ParticleSystem, ParticleSystem.Particle): not Unity itself, written from what src/ calls.
-// Nothing is simulated: Emit adds particles at the system's position, Get/SetParticles read and replace them, Clear empties them.
+// Nothing is simulated: a system that does not loop stops playing after its duration; Emit adds particles at the system's position, Get/SetParticles read and replace them, Clear empties them.
 using System;
 using System.Collections.Generic;
 
@@ -16,13 +16,14 @@ namespace UnityEngine
 		const int maxParticles = 1000;
 		readonly List<Particle> particles = new List<Particle>();
 		bool playing;
+		float startedAt;
 
-		public bool enableEmission = true, playOnAwake = true;
-		public float emissionRate = 10f;
-		public bool isPlaying { get { return playing; } }
+		public bool enableEmission = true, playOnAwake = true, loop = true;
+		public float emissionRate = 10f, duration = 5f;
+		public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
 		public int particleCount { get { return particles.Count; } }
 
-		public void Play() { playing = true; }
+		public void Play() { playing = true; startedAt = Time.time; }
 		public void Stop() { playing = false; }
 		public void Clear() { particles.Clear(); }
 		public void Emit(int count)

@@ -21,7 +21,7 @@ namespace UnityEngine
 		public Rigidbody() { All.Add(this); }
 
 		public float mass = 1f, drag, angularDrag = 0.05f;
-		public bool isKinematic, useGravity = true;
+		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 		// motion is not copied by Instantiate, as in Unity
 		[NonSerialized] public Vector3 velocity, angularVelocity;
@@ -68,7 +68,6 @@ namespace UnityEngine
 		{
 			if (isKinematic) { accel = dv = angAccel = angDv = Vector3.zero; return; }
 			velocity += accel * dt + dv;
-			if (useGravity) velocity += Physics.gravity * dt;
 			velocity *= 1f / (1f + drag * dt);
 			angularVelocity += angAccel * dt + angDv;
 			angularVelocity *= 1f / (1f + angularDrag * dt);
@@ -247,8 +246,6 @@ namespace UnityEngine
 	// Rays against the sphere and box colliders of active objects; nothing else is solid (the open sea hits nothing).
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity)
 		{
 			RaycastHit h;

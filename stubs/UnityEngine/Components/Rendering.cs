@@ -11,7 +11,6 @@ namespace UnityEngine
 		public Camera() { all.Add(this); }
 
 		public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f;
-		public bool orthographic;
 		public int cullingMask = -1;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		float fixedAspect = -1f;
@@ -48,8 +47,6 @@ namespace UnityEngine
 		{
 			float u = (p.x - rect.x * Screen.width) / PixW * 2f - 1f, v = (p.y - rect.y * Screen.height) / PixH * 2f - 1f;
 			Quaternion q = transform.rotation;
-			if (orthographic)
-				return new Ray(transform.position + q * new Vector3(u * orthographicSize * aspect, v * orthographicSize, nearClipPlane), q * new Vector3(0f, 0f, 1f));
 			Vector3 d = q * new Vector3(u * TanHalf * aspect, v * TanHalf, 1f);
 			return new Ray(transform.position + d * nearClipPlane, d.normalized);
 		}
@@ -58,9 +55,7 @@ namespace UnityEngine
 		{
 			Quaternion q = transform.rotation;
 			Vector3 l = new Quaternion(-q.x, -q.y, -q.z, q.w) * (w - transform.position);
-			float u, v;
-			if (orthographic) { u = l.x / (orthographicSize * aspect); v = l.y / orthographicSize; }
-			else { float z = l.z != 0f ? l.z : 1e-6f; u = l.x / (z * TanHalf * aspect); v = l.y / (z * TanHalf); }
+			float z = l.z != 0f ? l.z : 1e-6f, u = l.x / (z * TanHalf * aspect), v = l.y / (z * TanHalf);
 			return new Vector3(rect.x * Screen.width + (u + 1f) * 0.5f * PixW, rect.y * Screen.height + (v + 1f) * 0.5f * PixH, l.z);
 		}
 	}

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public struct Mathf
 	{
 		public const float PI = (float)Math.PI;
-		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Sin(float f) { return (float)Math.Sin(f); }
@@ -18,19 +17,18 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Floor(float f) { return (float)Math.Floor(f); }
 		// Unity rounds halves to even, as Math.Round does.
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
-		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
 
 		// Shortest signed difference between two angles in degrees, in -180..180.
 		public static float DeltaAngle(float current, float target)
 		{
-			float d = Repeat(target - current, 360f);
+			float d = target - current;
+			d = Clamp(d - (float)Math.Floor(d / 360f) * 360f, 0f, 360f);
 			if (d > 180f) d -= 360f;
 			return d;
 		}

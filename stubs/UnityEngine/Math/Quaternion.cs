@@ -17,7 +17,7 @@ namespace UnityEngine
 		// Degrees; Unity's order: about Z, then X, then Y (q = qY * qX * qZ).
 		public static Quaternion Euler(float x, float y, float z)
 		{
-			float hx = x * Mathf.Deg2Rad * 0.5f, hy = y * Mathf.Deg2Rad * 0.5f, hz = z * Mathf.Deg2Rad * 0.5f;
+			float hx = x * (Mathf.PI / 180f) * 0.5f, hy = y * (Mathf.PI / 180f) * 0.5f, hz = z * (Mathf.PI / 180f) * 0.5f;
 			Quaternion qx = new Quaternion(Mathf.Sin(hx), 0f, 0f, Mathf.Cos(hx));
 			Quaternion qy = new Quaternion(0f, Mathf.Sin(hy), 0f, Mathf.Cos(hy));
 			Quaternion qz = new Quaternion(0f, 0f, Mathf.Sin(hz), Mathf.Cos(hz));

@@ -36,7 +36,8 @@ namespace UnityEngine.UI
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
-		public void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
+		// Nothing reads the selection.
+		public void Select() { }
 	}
 
 	public class Button : Selectable
@@ -85,8 +86,7 @@ namespace UnityEngine.UI
 	public class InputField : Selectable
 	{
 		public string text = "";
-		public bool isFocused { get; private set; }
-		public void ActivateInputField() { isFocused = true; }
+		public void ActivateInputField() { }
 	}
 }
 
@@ -97,9 +97,7 @@ namespace UnityEngine.EventSystems
 	{
 		public static EventSystem current;
 		public EventSystem() { if (current == null) current = this; }
-		public GameObject currentSelectedGameObject { get; private set; }
 		public bool pointerOverGameObject;
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 		public bool IsPointerOverGameObject() { return pointerOverGameObject; }
 	}
 }
