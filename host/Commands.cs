@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -50,6 +51,9 @@ public static class Commands
 				break;
 			case "screen":
 				Screen(output);
+				break;
+			case "drag":
+				Drag(p[1], p[2], p.Length > 3 ? int.Parse(p[3], CultureInfo.InvariantCulture) : 1, output);
 				break;
 			default:
 				output.WriteLine("unknown command: " + p[0]);
@@ -129,5 +133,46 @@ public static class Commands
 	public static string Path(Transform t)
 	{
 		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+
+	// The pointer dragging one object onto another: pressed on the first, moved right Dragable.ManDistance pixels `steps`
+	// times, let go over the second; the first's drag handlers run, a frame after each. The texts that come up or change
+	// on screen at each move are printed.
+	static void Drag(string from, string onto, int steps, TextWriter output)
+	{
+		Component a = Instance(from), b = Instance(onto);
+		if (a == null || b == null) { output.WriteLine("no instance of " + (a == null ? from : onto)); return; }
+		var e = new PointerEventData(EventSystem.current);
+		foreach (IBeginDragHandler h in a.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
+		Engine.Step(Frame);
+		string[] seen = Texts();
+		for (int i = 1; i <= steps; i++)
+		{
+			e.position = new Vector2(i * Dragable.ManDistance, 0f);
+			foreach (IDragHandler h in a.GetComponents<IDragHandler>()) h.OnDrag(e);
+			Engine.Step(Frame);
+			string[] now = Texts();
+			foreach (string l in now.Except(seen)) output.WriteLine(l);
+			seen = now;
+		}
+		e.pointerCurrentRaycast = new RaycastResult { gameObject = b.gameObject };
+		foreach (IEndDragHandler h in a.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
+		Engine.Step(Frame);
+	}
+
+	// `Class` or `Class[i]`: the scene's instance, or the i-th in scene order.
+	static Component Instance(string name)
+	{
+		int at = name.IndexOf('[');
+		Type type = typeof(ConfigPanel).Assembly.GetType(at < 0 ? name : name.Substring(0, at));
+		if (type == null) return null;
+		return at < 0 ? Engine.FindAny(type) : Nth(type, int.Parse(name.Substring(at + 1).TrimEnd(']'), CultureInfo.InvariantCulture));
+	}
+
+	static string[] Texts()
+	{
+		var w = new StringWriter();
+		Screen(w);
+		return w.ToString().Split('\n').Where(l => !l.StartsWith("weather:")).ToArray();
 	}
 }

@@ -1,5 +1,5 @@
 // The host's part of the scene for the crew panel (Team_managment_new) and the faction window (QWEST_window):
-// the icon and count arrays the scripts index, the crew icons that carry a Dragable, and the reputation bar's parts.
+// the icon and count arrays the scripts index, the crew icons that carry a Dragable, the drop areas and drag pricer, and the reputation bar's parts.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,6 +25,18 @@ public static class Scene_crew
 		// Grade buttons: ranks 1..4 of sails, boarding, cannon; heal buttons: wounded ranks 1..5.
 		Autofill.Sizes["Team_managment_new.GradeButtons"] = 12;
 		Autofill.Sizes["Team_managment_new.HealButtons"] = 5;
+		// Where a dragged crew icon drops (Dragable): the ship's side, the town's side, a role to retrain to.
+		Autofill.Child<drop_area>(team.gameObject, "Drop_ship").Drop_to_My_Ship = true;
+		Autofill.Child<drop_area>(team.gameObject, "Drop_town").Drop_to_Town = true;
+		Autofill.Child<drop_area>(team.gameObject, "Drop_parus").ConvertTo_parus = true;
+		Autofill.Child<drop_area>(team.gameObject, "Drop_abord").ConvertTo_abord = true;
+		Autofill.Child<drop_area>(team.gameObject, "Drop_canon").ConvertTo_canon = true;
+		// The drag pricer, hidden until a drag shows it: its slider, count and icon are its parts.
+		team.DraggerPricer = Autofill.Child<Transform>(team.gameObject, "DraggerPricer").gameObject;
+		team.DraggerPricer.SetActive(false);
+		team.Drag_Slider = Autofill.Child<Slider>(team.DraggerPricer, "Drag_Slider");
+		team.Drag_Count = Autofill.Child<Text>(team.DraggerPricer, "Drag_Count");
+		team.Drag_TovIcon = Autofill.Child<Image>(team.DraggerPricer, "Drag_TovIcon");
 
 		// The window is the panel itself (NEW_UI_aditional.UI_conf_qwest, closed by ConfigPanel.Call_BACK).
 		qwest.MyWindow = qwest.gameObject;

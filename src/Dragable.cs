@@ -1,33 +1,59 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// A crew icon the player drags in the tavern. While a drag runs GlobalDrag is set, which stops
-/// the panels' swipe detection. Dropping one man (sys_MyTovar) on a drop_area moves him between
-/// the ship's hold and the town, or retrains him to the same rank of another role.
+/// the panels' swipe detection. The distance dragged picks how many men of sys_MyTovar go (one
+/// more each ManDistance pixels, up to those on the icon's side: the town's for the tavern's icons,
+/// else the ship's), shown on the drag pricer. Dropping them on a drop_area moves them between
+/// the ship's hold and the town, or retrains them to the same rank of another role.
 /// </summary>
-public class Dragable : MonoBehaviour
+public class Dragable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
 	public static bool GlobalDrag;
+	public const float ManDistance = 40f;
 	public Tovar sys_MyTovar;
+	int count;
 
-	public void BeginDrag()
+	public void OnBeginDrag(PointerEventData eventData)
 	{
 		GlobalDrag = true;
+		count = 0;
 	}
 
-	public void EndDrag(drop_area area)
+	public void OnDrag(PointerEventData eventData)
+	{
+		if (sys_MyTovar == null) return;
+		Team_managment_new team = Team_managment_new.singletone;
+		int where = System.Array.IndexOf(team.team_rest, GetComponent<Image>()) >= 0 ? Events.InTown_SAVEINDEX : 0;
+		int have = ConfigPanel.GetTowarCountUNIVERSAL(sys_MyTovar._SysIndex, where);
+		Vector2 moved = eventData.position - eventData.pressPosition;
+		float countFloat = Mathf.Min(moved.magnitude / ManDistance, have);
+		count = Mathf.CeilToInt(countFloat);
+		team.ShowDragPricer(countFloat, count, sys_MyTovar, GetComponent<Image>().sprite, have, moved.x >= 0);
+	}
+
+	public void OnEndDrag(PointerEventData eventData)
+	{
+		GameObject over = eventData.pointerCurrentRaycast.gameObject;
+		EndDrag(over != null ? over.GetComponent<drop_area>() : null, count);
+	}
+
+	public void EndDrag(drop_area area, int count)
 	{
 		GlobalDrag = false;
-		if (area == null || sys_MyTovar == null) return;
+		Team_managment_new.singletone.HideDraggingPricer();
+		if (area == null || sys_MyTovar == null || count < 1) return;
 		int from = sys_MyTovar._SysIndex;
 		int town = Events.InTown ? Events.InTown_SAVEINDEX : -1;
 		if (area.Drop_to_Town && town > 0)
 		{
-			if (ConfigPanel.DecTowarUNIVERSAL(from, 1, 0)) ConfigPanel.AddTovarUNIVERSAL(from, 1, town, false, false);
+			if (ConfigPanel.DecTowarUNIVERSAL(from, count, 0)) ConfigPanel.AddTovarUNIVERSAL(from, count, town, false, false);
 		}
 		else if (area.Drop_to_My_Ship && town > 0)
 		{
-			if (ConfigPanel.DecTowarUNIVERSAL(from, 1, town)) ConfigPanel.AddTovarUNIVERSAL(from, 1, 0, false, false);
+			if (ConfigPanel.DecTowarUNIVERSAL(from, count, town)) ConfigPanel.AddTovarUNIVERSAL(from, count, 0, false, false);
 		}
 		else if (area.ConvertTo_abord || area.ConvertTo_canon || area.ConvertTo_parus)
 		{
@@ -39,11 +65,12 @@ public class Dragable : MonoBehaviour
 			{
 				if ((sys_MyTovar == A[r] || sys_MyTovar == C[r] || sys_MyTovar == P[r]) && to[r] != sys_MyTovar)
 				{
-					if (ConfigPanel.DecTowarUNIVERSAL(from, 1, 0)) ConfigPanel.AddTovarUNIVERSAL(to[r]._SysIndex, 1, 0, false, false);
+					if (ConfigPanel.DecTowarUNIVERSAL(from, count, 0)) ConfigPanel.AddTovarUNIVERSAL(to[r]._SysIndex, count, 0, false, false);
 					break;
 				}
 			}
 		}
-		if (Team_managment_new.singletone != null) Team_managment_new.singletone.Refresh();
+		Team_managment_new.singletone.Refresh();
+		Team_managment_new.singletone.RefreshTabern();
 	}
 }

@@ -102,4 +102,22 @@ namespace UnityEngine.EventSystems
 		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 		public bool IsPointerOverGameObject() { return pointerOverGameObject; }
 	}
+
+	// A drag as the event system hands it to a component: where it was pressed, where the pointer is, what it is over.
+	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
+
+	public struct RaycastResult
+	{
+		public GameObject gameObject { get; set; }
+	}
+
+	public class PointerEventData
+	{
+		public PointerEventData(EventSystem eventSystem) { }
+		public Vector2 position { get; set; }
+		public Vector2 pressPosition { get; set; }
+		public RaycastResult pointerCurrentRaycast { get; set; }
+	}
 }
