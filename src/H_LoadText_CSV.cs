@@ -30,7 +30,7 @@ public class H_LoadText_CSV : MonoBehaviour
 		if (H_Core.DEV_MODE)
 		{
 			// Dev mode reads from a folder relative to the working directory instead of Resources.
-			H_LoadText_CSV.alltext = System.IO.File.ReadAllText("BalancingDevMode\\" + FilenameCSV + ".csv");
+			H_LoadText_CSV.alltext = System.IO.File.ReadAllText("BalancingDevMode/" + FilenameCSV + ".csv");
 			if (H_LoadText_CSV.alltext == null)
 			{
 				Debug.Log("no such file: " + FilenameCSV + ".csv");
@@ -69,7 +69,7 @@ public class H_LoadText_CSV : MonoBehaviour
 		H_LoadText_CSV.alltext = null;
 		if (H_Core.DEV_MODE)
 		{
-			array = System.IO.File.ReadAllLines("BalancingDevMode\\" + FilenameCSV + ".txt");
+			array = System.IO.File.ReadAllLines("BalancingDevMode/" + FilenameCSV + ".txt");
 		}
 		else
 		{

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Game texts by key, from Resources "Localization": one "key&lt;TAB&gt;text" a line (a line
+/// Game texts by key, from "Localization" (read by H_LoadText_CSV): one "key&lt;TAB&gt;text" a line (a line
 /// without a tab, or starting with "//", is skipped), and "\n" in a text is a line break.
 /// Read once, on the first call. LANG is the language index (0 = English, the only table).
 /// </summary>
@@ -40,9 +40,9 @@ public static class H_Localization
 	static void Load()
 	{
 		table = new Dictionary<string, string>();
-		TextAsset asset = Resources.Load("Localization") as TextAsset;
-		if (asset == null) return;
-		foreach (string line in asset.text.Split('\n'))
+		string[] lines = H_LoadText_CSV.LoadTextToArray("Localization");
+		if (lines == null) return;
+		foreach (string line in lines)
 		{
 			int tab = line.IndexOf('\t');
 			if (tab <= 0 || line.StartsWith("//")) continue;

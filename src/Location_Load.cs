@@ -36,9 +36,9 @@ public class Location_Load : MonoBehaviour
 
         if (H_Core.DEV_MODE == true)
         {
-            if (File.Exists("BalancingDevMode\\Locations\\" + filename + ".txt"))
+            if (File.Exists("BalancingDevMode/Locations/" + filename + ".txt"))
             {
-                string xml_string = File.ReadAllText("BalancingDevMode\\Locations\\" + filename + ".txt");
+                string xml_string = File.ReadAllText("BalancingDevMode/Locations/" + filename + ".txt");
                 // Splitting on single separators keeps empty tokens between doubled spaces or
                 // tabs, and '\r' from CRLF files stays attached to a token, so the layout must use
                 // single separators.

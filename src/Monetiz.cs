@@ -233,7 +233,7 @@ public class Monetiz : MonoBehaviour {
 			}
 		} else if(H_Core.DEV_MODE) {
 			for(int MF = MF_from; MF < MF_tol; MF++) {
-				local_www[MF] = new WWW(@"file://BalancingDevMode\" + ImageFilename[MF] + ".png");
+				local_www[MF] = new WWW(@"file://BalancingDevMode/" + ImageFilename[MF] + ".png");
 				local_SprtSetuped[MF] = false;
 			}
 		} else { 
@@ -250,7 +250,7 @@ public class Monetiz : MonoBehaviour {
 		}	
 
 		if(H_Core.DEV_MODE == true) {
-			alltext = File.ReadAllText("BalancingDevMode\\Monetization_Local.txt");
+			alltext = File.ReadAllText("BalancingDevMode/Monetization_Local.txt");
 			if(alltext == null) {
 				Debug.Log("no such balancing file");
 			}

@@ -62,7 +62,7 @@ public class New_Event_Loader : MonoBehaviour {
 
         if (H_Core.DEV_MODE)
         {
-            alltext = System.IO.File.ReadAllText("BalancingDevMode\\" + Filename + ".txt");
+            alltext = System.IO.File.ReadAllText("BalancingDevMode/" + Filename + ".txt");
             if (alltext == null)
             {
                 Debug.Log("no such balancing file");

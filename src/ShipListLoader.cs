@@ -25,7 +25,7 @@ public class ShipListLoader : MonoBehaviour {
         int counter = 0;
         if (H_Core.DEV_MODE)
         {
-            alltext = System.IO.File.ReadAllText("BalancingDevMode\\" + Filename + ".txt");
+            alltext = System.IO.File.ReadAllText("BalancingDevMode/" + Filename + ".txt");
             if (alltext == null)
             {
                 Debug.Log("no such balancing file");

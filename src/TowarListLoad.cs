@@ -6,7 +6,7 @@ using System.Reflection;
 
 /// <summary>
 /// Builds the goods list in Awake (before the other loaders' Start): one child with a Tovar per
-/// line of Resources "TowarList" under TovarList (default ConfigPanel.Singleton.TowarsList).
+/// line of "TowarList" (read by H_LoadText_CSV) under TovarList (default ConfigPanel.Singleton.TowarsList).
 /// Line format: name=value pairs separated by spaces or tabs, name = a Tovar field; arrays are
 /// comma-separated; Tovar values name a good by _ID; "ref=X" stores the good in static field X.
 /// Empty lines and lines starting with '#' are skipped.
@@ -26,17 +26,13 @@ public class TowarListLoad : MonoBehaviour
 	void Awake()
 	{
 		if (TovarList == null) TovarList = ConfigPanel.Singleton.TowarsList;
-		TextAsset asset = Resources.Load("TowarList") as TextAsset;
-		if (asset == null)
-		{
-			Debug.Log("no such file");
-			return;
-		}
+		string[] lines = H_LoadText_CSV.LoadTextToArray("TowarList");
+		if (lines == null) return;
 
 		List<string[]> rows = new List<string[]>();
 		List<Tovar> goods = new List<Tovar>();
 		Dictionary<string, Tovar> byId = new Dictionary<string, Tovar>();
-		foreach (string raw in asset.text.Split('\n'))
+		foreach (string raw in lines)
 		{
 			string line = raw.Trim();
 			if (line.Length == 0 || line[0] == '#') continue;

@@ -22,7 +22,7 @@ public class TowarLootLoad : MonoBehaviour
         {
             // Dev mode reads the loose file from disk; release reads the bundled resource, so both
             // must be kept in the same format.
-            alltext = File.ReadAllText("BalancingDevMode\\LootLists.txt");
+            alltext = File.ReadAllText("BalancingDevMode/LootLists.txt");
             if (alltext == null)
             {
                 Debug.Log("no such balancing file");

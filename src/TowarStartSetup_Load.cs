@@ -24,7 +24,7 @@ public class TowarStartSetup_Load : MonoBehaviour
         #region Parce_Balancing
         if (H_Core.DEV_MODE)
         {
-            alltext = File.ReadAllText("BalancingDevMode\\StartInventorySetup.txt");
+            alltext = File.ReadAllText("BalancingDevMode/StartInventorySetup.txt");
             if (alltext == null)
             {
                 Debug.Log("no such balancing file");

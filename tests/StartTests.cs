@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 public class StartTests
@@ -11,6 +13,35 @@ public class StartTests
 		Assert.Contains("shop offers 5", output);
 		Assert.Contains("Profile/", output);
 		Assert.DoesNotContain("H_Menu/Menu/", output);
+	}
+
+	[Fact]
+	public void DevModeReadsTheDataFilesFromTheBalancingFolder()
+	{
+		// The data files copied into BalancingDevMode in the working folder (the goods list and the language table as
+		// .csv, as H_LoadText_CSV reads them); there the sloop's speed is 14 instead of 10.
+		string res = Path.Combine(AppContext.BaseDirectory, "Resources"), dev = Path.Combine(AppContext.BaseDirectory, "BalancingDevMode");
+		try
+		{
+			foreach (string f in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
+			{
+				string to = Path.Combine(dev, Path.GetRelativePath(res, f).Replace("TowarList.txt", "TowarList.csv").Replace("Localization.txt", "Localization.csv"));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(f, to, true);
+			}
+			string goods = Path.Combine(dev, "TowarList.csv");
+			File.WriteAllText(goods, File.ReadAllText(goods).Replace("_Speed=10 ", "_Speed=14 "));
+			using var game = new GameRun();
+			string output = game.Play("call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;screen", "--dev");
+			Assert.Contains("data: goods 51, loot lists 4, start items 16, ships 6, events 11, shop offers 5", output);
+			Assert.Contains("ConfigPanel/___info_SHIP_speed: 16\n", output); // 12 from the build's own goods list
+			// The town beside the start is built from the folder's location file and named from its language table.
+			Assert.Contains("NEW_UI_aditional/UI_town/TownName: Free Harbour", output);
+		}
+		finally
+		{
+			Directory.Delete(dev, true);
+		}
 	}
 
 	[Fact]

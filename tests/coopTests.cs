@@ -11,24 +11,26 @@ public class CoopTests
 	static string[] Screens(string output) { string[] p = output.Split("H_Network/RegionText"); return p.Take(p.Length - 1).ToArray(); }
 
 	[Fact]
-	public void TheShopSpendsGoldOnAnOfferShowsWhatWasBoughtAndRefusesWhenGoldIsShort()
+	public void TheShopSpendsGoldOnTwoOffersShowsWhatWasBoughtAndRefusesWhenGoldIsShort()
 	{
 		using var game = new GameRun();
 		// Connected, the web script has failed (no network): the local offers stay.
 		string output = game.Play(Play + "call NEW_UI_aditional.Call_Monetization;wait 3;screen;"
-			+ "call Monetiz.Act_Monetiz_BTN 0;screen;call Monetiz.Act_Monetiz_BTN 1;screen", "--gold");
+			+ "call Monetiz.Act_Monetiz_BTN 0;screen;call Monetiz.Act_Monetiz_BTN 1;screen;call Monetiz.Act_Monetiz_BTN 2;screen", "--gold");
 		string[] s = Screens(output);
 		Assert.Contains("UI_monetization/ActionText: Captain's offers", s[0]);
 		Assert.Contains("ConfigPanel/GoldOutput: 10\n", s[0]);
-		// Offer 0: 10 gold for 1000 piastres.
-		Assert.Contains("-10 Gold wasted!", output);
+		// Offer 0: 5 gold for 1000 piastres.
 		Assert.Contains("UI_monetization_bougth/TowImage0/Count: +1000", s[1]);
-		Assert.Contains("ConfigPanel/GoldOutput: 0\n", s[1]);
+		Assert.Contains("ConfigPanel/GoldOutput: 5\n", s[1]);
 		Assert.Contains("ConfigPanel/PiastrOutput: 1500", s[1]);
-		// Offer 1 costs 20 gold: refused with its message, nothing granted.
-		Assert.Contains("H_Message/MsgWin/MessageText: Not enough gold.", s[2]);
-		Assert.Contains("ConfigPanel/PiastrOutput: 1500", s[2]);
-		Assert.DoesNotContain("TowImage1", s[2]);
+		// Offer 1: the other 5 gold for 300 iron cannonballs.
+		Assert.Contains("UI_monetization_bougth/TowImage0/Count: +300", s[2]);
+		Assert.Contains("ConfigPanel/GoldOutput: 0\n", s[2]);
+		// Offer 2 costs 30 gold: refused with its message, nothing granted.
+		Assert.Contains("H_Message/MsgWin/MessageText: Not enough money.", s[3]);
+		Assert.Contains("ConfigPanel/PiastrOutput: 1500", s[3]);
+		Assert.DoesNotContain("TowImage1", s[3]);
 		Assert.DoesNotContain("Exception", output);
 	}
 

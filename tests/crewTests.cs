@@ -109,6 +109,6 @@ public class CrewTests
 		// Reputation is bought once with the 500 piastres; the second time the money is short and nothing is charged.
 		Assert.Equal("0", Text(s[3], "ConfigPanel/PiastrOutput"));
 		Assert.Single(s[3].Split('\n'), l => l.EndsWith("Text: -500"));
-		Assert.Equal("Not enough gold.", Text(s[3], "H_Message/MsgWin/MessageText"));
+		Assert.Equal("Not enough money.", Text(s[3], "H_Message/MsgWin/MessageText"));
 	}
 }

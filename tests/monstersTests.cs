@@ -76,10 +76,11 @@ public class MonsterTests
 		Assert.Equal(460, hp[0]);
 		Assert.True(hp[1] <= 460 - 300, "the smash: " + hp[1]);
 
-		// The kraken's lair at map (0.2, -0.1): its tentacles strike the ship beside it every few seconds.
+		// The kraken's lair at map (0.2, -0.1), named on the map: its tentacles strike the ship beside it every few seconds.
 		using var game2 = new GameRun();
-		string kraken = game2.Play(Play + "mouse 1048.32 514.67 down;mouse 1048.32 514.67 up;wait 11;" + OpenWorld + "wait 1;screen;wait 15;screen");
-		hp = Hulls(kraken);
+		string kraken = game2.Play(Play + "mouse 1048.32 514.67 down;mouse 1048.32 514.67 up;screen;wait 11;" + OpenWorld + "wait 1;screen;wait 15;screen");
+		Assert.Contains("NewGlobalMap/QwestList/QwestListText:  |  | Kraken's lair |", kraken);
+		hp = Hulls(kraken).Skip(1).ToArray();
 		Assert.Equal(460, hp[0]);
 		Assert.True(hp[1] <= 460 - 100, "the strikes: " + hp[1]);
 

@@ -64,7 +64,7 @@ public class TownTests
 		Assert.Contains("ItemPredlog(Clone)/Count: 13", s[2]); // 10 + 3 bought: one stack
 		Assert.Contains("ConfigPanel/PiastrOutput: 274", s[3]);
 		Assert.Contains("ItemPredlog(Clone)/Count: 3", s[3]);
-		Assert.Contains("H_Message/MsgWin/MessageText: Not enough gold.", s[3] + s[4]);
+		Assert.Contains("H_Message/MsgWin/MessageText: Not enough money.", s[3] + s[4]);
 		Assert.Contains("ConfigPanel/PiastrOutput: 274", s[4]);
 	}
 
