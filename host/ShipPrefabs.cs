@@ -170,6 +170,9 @@ public static class ShipPrefabs
 		s.Decor_PTCH = Decor(g, "Decor_PTCH", false, true);
 
 		s.BoardingMAIN = BuildBoarding(visual, s);
+		// The boarding areas at the two sides, off until the ship's sails are torn (Ship.7.cs).
+		s.BoardingArea1 = Side(g, "BoardingArea1", -0.5f);
+		s.BoardingArea2 = Side(g, "BoardingArea2", 0.5f);
 
 		// The equipment screen's close-ups (EquipSlot_new.ClickME): 8 the nose, 9 the herb, 10 flag and fraction, 11 colour and decor.
 		Autofill.Sizes["Ship.LeftRightDamageCamera"] = 12;
@@ -192,6 +195,7 @@ public static class ShipPrefabs
 		GameObject g = Autofill.Child<Transform>(parent, "Boarding").gameObject;
 		g.SetActive(false);
 		Boarding b = g.AddComponent<Boarding>();
+		b.enabled = false;
 		b.MyShip = ship;
 		b.CameraCentrate = Autofill.Child<Transform>(g, "CameraCentrate");
 		b._Crew = new GameObject[8];
@@ -217,6 +221,14 @@ public static class ShipPrefabs
 			b._CrewAsCrew[i] = c;
 		}
 		return b;
+	}
+
+	static GameObject Side(GameObject ship, string name, float x)
+	{
+		GameObject a = Autofill.Child<Transform>(ship, name).gameObject;
+		a.transform.localPosition = new Vector3(x, 0f, 0f);
+		a.SetActive(false);
+		return a;
 	}
 
 	// The targeting zone: Telegraph with its renderer and six marking parts (WeatherController hides them).

@@ -327,7 +327,9 @@ public Transform CameraCentrate;
 		{
 
 
-			if (MyShip.UnderAbordage!=null) if (MyShip.DEFEATED || MyShip.UnderAbordage.DEFEATED) LoseOrWin();
+			// UnderAbordage is not null-checked here; this relies on this component being disabled
+			// while no boarding is active.
+			if (MyShip.DEFEATED || MyShip.UnderAbordage.DEFEATED) LoseOrWin();
 		}
 
 	}

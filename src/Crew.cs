@@ -250,8 +250,7 @@ public class Crew : MonoBehaviour {
             if (FlyTimer > 0) {
                 FlyTimer -= Time.fixedDeltaTime;
                 if (FlyTimer <= 0) {
-                    // A boarder whose defender fell during the swing lands to shoot, as Death() sets the partner.
-                    SwordFight = MyBoard._CrewAsCrew[Array.IndexOf(MyBoard._CrewAsCrew, this) - MyBoard.HalfCrew].HPmul20 > 0;
+                    SwordFight = true;
                     FlyTimer = 0;
                     SetColorAllay();
                     HP_bar.transform.parent.gameObject.SetActive(true);

@@ -14,26 +14,35 @@ public class BoardingTests
 	{
 		using var game = new GameRun();
 		string fly = "call NewControlling.AbordFlyBTN_ACT;";
-		// Holding the right-turn button 5 s brings the ship alongside.
-		string output = game.Play(ToPatrol + "call NewControlling.setRight_touch True;wait 5;call NewControlling.setRight_touch False;wait 11;screen;" + fly + fly + "screen;" + fly + fly + "screen;wait 140;screen;"
+		Func<int, string> fire = n => string.Concat(System.Linq.Enumerable.Repeat("wait 1;key Space;", n));
+		// At anchor with chain shot loaded, watched through the zoom: the patrol sails into the ship, then the broadsides
+		// tear its sails. It lies still; the helm held left turns the bow onto it and the sails up bring the ship alongside.
+		string output = game.Play(ToPatrol + "key S;key S;call NewControlling.OpenList;call NewControlling.SelectAmunitionSlot 0;call NewControlling.Zoom_Btn_Act;"
+			+ fire(28) + "screen;" + fire(44) + "screen;key Z;call NewControlling.setLeft_touch True;wait 75;call NewControlling.setLeft_touch False;key W;key W;wait 24;screen;"
+			+ fly + fly + "screen;" + fly + fly + "screen;wait 150;screen;"
 			+ "call NewControlling.AfterBoardTeam;screen;call NEW_UI_aditional.Call_Journal;call Journal.ShowTab 4;screen");
 		string[] s = output.Split("H_Network/RegionText");
 		Assert.DoesNotContain("Exception", output);
-		// The boarding starts: the hint, and the 8 boarding crew beyond the deck's 4 slots as 4 boarders to send.
-		Assert.Contains("Abordage_Hint/HintText: Boarding! | Click an enemy sailor", s[0]);
-		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 4", s[0]);
-		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 2", s[1]);
-		Assert.DoesNotContain("Abordage_FlyBtn", s[2]);
+		// Touching (the ram cost the hull) with whole sails starts no boarding; then chain shot tears the sails.
+		Assert.Contains("UI_InfoBar/out_HP_case: 429 ", s[0]);
+		Assert.Contains("UI_Zoom/InfoText: Dominion sloop | Dominion |  | sails HP 150 |", s[0]);
+		Assert.DoesNotContain("Abordage_Hint", s[0]);
+		Assert.Contains("| sails HP 0 |", s[1]);
+		// Alongside the torn patrol the boarding starts: the hint, and the 8 boarding crew beyond the deck's 4 slots as 4 boarders to send.
+		Assert.Contains("Abordage_Hint/HintText: Boarding! | Click an enemy sailor", s[2]);
+		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 4", s[2]);
+		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 2", s[3]);
+		Assert.DoesNotContain("Abordage_FlyBtn", s[4]);
 		// With all four sent the enemy's crew falls: the result panel, with the trophy goal for the patrol's hull.
-		Assert.DoesNotContain("Abordage_Hint", s[3]);
-		Assert.Contains("BoardingResult/AfterBoardRepair", s[3]);
-		Assert.Contains("BoardingResult/TrophyShipTextCount: Trophy ship: | 5 more boardings needed", s[3]);
-		Assert.Contains("BoardingResult/CountToTrophy: 0/5", s[3]);
+		Assert.DoesNotContain("Abordage_Hint", s[5]);
+		Assert.Contains("BoardingResult/AfterBoardRepair", s[5]);
+		Assert.Contains("BoardingResult/TrophyShipTextCount: Trophy ship: | 5 more boardings needed", s[5]);
+		Assert.Contains("BoardingResult/CountToTrophy: 0/5", s[5]);
 		// The crew reward hires sailors up to the ship's crew size, pays piastres and the enemy's ammunition, closes the panel.
-		Assert.DoesNotContain("BoardingResult", s[4]);
-		Assert.Matches(@"Notify\d/Text: \+1\n", s[4]);
-		Assert.Matches(@"H_Notify/Notify\d/Text: \+[1-2]\d\d ", s[4]);
-		Assert.Contains("Stat_Abordaged: 1 | Stat_Abordaged_fail: 0", s[5]);
+		Assert.DoesNotContain("BoardingResult", s[6]);
+		Assert.Matches(@"Notify\d/Text: \+1\n", s[6]);
+		Assert.Matches(@"H_Notify/Notify\d/Text: \+[1-2]\d\d ", s[6]);
+		Assert.Contains("Stat_Abordaged: 1 | Stat_Abordaged_fail: 0", s[7]);
 	}
 }
 
@@ -47,10 +56,12 @@ public class BoardingEndRule
 		PlayerPrefs.FilePath = prefs;
 		SceneBuilder.Build();
 		foreach (string line in BoardingTests.ToPatrol.Split(';')) Commands.Run(line, TextWriter.Null);
-		// Steered as a player would: the turn button held toward the patrol until the ships are alongside.
+		// The patrol's sails torn (as chain shot tears them), then steered as a player would: the turn button held toward
+		// the patrol until the ships are alongside.
 		Ship me = T_Core.MyShip, enemy = null;
 		foreach (GameObject g in Ship.ShipsArray) if (g != me.gameObject) enemy = g.GetComponent<Ship>();
-		for (int i = 0; i < 120 && me.UnderAbordage == null; i++)
+		enemy.DamageShip(0, enemy.Max_HP_parus.Get(), 0);
+		for (int i = 0; i < 200 && me.UnderAbordage == null; i++)
 		{
 			Vector3 to = enemy.transform.position - me.transform.position;
 			bool right = me.transform.forward.x * to.z - me.transform.forward.z * to.x > 0;
@@ -94,15 +105,9 @@ public class BoardingEndRule
 		string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 		try
 		{
-			// A boarder whose defender falls during the swing lands to shoot, not to a sword fight with no one.
+			// Only the player's fighters gone (own deck and boarders on the enemy's deck): a loss.
 			Ship me = Board(prefs);
 			Ship enemy = me.UnderAbordage;
-			NewControlling.singletone.AbordFlyBTN_ACT();
-			enemy.BoardingMAIN._CrewAsCrew[0].GetDamage(1000);
-			Engine.Frames(90);
-			Assert.False(enemy.BoardingMAIN._CrewAsCrew[enemy.BoardingMAIN.HalfCrew].SwordFight);
-
-			// Only the player's fighters gone (own deck and boarders on the enemy's deck): a loss.
 			int fails = Journal.Stat_Abordaged_fail, wins = Journal.Stat_Abordaged;
 			CutDown(me.BoardingMAIN, 0, me.BoardingMAIN.HalfCrew);
 			CutDown(enemy.BoardingMAIN, enemy.BoardingMAIN.HalfCrew, enemy.BoardingMAIN._Crew.Length);
