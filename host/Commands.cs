@@ -68,8 +68,9 @@ public static class Commands
 		if (nth >= 0) cls = cls.Substring(0, cls.IndexOf('['));
 		Type type = typeof(ConfigPanel).Assembly.GetType(cls);
 		string name = target.Substring(dot + 1);
-		MethodInfo m = type?.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)
-			.FirstOrDefault(x => x.Name == name && x.GetParameters().Count(q => !q.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
+		MethodInfo[] named = type?.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)
+			.Where(x => x.Name == name && x.GetParameters().Count(q => !q.IsOptional) <= args.Length).ToArray();
+		MethodInfo m = named?.FirstOrDefault(x => x.GetParameters().Length >= args.Length) ?? named?.FirstOrDefault(x => Rest(x.GetParameters()));
 		if (m == null && type?.GetField(name)?.GetValue(Engine.FindAny(type)) is Selectable widget)
 		{
 			// A toggle or slider of the scene's panel: a click flips the toggle (or sets the value given), a drag sets the
@@ -83,7 +84,7 @@ public static class Commands
 		ParameterInfo[] ps = m.GetParameters();
 		object[] values = new object[ps.Length];
 		for (int i = 0; i < ps.Length; i++)
-			values[i] = i < args.Length ? Parse(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+			values[i] = i < args.Length ? Parse(i == ps.Length - 1 && Rest(ps) ? string.Join(" ", args.Skip(i)) : args[i], ps[i].ParameterType) : ps[i].DefaultValue;
 		object self = null;
 		if (!m.IsStatic)
 		{
@@ -94,6 +95,9 @@ public static class Commands
 		catch (TargetInvocationException ex) { Engine.LogException(ex.InnerException); }
 		if (Wiring.TryGetValue(target, out Action also)) also();
 	}
+
+	// A last string argument takes the rest of the line (a name with spaces).
+	static bool Rest(ParameterInfo[] ps) { return ps.Length > 0 && ps[ps.Length - 1].ParameterType == typeof(string); }
 
 	// The i-th instance in scene order under the roots that hold an active one (hidden slots count, prefabs don't).
 	static Component Nth(Type type, int i)

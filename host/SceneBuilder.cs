@@ -114,8 +114,8 @@ public static class SceneBuilder
 		Label(menu.Menu, "Settings_btn", "mm_settings");
 		Label(menu.Menu, "Exit_btn", "mm_exit");
 		Commands.Wiring.Clear();
-		Commands.Wiring["H_Menu.MM_Play"] = () => menu.Menu.SetActive(false);
-		Commands.Wiring["H_Menu.MM_ResumeOrPause"] = () => { if (!H_Core.Pause) menu.Menu.SetActive(false); };
+		Commands.Wiring["H_Menu.MM_Play"] = () => { menu.Menu.SetActive(false); menu.Resume_btn.SetActive(true); };
+		Commands.Wiring["H_Menu.MM_ResumeOrPause"] = () => menu.Menu.SetActive(false);
 		GameObject profile = new GameObject("Profile");
 		profile.SetActive(false);
 		profile.AddComponent<H_profile>();

@@ -7,7 +7,8 @@ public static class Scene_combat
 	public static void Build(ConfigPanel config, H_Network network, NewControlling control, H_Settings settings, NEW_UI_aditional ui)
 	{
 		// The outfitting panels open from the ship menu; while one is open the journal button and the sea view wait.
-		foreach (string n in new[] { "UI_conf_equip", "UI_conf_artef", "UI_conf_decor", "UI_conf_skill", "UI_slot_predlog", "UI_slot_details", "UI_slot_details_BG" })
+		// The pickup panel opens while loot floats near (Events); open, the map key picks up instead.
+		foreach (string n in new[] { "UI_conf_equip", "UI_conf_artef", "UI_conf_decor", "UI_conf_skill", "UI_slot_predlog", "UI_slot_details", "UI_slot_details_BG", "UI_fight_pickup" })
 		{
 			GameObject panel = Autofill.Child<Transform>(ui.gameObject, n).gameObject;
 			panel.SetActive(false);

@@ -17,8 +17,8 @@ public class StartTests
 	public void ProfileNameIsSavedShownAndTheNextStartOpensTheMenu()
 	{
 		using var game = new GameRun();
-		string first = game.Play("call H_profile.SetName Anne;screen");
-		Assert.Contains("UI_InfoBar/label: Anne", first);
+		string first = game.Play("call H_profile.SetName Anne Bonny;screen");
+		Assert.Contains("UI_InfoBar/label: Anne Bonny\n", first);
 		string second = game.Play("screen");
 		Assert.DoesNotContain("Profile/", second);
 		Assert.Contains("H_Menu/Menu/", second);
@@ -50,7 +50,7 @@ public class PlayTests
 			+ "call H_Menu.MM_CallMenu;wait 2;screen;wait 5;screen;call H_Menu.MM_ResumeOrPause False;wait 3;screen");
 		string[] screens = output.Split("UI_InfoBar/label");
 		string Clock(string s) => s.Substring(s.LastIndexOf("NewGlobalMap/Timer: ")).Split('\n')[0];
-		Assert.Contains("H_Menu/Menu/Settings_btn", screens[0]);
+		Assert.Contains("H_Menu/Menu/Resume_btn: Resume", screens[0]);
 		Assert.Equal(Clock(screens[0]), Clock(screens[1]));
 		Assert.DoesNotContain("H_Menu/Menu/", screens[2].Substring(screens[2].IndexOf("NewGlobalMap")));
 		Assert.NotEqual(Clock(screens[1]), Clock(screens[2]));

@@ -55,9 +55,10 @@ public class MapTests
 	public void ClosingTheMapBuildsTheTownBesideTheStartAndPutsTheShipThere()
 	{
 		using var game = new GameRun();
-		string output = game.Play(Played + "wait 1;call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;screen;key M;wait 2;screen");
-		// town_free's map point lies beside the start: its location (Locations/town_free) is built with its
-		// town detector, the ship is put at one of the location's spawn points and sails into the town.
+		string output = game.Play(Played + "wait 1;key M;wait 3;screen;key M;wait 2;screen");
+		// The map key's first press closes the map. town_free's map point lies beside the start: its location
+		// (Locations/town_free) is built with its town detector, the ship is put at one of the location's spawn points
+		// and sails into the town.
 		Assert.Contains("SPOUN_WORK", output);
 		Assert.Contains("Enter town WoRK", output);
 		string[] screens = output.Split("UI_InfoBar/label");
