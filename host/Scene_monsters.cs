@@ -64,20 +64,20 @@ public static class Scene_monsters
 		g.SetActive(true);
 	}
 
-	// A monster is a tower ship (its stats by the location's creature ID) without guns or artefacts: one shoot point;
-	// it lies in the water, with no hull for a ship placed beside it to be pushed off.
+	// A monster is a tower ship (its stats by the location's creature ID) without guns or artefacts: one shoot point.
 	static Ship Creature(string name, GameObject shoot)
 	{
 		Ship s = ShipPrefabs.Hull(name, true, 0, shoot).GetComponent<Ship>();
-		Object.DestroyImmediate(s.GetComponent<Collider>());
 		while (s.MyShootPoints.childCount > 1) Object.DestroyImmediate(s.MyShootPoints.GetChild(1).gameObject);
 		return s;
 	}
 
-	// The kraken: twelve tentacles around, a head, and the strike mark that hurts the ships under it.
+	// The kraken: twelve tentacles around, a head, and the strike mark that hurts the ships under it. It lies in the
+	// water, with no hull for a ship placed beside it to be pushed off (the serpent keeps its hull to ram, Ship.6).
 	static GameObject Kraken(GameObject shoot)
 	{
 		Ship s = Creature("Kraken", shoot);
+		Object.DestroyImmediate(s.GetComponent<Collider>());
 		GameObject g = s.gameObject;
 		Octopus_kraken k = g.AddComponent<Octopus_kraken>();
 		k.Me = s;

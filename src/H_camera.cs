@@ -60,6 +60,12 @@ public class H_camera : MonoBehaviour
 		cam.enabled = true;
 		CurCamera = next;
 		next.ResetStereo3D();
+		// Events.SetWeather sets rain (child 0) and wind (child 1) on the current camera only when the roll changes.
+		if (cam.transform.childCount != 0 && cam.transform.GetChild(0).GetComponent<ParticleSystem>() != null)
+		{
+			cam.transform.GetChild(0).GetComponent<ParticleSystem>().enableEmission = Events.RAIN;
+			cam.transform.GetChild(1).GetComponent<ParticleSystem>().enableEmission = Events.WIND;
+		}
 	}
 
 	/// <summary>A single jolt, spent on the next frame.</summary>

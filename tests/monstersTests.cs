@@ -51,8 +51,10 @@ public class MonsterTests
 		string[] sky = Lines(output, "weather: "), clock = Lines(output, "NewGlobalMap/Timer: ");
 		// Each hour on the map rolls the rain and the wind anew (the seeded rolls), the fog with them.
 		Assert.Equal(new[] { "7:00", "9:00", "11:00", "13:00" }, clock);
-		Assert.Equal(new[] { "rain off, wind off, fog 0.040", "rain on, wind on, fog 0.047", "rain off, wind on, fog 0.053", "rain on, wind off, fog 0.053" },
+		Assert.Equal(new[] { "rain on, wind on, fog 0.040", "rain on, wind on, fog 0.047", "rain off, wind on, fog 0.053", "rain on, wind off, fog 0.053" },
 			sky.Take(4).Select(x => x.Remove(x.IndexOf(", light"))));
+		// The open world's camera shows the rain and wind the map's showed.
+		Assert.StartsWith("rain on, wind off,", sky[4]);
 		// In the open world the light follows the hour: the day's under the sun, then the night's (T sets 23:03) under the moon.
 		Assert.EndsWith(", sun", sky[4]);
 		Assert.EndsWith(", half moon", sky[5]);
@@ -83,11 +85,14 @@ public class MonsterTests
 		Assert.Equal(460, hp[0]);
 		Assert.True(hp[1] <= 460 - 100, "the strikes: " + hp[1]);
 
-		// The serpent's reef at map (0, -0.2): sunk (cheat K), it goes down and pays as a monster kill (read before
-		// the Dominion patrol sails up and the fight hides the journal's button).
+		// The serpent's reef at map (0, -0.2): it rams the ship sailing beside it; sunk (cheat K), it goes down and pays
+		// as a monster kill (read before the Dominion patrol sails up and the fight hides the journal's button).
 		using var game3 = new GameRun();
-		string serpent = game3.Play(Play + "mouse 960 487.31 down;mouse 960 487.31 up;wait 11;" + OpenWorld + "wait 8;"
+		string serpent = game3.Play(Play + "mouse 960 487.31 down;mouse 960 487.31 up;wait 11;" + OpenWorld + "wait 1;screen;key W;wait 8;screen;"
 			+ "key K;key K;key K;key K;key K;key K;key K;wait 15;key J;call Journal.ShowTab 4;screen", "--cheats");
+		hp = Hulls(serpent);
+		Assert.Equal(460, hp[0]);
+		Assert.True(hp[1] < 460, "the ram: " + hp[1]);
 		Assert.Contains("Stat_Kills_Monstr: 1 |", serpent);
 	}
 
