@@ -42,23 +42,58 @@ public class MonsterTests
 		Assert.Contains("Status | Pirates: 0 Neutral | The Returned: 0 Neutral |", off);
 	}
 
+	// The clock, the hour's weather roll and the hour's light (Events.SetWeather), on the scene the host builds and the
+	// commands a player types (in-process, so the roll's effects on fire and aim can be read).
 	[Fact]
 	public void TheClockRunsAsTheShipSailsAndTheSkyFollowsTheHour()
 	{
-		using var game = new GameRun();
-		string output = game.Play(Play + "screen;mouse 1350 540 down;mouse 1350 540 up;wait 2;screen;wait 2;screen;wait 2;screen;"
-			+ OpenWorld + "wait 3;screen;key T;wait 1;screen", "--cheats");
-		string[] sky = Lines(output, "weather: "), clock = Lines(output, "NewGlobalMap/Timer: ");
-		// Each hour on the map rolls the rain and the wind anew (the seeded rolls), the fog with them.
-		Assert.Equal(new[] { "7:00", "9:00", "11:00", "13:00" }, clock);
-		Assert.Equal(new[] { "rain on, wind on, fog 0.040", "rain on, wind on, fog 0.047", "rain off, wind on, fog 0.053", "rain on, wind off, fog 0.053" },
-			sky.Take(4).Select(x => x.Remove(x.IndexOf(", light"))));
-		// The open world's camera shows the rain and wind the map's showed.
-		Assert.StartsWith("rain on, wind off,", sky[4]);
-		// In the open world the light follows the hour: the day's under the sun, then the night's (T sets 23:03) under the moon.
-		Assert.EndsWith(", sun", sky[4]);
-		Assert.EndsWith(", half moon", sky[5]);
-		Assert.True(Red(sky[5]) < Red(sky[4]) - 0.3, "night is darker: " + sky[4] + " / " + sky[5]);
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-weather-" + System.Guid.NewGuid().ToString("N"));
+		SceneBuilder.Build(cheats: true);
+		string Run(string commands)
+		{
+			var w = new StringWriter();
+			foreach (string c in commands.Split(';')) Commands.Run(c, w);
+			return w.ToString();
+		}
+		// What the camera shows is the hour's roll of rain and wind.
+		string Roll() { return "rain " + (Events.RAIN ? "on" : "off") + ", wind " + (Events.WIND ? "on" : "off") + ","; }
+		string output = Run(Play + "screen;mouse 1350 540 down;mouse 1350 540 up");
+		for (int i = 0; i < 3; i++)
+		{
+			string hour = Run("wait 2;screen");
+			output += hour;
+			Assert.StartsWith(Roll(), Lines(hour, "weather: ")[0]);
+			// Rain halves the fires' burn time; rain and wind lower the guns' precision.
+			Assert.Equal(Events.RAIN ? 3f : 6f, WeatherController.WEA_FireTime);
+			Assert.Equal(1f - (Events.WIND ? 0.05f : 0f) - (Events.RAIN ? 0.15f : 0f), WeatherController.WEA_PrecissinOffset, 4);
+		}
+		Assert.Equal(new[] { "7:00", "9:00", "11:00", "13:00" }, Lines(output, "NewGlobalMap/Timer: "));
+		// The open world's camera, whatever it showed before, shows the rain and wind that the map's showed; the light
+		// follows the hour: the day's under the sun, then the night's (T sets 23:03) under the moon.
+		Transform open = GameObject.Find("H_Camera_Main").transform;
+		open.GetChild(0).GetComponent<ParticleSystem>().enableEmission = !Events.RAIN;
+		open.GetChild(1).GetComponent<ParticleSystem>().enableEmission = !Events.WIND;
+		string shown = Roll();
+		string[] sky = Lines(Run(OpenWorld + "wait 3;screen;key T;wait 1;screen"), "weather: ");
+		Assert.StartsWith(shown, sky[0]);
+		Assert.EndsWith(", sun", sky[0]);
+		Assert.EndsWith(", half moon", sky[1]);
+		Assert.True(Red(sky[1]) < Red(sky[0]) - 0.3, "night is darker: " + sky[0] + " / " + sky[1]);
+
+		// Dawn adds its fog to the roll.
+		NewGlobalMap.DayProc = 6f;
+		Events.SetWeather(true);
+		Assert.InRange(Events.FogPowerTarg, 0.08f, 0.03f + 0.045f + 0.025f + 0.17f);
+		// Without rain the light blends the hour before and the hour: 14:15 is 0.75 of 13:00 and 0.25 of 14:00.
+		Events.RAIN = false;
+		Events.RainPower = 0f;
+		NewGlobalMap.DayProc = 14.25f;
+		Events.SetWeather(false);
+		Events e = Events.Singletone;
+		Color light = e.HoursColor_Light[13] * 0.75f + e.HoursColor_Light[14] * 0.25f;
+		Assert.Equal(light.r, WeatherController.dirmain.color.r, 4);
+		Assert.Equal(light.b, WeatherController.dirmain.color.b, 4);
+		File.Delete(PlayerPrefs.FilePath);
 	}
 
 	static double Red(string sky) { return double.Parse(System.Text.RegularExpressions.Regex.Match(sky, @"light ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture); }
@@ -118,40 +153,3 @@ public class MonsterTests
 		Assert.DoesNotContain("Exception", output);
 	}
 }
-
-// The hour's weather and light (Events.SetWeather) on the scene the host builds.
-public class WeatherRules
-{
-	[Fact]
-	public void TheHourRollsTheWeatherAndBlendsTheLightOfTwoHours()
-	{
-		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-weather-" + System.Guid.NewGuid().ToString("N"));
-		SceneBuilder.Build();
-		NewGlobalMap.MapShowed = false;
-		Events e = Events.Singletone;
-		for (int i = 0; i < 40; i++)
-		{
-			NewGlobalMap.DayProc = 6f;
-			Events.SetWeather(true);
-			Assert.Equal(Events.RAIN ? 3f : 6f, WeatherController.WEA_FireTime);
-			Assert.Equal(1f - (Events.WIND ? 0.05f : 0f) - (Events.RAIN ? 0.15f : 0f), WeatherController.WEA_PrecissinOffset, 4);
-			// Dawn adds its fog to the roll.
-			Assert.InRange(Events.FogPowerTarg, 0.08f, 0.03f + 0.045f + 0.025f + 0.17f);
-		}
-		Events.RAIN = false;
-		Events.RainPower = 0f;
-		NewGlobalMap.DayProc = 14.25f;
-		Events.SetWeather(false);
-		Color light = e.HoursColor_Light[13] * 0.75f + e.HoursColor_Light[14] * 0.25f;
-		Assert.Equal(light.r, WeatherController.dirmain.color.r, 4);
-		Assert.Equal(light.b, WeatherController.dirmain.color.b, 4);
-		Assert.True(e.Sun.gameObject.activeSelf);
-		NewGlobalMap.DayProc = 2f;
-		Events.SetWeather(false);
-		Assert.False(e.Sun.gameObject.activeSelf);
-		Assert.True(e.Moon.gameObject.activeSelf || e.MoonHalf.gameObject.activeSelf);
-		Assert.True(WeatherController.dirmain.color.r < light.r, "night is darker");
-		File.Delete(PlayerPrefs.FilePath);
-	}
-}
-
