@@ -117,6 +117,9 @@ public static class Commands
 			if (!t.enabled || string.IsNullOrEmpty(t.text)) continue;
 			output.WriteLine(Path(t.transform) + ": " + t.text.Replace("\n", " | "));
 		}
+		// A location's gate, raised or sunk open.
+		foreach (Gates g in Object.FindObjectsOfType(typeof(Gates)))
+			output.WriteLine("gate " + Mathf.RoundToInt(g.transform.position.x) + " " + Mathf.RoundToInt(g.transform.position.z) + ": " + (g.Opened ? "open" : "closed"));
 		// The host draws nothing: what the sky shows, from the camera's rain and wind (children 0, 1), the fog and the light.
 		Transform cam = H_camera.CurCamera.transform;
 		Func<int, string> on = i => cam.childCount > i && cam.GetChild(i).GetComponent<ParticleSystem>()?.enableEmission == true ? "on" : "off";

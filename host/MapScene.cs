@@ -78,6 +78,12 @@ public static class MapScene
 		map.QwestListShadow = Child<SpriteRenderer>("QwestListShadow", mt).transform;
 		map.QwestList.gameObject.SetActive(false);
 		map.QwestListShadow.gameObject.SetActive(false);
+		// It fades out by itself some 1.75 s after it shows: its background, its text and the shadow.
+		AutoHideQwestList fade = map.QwestList.gameObject.AddComponent<AutoHideQwestList>();
+		fade.hide = new[] { Child<Image>("Background", map.QwestList) };
+		fade.StartColor = new Color[1];
+		fade.Texter = map.QwestListText;
+		fade.Shadowr = map.QwestListShadow.GetComponent<SpriteRenderer>();
 
 		// Scenery blocks: children 0..3 are the up/left/down/right quarters (NGM:366-371), plus a Collider.
 		map.CONT_33 = Scenery("CONT_33");
@@ -203,6 +209,9 @@ public static class MapScene
 			location.Prefabs[i] = SceneBuilder.Prefab("LocationObject" + i);
 			if (i >= 100) location.Prefabs[i].AddComponent<ShipSpoun>();
 		}
+		// 66 a gate, 67 the place that burns ships of the Returned.
+		location.Prefabs[66].AddComponent<Gates>();
+		location.Prefabs[67].AddComponent<BurnReturners>();
 	}
 
 	static void BuildSea(SeaHeightGrid sea, SeaWaterAnim water)

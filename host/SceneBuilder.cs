@@ -177,6 +177,7 @@ public static class SceneBuilder
 		foreach (GameObject g in awakeOrder)
 			foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Autofill.Fill(mb);
 		Scene_map.Build(awakeOrder);
+		Scene_parts.Build(awakeOrder);
 
 		// Awake order the scripts rely on (H_Core last); objects not named here wake in creation order before it.
 		string[] first = { "H_input", "TowarListLoad", "ConfigPanel", "Tutorial", "NEW_UI_aditional", "NewControlling", "T_Core", "Events", "H_Menu", "H_Message", "H_Settings", "H_Sound_Music", "ShipListLoader", "NewGlobalMap" };

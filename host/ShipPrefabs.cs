@@ -155,6 +155,12 @@ public static class ShipPrefabs
 		}
 		GameObject officers = Autofill.Child<ParticleSystem>(visual, "Officers").gameObject;
 		s.Officers1 = officers.AddComponent<PFX_Officers>();
+		// The pirate on deck, shown only in the ship's close-up (Ship.cs:449): his body and head sway.
+		PirateOnShip pirate = Autofill.Child<PirateOnShip>(visual, "PirateOnShip");
+		pirate.Case = Autofill.Child<Transform>(pirate.gameObject, "Case");
+		pirate.Head = Autofill.Child<Transform>(pirate.Case.gameObject, "Head");
+		s.PirateOnShip = pirate.gameObject;
+		s.PirateOnShip.SetActive(false);
 
 		GameObject splash = Autofill.Child<Transform>(g, "WaterSplashBlock").gameObject;
 		Autofill.Child<ParticleSystem>(splash, "Splash0");

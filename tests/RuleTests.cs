@@ -114,3 +114,20 @@ public class TargetingRules
 		File.Delete(PlayerPrefs.FilePath);
 	}
 }
+
+public class EquipmentRules
+{
+	[Fact]
+	public void ASailsSlotLeftEmptyShowsItsWarning()
+	{
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-alert-" + System.Guid.NewGuid().ToString("N"));
+		SceneBuilder.Build();
+		UnityEngine.UI.Image alert = ConfigPanel.Singleton.AllSlots_New[0].transform.Find("Alert").GetComponent<UnityEngine.UI.Image>();
+		Engine.Step(0.05f);
+		Assert.False(alert.enabled);
+		ConfigPanel.Singleton.AllSlots_eqindx[0].Set(-1);
+		Engine.Step(0.05f);
+		Assert.True(alert.enabled);
+		File.Delete(PlayerPrefs.FilePath);
+	}
+}

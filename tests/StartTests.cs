@@ -54,5 +54,10 @@ public class PlayTests
 		Assert.Equal(Clock(screens[0]), Clock(screens[1]));
 		Assert.DoesNotContain("H_Menu/Menu/", screens[2].Substring(screens[2].IndexOf("NewGlobalMap")));
 		Assert.NotEqual(Clock(screens[1]), Clock(screens[2]));
+
+		// Escape presses the menu button, then the menu's Resume (shown in a game started past the main menu).
+		string[] esc = game.Play("wait 2;key Escape;wait 1;screen;key Escape;wait 1;screen", "--skip-menu").Split("UI_InfoBar/label");
+		Assert.Contains("H_Menu/Menu/Resume_btn: Resume", esc[0]);
+		Assert.DoesNotContain("H_Menu/Menu/", esc[1]);
 	}
 }

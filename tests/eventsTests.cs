@@ -17,7 +17,8 @@ public class EventTests
 		string[] screens = output.Split("UI_InfoBar/label");
 		// The legend's circle is shown on the map where the route ends.
 		Assert.Contains("NewGlobalMap/QwestList/QwestListText: Legendary isle", screens[0]);
-		// Inside the circle its text opens with the rewards; the clock has filled the patrol's fight bar.
+		// It fades out by itself; inside the circle the text opens with the rewards; the clock has filled the patrol's fight bar.
+		Assert.DoesNotContain("QwestListText", screens[1]);
 		Assert.Contains("UI_evnt_revard/EventTitle: Legendary isle", screens[1]);
 		Assert.Contains("UI_evnt_revard/Choose/Choose0/Count: +300", screens[1]);
 		Assert.Contains("UI_evnt_revard/TrophyToChoose: You gained:", screens[1]);

@@ -108,10 +108,11 @@ public class TownTests
 	public void EquipmentChangesTheShipStatsAndAHullChangeRebuildsTheShip()
 	{
 		using var game = new GameRun();
-		Saved(game, "i playerpiastr 10000");
+		// A saved game with 10000 piastres and 2 skill points (goods 40) in the hold.
+		Saved(game, "i playerpiastr 10000", "i playeruntTw20 40", "i playeruntCo20 2", "i playeruntWe20 0");
 		string output = game.Play(ToSea + "call ConfigPanel.CallEquipment;screen;"
 			+ "call EquipSlot_new[0].ClickME;call ConfigPanel.Click_Unequip;screen;"
-			+ "call PredlogItem[0].ClickOnMe;call ConfigPanel.Click_Change_or_Equip;screen;"
+			+ "call PredlogItem[0].ClickOnMe;call ConfigPanel.Click_Change_or_Equip;call ConfigPanel.HideEquipmentDialog;screen;"
 			+ "call EquipSlot_new[1].ClickME;call H_Message.Act_Btn_1;screen;"
 			+ "call ConfigPanel.Call_BACK;call ConfigPanel.Call_Trum_Store_Storage;call ConfigPanel.Show_MARKET_TOWAR 18;call PredlogItem[0].ClickOnMe;"
 			+ "call ConfigPanel.BUY_DEFAULT;call ConfigPanel.Universal_Counter_OK;call ConfigPanel.Call_BACK;call ConfigPanel.CallEquipment;"
@@ -120,6 +121,8 @@ public class TownTests
 		Assert.Contains("ConfigPanel/___info_SHIP_speed: 12", s[1]);
 		Assert.Contains("ConfigPanel/___info_SHIP_speed: 10", s[2]);   // linen sails off: speed 2 and 40 sail HP less
 		Assert.Contains("UI_InfoBar/out_HP_paru: 300", s[2]);
+		Assert.DoesNotContain("AvailableSkillPoint", s[2]);
+		Assert.Contains("ConfigPanel/AvailableSkillPoint/Count: 2", s[3]); // the item panel closed: the skill points counted
 		Assert.Contains("ConfigPanel/___info_SHIP_speed: 12", s[3]);
 		Assert.Contains("UI_InfoBar/out_HP_paru: 340", s[3]);
 		Assert.Contains("ConfigPanel/PiastrOutput: 9700", s[4]);        // the sails' first perk slot unlocked for 300

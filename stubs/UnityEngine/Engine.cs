@@ -66,9 +66,10 @@ namespace UnityEngine
 
 		static bool Runnable(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.go.activeInHierarchy; }
 
+		// As in Unity, a behaviour that becomes active during a pass (a panel opened by another's Update) is first called in the next one.
 		static void Dispatch(string message)
 		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
+			foreach (MonoBehaviour mb in behaviours.FindAll(Runnable))
 			{
 				if (!Runnable(mb)) continue;
 				EnsureStarted(mb);
