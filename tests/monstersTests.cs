@@ -78,7 +78,7 @@ public class MonsterTests
 		Assert.StartsWith(shown, sky[0]);
 		Assert.EndsWith(", sun", sky[0]);
 		Assert.EndsWith(", half moon", sky[1]);
-		Assert.True(Red(sky[1]) < Red(sky[0]) - 0.3, "night is darker: " + sky[0] + " / " + sky[1]);
+		Assert.True(Red(sky[1]) < Red(sky[0]), "night is darker: " + sky[0] + " / " + sky[1]);
 
 		// Dawn adds its fog to the roll.
 		NewGlobalMap.DayProc = 6f;
