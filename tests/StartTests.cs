@@ -78,17 +78,13 @@ public class PlayTests
 	{
 		using var game = new GameRun();
 		string output = game.Play(Named + "call H_Menu.MM_Play False;wait 2;mouse 1200 700 down;wait 0.1;mouse 1200 700 up;wait 2;"
-			+ "call H_Menu.MM_CallMenu;wait 2;screen;wait 5;screen;call H_Menu.MM_ResumeOrPause False;wait 3;screen");
+			+ "key Escape;wait 2;screen;wait 5;screen;key Escape;wait 3;screen");
+		// Escape presses the in-game menu button (H_Menu.MM_CallMenu), then the menu's Resume (MM_ResumeOrPause).
 		string[] screens = output.Split("UI_InfoBar/label");
 		string Clock(string s) => s.Substring(s.LastIndexOf("NewGlobalMap/Timer: ")).Split('\n')[0];
 		Assert.Contains("H_Menu/Menu/Resume_btn: Resume", screens[0]);
 		Assert.Equal(Clock(screens[0]), Clock(screens[1]));
 		Assert.DoesNotContain("H_Menu/Menu/", screens[2].Substring(screens[2].IndexOf("NewGlobalMap")));
 		Assert.NotEqual(Clock(screens[1]), Clock(screens[2]));
-
-		// Escape presses the menu button, then the menu's Resume (shown in a game started past the main menu).
-		string[] esc = game.Play("wait 2;key Escape;wait 1;screen;key Escape;wait 1;screen", "--skip-menu").Split("UI_InfoBar/label");
-		Assert.Contains("H_Menu/Menu/Resume_btn: Resume", esc[0]);
-		Assert.DoesNotContain("H_Menu/Menu/", esc[1]);
 	}
 }
