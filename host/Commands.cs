@@ -68,9 +68,7 @@ public static class Commands
 		int dot = target.LastIndexOf('.');
 		// `Class[i].Method` picks the i-th instance in scene order (one of several slots or rows).
 		string cls = target.Substring(0, dot);
-		int nth = cls.EndsWith("]") ? int.Parse(cls.Substring(cls.IndexOf('[') + 1).TrimEnd(']'), CultureInfo.InvariantCulture) : -1;
-		if (nth >= 0) cls = cls.Substring(0, cls.IndexOf('['));
-		Type type = typeof(ConfigPanel).Assembly.GetType(cls);
+		Type type = TypeOf(cls);
 		string name = target.Substring(dot + 1);
 		MethodInfo[] named = type?.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)
 			.Where(x => x.Name == name && x.GetParameters().Count(q => !q.IsOptional) <= args.Length).ToArray();
@@ -92,7 +90,7 @@ public static class Commands
 		object self = null;
 		if (!m.IsStatic)
 		{
-			self = nth < 0 ? Engine.FindAny(type) : Nth(type, nth);
+			self = Instance(cls);
 			if (self == null) { output.WriteLine("no instance of " + type.Name); return; }
 		}
 		try { m.Invoke(self, values); }
@@ -171,10 +169,12 @@ public static class Commands
 	static Component Instance(string name)
 	{
 		int at = name.IndexOf('[');
-		Type type = typeof(ConfigPanel).Assembly.GetType(at < 0 ? name : name.Substring(0, at));
+		Type type = TypeOf(name);
 		if (type == null) return null;
 		return at < 0 ? Engine.FindAny(type) : Nth(type, int.Parse(name.Substring(at + 1).TrimEnd(']'), CultureInfo.InvariantCulture));
 	}
+
+	static Type TypeOf(string name) { return typeof(ConfigPanel).Assembly.GetType(name.Split('[')[0]); }
 
 	static string[] Texts()
 	{
