@@ -48,25 +48,30 @@ public class CrewTests
 	public void CrewIsDraggedBetweenShipAndTavernAndRetrained()
 	{
 		// Three sailors made boarders of rank 2, dragged (five steps, but three is all there are) to the town's side,
-		// two of them back from the tavern, one sails hand retrained to the guns, and one dropped on the panel itself.
+		// two of them back from the tavern, a ship's icon dropped on the ship's own side, one sails hand retrained
+		// to the guns, and one dropped on the panel itself.
 		using var game = new GameRun();
 		string output = game.Play(InTown + Castaways + "call ConfigPanel.Call_TeamWindow;wait 1;"
 			+ "call Team_managment_new.GradeIt 4;call Team_managment_new.GradeIt 4;call Team_managment_new.GradeIt 4;"
-			+ "drag Dragable[10] drop_area[1] 5;wait 1;screen;drag Dragable[0] drop_area[0] 2;wait 1;screen;"
+			+ "drag Dragable[10] drop_area[1] 5;wait 1;screen;drag Dragable[0] drop_area[0] 2;wait 1;screen;drag Dragable[10] drop_area[0] 1;wait 1;screen;"
 			+ "drag Dragable[4] drop_area[4];wait 1;screen;drag Dragable[4] Team_managment_new 2;wait 1;screen");
 		string[] s = Screens(output);
 		// The pricer shows the count as the drag grows and is gone from each screen after the drop.
-		Assert.Equal(new[] { "1", "2", "3", "1", "2", "1", "1", "2" },
+		Assert.Equal(new[] { "1", "2", "3", "1", "2", "1", "1", "1", "2" },
 			output.Split('\n').Where(l => l.StartsWith("UI_conf_team/DraggerPricer/Drag_Count: ")).Select(l => l.Split(": ")[1]));
 		Assert.Null(Text(s[0], "UI_conf_team/count_abor1"));
 		Assert.Equal("3", Text(s[0], "UI_conf_team/count_rest0"));
 		Assert.Equal("26/30", Text(s[0], "UI_conf_team/___info_team_all_count"));
 		Assert.Equal("2", Text(s[1], "UI_conf_team/count_abor1"));
 		Assert.Equal("1", Text(s[1], "UI_conf_team/count_rest0"));
-		Assert.Equal("9", Text(s[2], "UI_conf_team/count_paru0"));
-		Assert.Equal("11", Text(s[2], "UI_conf_team/count_case0"));
+		// The ship's own men stay where they are: none come from the tavern.
+		Assert.Equal("2", Text(s[2], "UI_conf_team/count_abor1"));
+		Assert.Equal("1", Text(s[2], "UI_conf_team/count_rest0"));
+		Assert.Equal("28/30", Text(s[2], "UI_conf_team/___info_team_all_count"));
 		Assert.Equal("9", Text(s[3], "UI_conf_team/count_paru0"));
-		Assert.Equal("28/30", Text(s[3], "UI_conf_team/___info_team_all_count"));
+		Assert.Equal("11", Text(s[3], "UI_conf_team/count_case0"));
+		Assert.Equal("9", Text(s[4], "UI_conf_team/count_paru0"));
+		Assert.Equal("28/30", Text(s[4], "UI_conf_team/___info_team_all_count"));
 	}
 
 	[Fact]
