@@ -197,6 +197,8 @@ public static class MapScene
 			location.Prefabs[i] = SceneBuilder.Prefab("LocationObject" + i);
 			if (i >= 100) location.Prefabs[i].AddComponent<ShipSpoun>();
 		}
+		// 58-65 a fort's towers: the tower ship (ShipPrefabs), a Ship at the root.
+		for (int i = 58; i <= 65; i++) location.Prefabs[i] = ((T_Core)Autofill.Scene[typeof(T_Core)]).Pref_Towers[0];
 		// 66 a gate, 67 the place that burns ships of the Returned.
 		location.Prefabs[66].AddComponent<Gates>();
 		location.Prefabs[67].AddComponent<BurnReturners>();

@@ -9,7 +9,7 @@ public class StartTests
 	{
 		using var game = new GameRun();
 		string output = game.Play("screen");
-		Assert.Contains("data: goods 51, loot lists 4, start items 16, ships 6", output);
+		Assert.Contains("data: goods 57, loot lists 4, start items 16, ships 6", output);
 		Assert.Contains("shop offers 5", output);
 		Assert.Contains("Profile/", output);
 		Assert.DoesNotContain("H_Menu/Menu/", output);
@@ -33,7 +33,7 @@ public class StartTests
 			File.WriteAllText(goods, File.ReadAllText(goods).Replace("_Speed=10 ", "_Speed=14 "));
 			using var game = new GameRun();
 			string output = game.Play("call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;screen", "--dev");
-			Assert.Contains("data: goods 51, loot lists 4, start items 16, ships 6, events 11, shop offers 5", output);
+			Assert.Contains("data: goods 57, loot lists 4, start items 16, ships 6, events 12, shop offers 5", output);
 			Assert.Contains("ConfigPanel/___info_SHIP_speed: 16\n", output); // 12 from the build's own goods list
 			// The town beside the start is built from the folder's location file and named from its language table.
 			Assert.Contains("NEW_UI_aditional/UI_town/TownName: Free Harbour", output);

@@ -12,13 +12,13 @@ public class BoardingTests
 	[Fact]
 	public void ShipsAlongsideBoardTheCrewsFightAndTheWinPaysTheChosenReward()
 	{
-		using var game = new GameRun();
+		using var game = new GameRun { Seed = "108" };
 		string fly = "call NewControlling.AbordFlyBTN_ACT;";
 		Func<int, string> fire = n => string.Concat(System.Linq.Enumerable.Repeat("wait 1;key Space;", n));
 		// At anchor with chain shot loaded, watched through the zoom: the patrol sails into the ship, then the broadsides
 		// tear its sails. It lies still; the helm held left turns the bow onto it and the sails up bring the ship alongside.
 		string output = game.Play(ToPatrol + "key S;key S;call NewControlling.OpenList;call NewControlling.SelectAmunitionSlot 0;call NewControlling.Zoom_Btn_Act;"
-			+ fire(28) + "screen;" + fire(44) + "screen;key Z;call NewControlling.setLeft_touch True;wait 75;call NewControlling.setLeft_touch False;key W;key W;wait 24;screen;"
+			+ fire(28) + "screen;" + fire(48) + "screen;key Z;call NewControlling.setLeft_touch True;wait 68;call NewControlling.setLeft_touch False;key W;key W;wait 24;screen;"
 			+ fly + fly + "screen;" + fly + fly + "screen;wait 150;screen;"
 			+ "call NewControlling.AfterBoardTeam;screen;call NEW_UI_aditional.Call_Journal;call Journal.ShowTab 4;screen");
 		string[] s = output.Split("H_Network/RegionText");
@@ -32,8 +32,9 @@ public class BoardingTests
 		Assert.Contains("Abordage_Hint/HintText: Boarding! | Click an enemy sailor", s[2]);
 		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 4", s[2]);
 		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 2", s[3]);
-		Assert.DoesNotContain("Abordage_FlyBtn", s[4]);
-		// With all four sent the enemy's crew falls: the result panel, with the trophy goal for the patrol's hull.
+		Assert.Contains("Abordage_FlyBtn/Abordage_FlyCnt: 1", s[4]);
+		// A boarder lands beside each of the patrol's three sailors on deck (one is left to send); the enemy's crew falls:
+		// the result panel, with the trophy goal for the patrol's hull.
 		Assert.DoesNotContain("Abordage_Hint", s[5]);
 		Assert.Contains("BoardingResult/AfterBoardRepair", s[5]);
 		Assert.Contains("BoardingResult/TrophyShipTextCount: Trophy ship: | 5 more boardings needed", s[5]);

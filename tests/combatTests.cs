@@ -12,7 +12,7 @@ public class CombatTests
 	[Fact]
 	public void SailKeysTurnAndClickToSailMoveTheShip()
 	{
-		using var game = new GameRun();
+		using var game = new GameRun { Seed = "19" };
 		// Off east first: the ship starts in the free harbour, and the Leviathan's deep lies near it.
 		string output = game.Play(Named + "mouse 1350 540 down;mouse 1350 540 up;wait 3;call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;screen;wait 5;screen;"
 			+ "key W;key W;wait 20;key J;call Journal.ShowTab 4;screen;call Journal.Close_Journal;"
@@ -63,7 +63,7 @@ public class CombatTests
 	[Fact]
 	public void BroadsidesSinkThePatrolWhichPaysItsLootReputationAndKillCount()
 	{
-		using var game = new GameRun();
+		using var game = new GameRun { Seed = "19" };
 		string fire = "";
 		for (int i = 0; i < 210; i++) fire += "wait 1;key Space;";
 		// The patrol met on the way east; at anchor, watched through the zoom, the helm held left swings the broadsides

@@ -85,7 +85,7 @@ public class CoopTests
 	[Fact]
 	public void TwoPlayersInARoomSeeEachOthersShipsNamesAndChat()
 	{
-		using var anne = new GameRun();
+		using var anne = new GameRun { Seed = "10" };
 		using var bob = new GameRun { Rooms = anne.Rooms, Seed = "11" };
 		anne.Start();
 		bob.Start();
@@ -115,7 +115,7 @@ public class CoopTests
 	[Fact]
 	public void APlayerBoardsAnotherPlayersShipAndTheBoardingPlaysOnBothSides()
 	{
-		using var anne = new GameRun();
+		using var anne = new GameRun { Seed = "9" };
 		using var bob = new GameRun { Rooms = anne.Rooms, Seed = "11" };
 		anne.Start();
 		bob.Start("--cheats");

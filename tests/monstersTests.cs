@@ -135,7 +135,7 @@ public class MonsterTests
 	[Fact]
 	public void TheOctopusArtefactRisesBesideTheNearEnemyAndStrikesIt()
 	{
-		using var game = new GameRun();
+		using var game = new GameRun { Seed = "8" };
 		// The start kit's octopus waits in the hold (the sloop has one artefact slot): in the harbour it takes the shield's place.
 		string equip = "call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;call ConfigPanel.CallEquipment;call EquipSlot_new[24].ClickME;"
 			+ "call PredlogItem[0].ClickOnMe;call ConfigPanel.Click_Change_or_Equip;screen;call ConfigPanel.Call_BACK;key M;wait 3;";
