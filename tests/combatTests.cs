@@ -6,8 +6,8 @@ public class CombatTests
 {
 	const string Named = "call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;";
 
-	static string Line(string screen, string path) { return Regex.Match(screen, Regex.Escape(path) + ": ([^\n]*)").Groups[1].Value.Trim(); }
-	static int Stat(string screen, string name) { return int.Parse(Regex.Match(screen, name + ": (\\d+)").Groups[1].Value); }
+	internal static string Line(string screen, string path) { return Regex.Match(screen, Regex.Escape(path) + ": ([^\n]*)").Groups[1].Value.Trim(); }
+	internal static int Stat(string screen, string name) { return int.Parse(Regex.Match(screen, name + ": (\\d+)").Groups[1].Value); }
 
 	[Fact]
 	public void SailKeysTurnAndClickToSailMoveTheShip()

@@ -4,9 +4,6 @@ using Xunit;
 // Forts (J35): the Dominion fort west of the start (Events_NEW fort_dominion, Locations/fort_dominion) and its towers.
 public class FortTests
 {
-	static string Line(string screen, string path) { return Regex.Match(screen, Regex.Escape(path) + ": ([^\n]*)").Groups[1].Value.Trim(); }
-	static int Count(string screen, string pattern) { return int.Parse(Regex.Match(screen, pattern).Groups[1].Value); }
-
 	[Fact]
 	public void TheTowersFireAndBroadsidesSinkOneWhichCountsAsAFortAndPays()
 	{
@@ -19,15 +16,15 @@ public class FortTests
 		string[] s = output.Split("\nweather: ");
 		Assert.DoesNotContain("Exception", output);
 		// The towers fly the Dominion's colours; at the start's standing of -500 they are hostile and fire at the ship.
-		Assert.True(Count(s[0], @"UI_InfoBar/out_HP_case: (\d+)") < 460, s[0]);
+		Assert.True(CombatTests.Stat(s[0], "UI_InfoBar/out_HP_case") < 460, s[0]);
 		// A tower away from the fight rolled the healer artefact and uses it.
 		Assert.Contains("sound: Healer", output);
 		// Sunk, the tower pays its loot at once and counts as a fort; the Dominion likes the player less, the pirates more.
-		Assert.True(int.Parse(Line(s[1], "ConfigPanel/PiastrOutput")) > int.Parse(Line(s[0], "ConfigPanel/PiastrOutput")), s[1]);
+		Assert.True(int.Parse(CombatTests.Line(s[1], "ConfigPanel/PiastrOutput")) > int.Parse(CombatTests.Line(s[0], "ConfigPanel/PiastrOutput")), s[1]);
 		Assert.Contains("Stat_Kills: 0 | Stat_Kills_Fort: 1 | Stat_Kills_Monstr: 0 |", s[2]);
 		Assert.Contains("Pirates: +10 Neutral", s[3]);
 		Assert.Contains("Dominion: -520 Enemy", s[3]);
 		// Its experience is 10 points (the loot list adds up to 8 more).
-		Assert.True(Count(s[4], @"Experience point x(\d+)") >= 10, s[4]);
+		Assert.True(int.Parse(Regex.Match(s[4], @"Experience point x(\d+)").Groups[1].Value) >= 10, s[4]);
 	}
 }
