@@ -40,6 +40,7 @@ public class AutoHideQwestList : MonoBehaviour
 			// fades over 0.5 s.
 			AlphaSetter = 4.5f;
 			Shadowr.color = new Color(0f,0f,0f,0.42f);
+			Shadowr.gameObject.SetActive(true);
 	}
 
 	void Update ()
