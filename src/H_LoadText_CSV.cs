@@ -22,10 +22,10 @@ public class H_LoadText_CSV : MonoBehaviour
 		H_LoadText_CSV.alltext = null;
 		string[] separator = new string[]
 		{
-			"\n",
+			"\r\n",
 			"\n\r",
-			"\r",
-			"\r\n"
+			"\n",
+			"\r"
 		};
 		if (H_Core.DEV_MODE)
 		{
