@@ -142,6 +142,27 @@ public class H_Network : UnityEngine.MonoBehaviour {
         Debug.Log("Leave Room");
     }
 
+    private bool JoinRandomAfterLeave = false;
+
+    void OnConnectedToMaster()
+    {
+        JoinRandomIfPending();
+    }
+
+    void OnJoinedLobby()
+    {
+        JoinRandomIfPending();
+    }
+
+    private void JoinRandomIfPending()
+    {
+        if (JoinRandomAfterLeave)
+        {
+            JoinRandomAfterLeave = false;
+            BTN_JoinRandomGme();
+        }
+    }
+
     void Awake()
     {
         singletone = this;
@@ -259,6 +280,8 @@ public class H_Network : UnityEngine.MonoBehaviour {
         if (PhotonNetwork.inRoom)
         {
             LeaveRoom();
+            JoinRandomAfterLeave = true;
+            return;
         }
 
         if (PhotonNetwork.connectionState == ConnectionState.Connected)

@@ -50,7 +50,7 @@ public class CoopTests
 			+ "call H_Network.RoomName Harbor;call H_Network.JoinOrCreate;wait 1;screen;"
 			+ "call H_Network.Toggle_openToPublic;call H_Network.Toggle_allay;wait 1;screen;"
 			+ "call NEW_UI_aditional.ToggleChatList;call H_Network.Say 1;key Return;call H_Network.NewChatInput Land ho;key Return;screen;"
-			+ "call H_Network.ChangeRegion 1;wait 1;screen;call H_Network.BTN_JoinRandomGme;wait 1;call H_Network.LeaveRoom;wait 1;screen");
+			+ "call H_Network.ChangeRegion 1;wait 1;screen;call H_Network.BTN_JoinRandomGme;wait 1;call H_Network.BTN_JoinRandomGme;wait 1;screen;call H_Network.LeaveRoom;wait 1;screen");
 		string[] s = Screens(output);
 		// Outside a room the quick chat is not sent, and a name of three letters joins nothing.
 		Assert.Contains("Call of \"Chat\" is not executed.", output);
@@ -71,9 +71,11 @@ public class CoopTests
 		Assert.Contains("Leave Room\nDisconnected\nConnected\n", output);
 		Assert.StartsWith(": EU", output.Split("H_Network/RegionText")[5]);
 		Assert.DoesNotContain("OpenPublicBtn", s[4]);
-		// A random game is joined, then left.
-		Assert.Contains("H_Network/ANYGAME/JoinedTo: Joined: a random game", s[5]);
-		Assert.Contains("H_Network/NewChatText: joined the game | has left the game", s[5]);
+		// A random game is joined; pressed again inside it, it is left and another joined (made anew, as the first
+		// emptied); then left.
+		Assert.Contains("H_Network/NewChatText: Failed to join random room. Trying to create it. | joined the game", s[5]);
+		Assert.Contains("H_Network/ANYGAME/JoinedTo: Joined: a random game", s[6]);
+		Assert.Contains("H_Network/NewChatText: joined the game | has left the game", s[6]);
 		Assert.Contains("Invoke Disconnect!\nLeave Room\n", output);
 		Assert.DoesNotContain("Exception", output);
 		// The next start loads the region and the options.

@@ -15,7 +15,7 @@ using UnityEngine;
 
 public enum ConnectionState { Disconnected, Connected }
 
-public enum PeerState { PeerCreated, ConnectedToMaster, Joined, Disconnected }
+public enum PeerState { PeerCreated, ConnectedToMaster, Joined, Leaving, Disconnected }
 
 public enum CloudRegionCode { eu = 0, us = 1, asia = 2, jp = 3, au = 5 }
 
@@ -48,10 +48,21 @@ public static class PhotonNetwork
 	static readonly string Me = Environment.ProcessId.ToString();
 	// How far each other player's RPCs are read.
 	static readonly Dictionary<string, long> read = new Dictionary<string, long>();
+	// Set on leaving a room: as in PUN, the client is back on the master server, ready for the next operation, a step later.
+	static bool backToMaster;
 
 	static PhotonNetwork()
 	{
-		Engine.PhysicsStep += dt => Receive();
+		Engine.PhysicsStep += dt =>
+		{
+			if (backToMaster)
+			{
+				backToMaster = false;
+				connectionStateDetailed = PeerState.ConnectedToMaster;
+				Send("OnConnectedToMaster");
+			}
+			Receive();
+		};
 		AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (inRoom) Leave(); };
 	}
 
@@ -84,6 +95,7 @@ public static class PhotonNetwork
 	{
 		if (connectionState == ConnectionState.Disconnected) return;
 		if (inRoom) LeftRoom();
+		backToMaster = false;
 		connectionState = ConnectionState.Disconnected;
 		connectionStateDetailed = PeerState.Disconnected;
 		Send("OnDisconnectedFromPhoton");
@@ -183,7 +195,8 @@ public static class PhotonNetwork
 	static void LeftRoom()
 	{
 		Leave();
-		connectionStateDetailed = PeerState.ConnectedToMaster;
+		connectionStateDetailed = PeerState.Leaving;
+		backToMaster = true;
 		Send("OnLeftRoom");
 	}
 
