@@ -257,7 +257,7 @@ public class H_Settings : MonoBehaviour {
 		int lastMAX=99999;
 		// Walks the list from its end and keeps up to 8 entries of at least 1024x600.
 		for (int i=all_R.Length-1;i>=0;i--){
-			if (all_R[i].width>=1024 && all_R[i].height>=600){
+			if (all_R[i].width>=1024 && all_R[i].height>=600 && (Resolution_Count==0 || all_R[i].width!=Resolution_List_W[Resolution_Count-1] || all_R[i].height!=Resolution_List_H[Resolution_Count-1])){
 				Resolution_List_W[Resolution_Count]=all_R[i].width;
 				lastMAX=Resolution_List_W[Resolution_Count];
 				Resolution_List_H[Resolution_Count]=all_R[i].height;
