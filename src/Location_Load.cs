@@ -48,6 +48,8 @@ public class Location_Load : MonoBehaviour
             {
                 H_Message.ShowMessage("No Location file with name: " + filename + ".txt", "ok", null);
                 coord = null;
+                T_Core.LocaLoad = false;
+                return GO_locat;
             }
         }
         else
