@@ -105,11 +105,11 @@ public class New_Event_Loader : MonoBehaviour {
         {
             // Only space, tab and newline separate tokens, so every script argument must be a
             // single word.
-            words = alltext.Split(new char[] { ' ', '\t', '\n' });
+            words = alltext.Replace("\r\n", "\n").Split(new char[] { ' ', '\t', '\n' });
         }
         else
         {
-            words = asset.text.Split(new char[] { ' ', '\t', '\n' });
+            words = asset.text.Replace("\r\n", "\n").Split(new char[] { ' ', '\t', '\n' });
         }
         for (int i = 0; i < words.Length; i++)
         {
