@@ -18,7 +18,7 @@ public partial class Ship : MonoBehaviour {
 		}
 		
 			  if(!IsTower)	{
-				  if (MyTransform.GetChild(0)!=null && MyTransform.GetChild(0).GetChild(0)!=null ) { 
+				  if (MyTransform.GetChild(0)!=null && MyTransform.GetChild(0).childCount>0 ) { 
 					  MyVisualTransform=MyTransform.GetChild(0).GetChild(0);
 				  } else {  
 					  MyVisualTransform=MyTransform.GetChild(0);
