@@ -908,7 +908,7 @@ public partial class Ship : MonoBehaviour
 							{
 								
 								Telegraph_LEFT.SetVisible(true);
-								Telegraph_LEFT.SetParams_Cone((ParamsLink.Amunition_case._distance + ParamsLink.Base_Range) * AdvCnfg.DistanceEtalon, ParamsLink.Base_Width);
+								Telegraph_LEFT.SetParams_Cone(((ParamsLink.Amunition_case != null ? ParamsLink.Amunition_case._distance : 0) + ParamsLink.Base_Range) * AdvCnfg.DistanceEtalon, ParamsLink.Base_Width);
 								
 							} else if(Telegraph_LEFT.GetVisiblity && this != T_Core.MyShip.NearestEnemyShip)
 							{
@@ -927,7 +927,7 @@ public partial class Ship : MonoBehaviour
 								if(PrecissionTime_LEFT > 2f) PrecissionTime_LEFT = 2f;
 								
 								if(Telegraph_LEFT!=null) 
-								if(!Telegraph_LEFT.Circle) Telegraph_LEFT.SetParams_Cone((ParamsLink.Amunition_case._distance + ParamsLink.Base_Range) * AdvCnfg.DistanceEtalon, ParamsLink.Base_Width - PrecissionTime_LEFT * ParamsLink.Base_Width* 0.4f);
+								if(!Telegraph_LEFT.Circle) Telegraph_LEFT.SetParams_Cone(((ParamsLink.Amunition_case != null ? ParamsLink.Amunition_case._distance : 0) + ParamsLink.Base_Range) * AdvCnfg.DistanceEtalon, ParamsLink.Base_Width - PrecissionTime_LEFT * ParamsLink.Base_Width* 0.4f);
 								
 								
 								
