@@ -46,13 +46,13 @@ public class ShipListLoader : MonoBehaviour {
             if (H_Core.DEV_MODE)
             {
                 // Tokens are whole words, so values cannot contain spaces. Repeated separators
-                // give empty tokens, which match no case. '\r' is not a separator, so a token at
-                // the end of a line keeps it.
-                strings = alltext.Split(new char[] { ' ', '\t', '\n' });
+                // give empty tokens, which match no case. '\r' is also a separator, so CRLF line
+                // ends leave no trailing character on a token.
+                strings = alltext.Split(new char[] { ' ', '\t', '\n', '\r' });
             }
             else
             {
-                strings = asset.text.Split(new char[] { ' ', '\t', '\n' });
+                strings = asset.text.Split(new char[] { ' ', '\t', '\n', '\r' });
             }
             int curArtefactNum = 0;
             bool endThis = false;
