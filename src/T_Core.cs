@@ -472,7 +472,8 @@ public class T_Core: MonoBehaviour
 		
 		if (Loot_Index == null)
 		{C.LootLink = C.ParamsLink.ShipLoot;}
-
+		else
+		{C.LootLink = Loot_Index;}
 		
 		
 		C.SetFlag(Flag,false);
