@@ -42,7 +42,7 @@ public class TowarLootLoad : MonoBehaviour
             string[] word;
             // Splitting on single separators yields empty tokens for repeated spaces; they match
             // no case and are skipped.
-            if (H_Core.DEV_MODE) word = alltext.Split(new char[] { ' ', '\t', '\n' }); else word = asset.text.Split(new char[] { ' ', '\t', '\n' });
+            if (H_Core.DEV_MODE) word = alltext.Split(new char[] { ' ', '\t', '\n', '\r' }); else word = asset.text.Split(new char[] { ' ', '\t', '\n', '\r' });
             int tmpLen;
 
             bool finalExit = false;

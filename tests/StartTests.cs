@@ -15,8 +15,11 @@ public class StartTests
 		Assert.DoesNotContain("H_Menu/Menu/", output);
 	}
 
-	[Fact]
-	public void DevModeReadsTheDataFilesFromTheBalancingFolder()
+	// The second case copies the files with Windows line ends, as a designer's editor may save them.
+	[Theory]
+	[InlineData("\n")]
+	[InlineData("\r\n")]
+	public void DevModeReadsTheDataFilesFromTheBalancingFolder(string lineEnd)
 	{
 		// The data files copied into BalancingDevMode in the working folder (the goods list and the language table as
 		// .csv, as H_LoadText_CSV reads them); there the sloop's speed is 14 instead of 10.
@@ -27,7 +30,7 @@ public class StartTests
 			{
 				string to = Path.Combine(dev, Path.GetRelativePath(res, f).Replace("TowarList.txt", "TowarList.csv").Replace("Localization.txt", "Localization.csv"));
 				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(f, to, true);
+				File.WriteAllText(to, File.ReadAllText(f).Replace("\n", lineEnd));
 			}
 			string goods = Path.Combine(dev, "TowarList.csv");
 			File.WriteAllText(goods, File.ReadAllText(goods).Replace("_Speed=10 ", "_Speed=14 "));
