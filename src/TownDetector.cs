@@ -126,7 +126,7 @@ public class TownDetector : MonoBehaviour
 						AskOnce = false;
 						// Leaving range while in town clears every town flag so services cannot be
 						// used at sea.
-						if (Events.InTown)
+						if (Events.InTown && Events.Town_Event == eventLink && Events.Town_EXE == eventLinkEXE)
 						{
 							if (ConfigPanel.Singleton.BackBtn.activeSelf)							ConfigPanel.Singleton.Call_BACK();
 							Events.Town_Event = null;
