@@ -247,7 +247,7 @@ public class Tutorial : MonoBehaviour {
 					} else {tut_cfg_loot=-36;}
 				}
 			} 
-			else 
+			else if (Conf_Loot_sell.activeSelf)
 			{
 			// While the hint is shown, highlight 1 points at the config screen and highlight 2 at
 			// the storage market, so exactly one of them is lit.
@@ -314,7 +314,7 @@ public class Tutorial : MonoBehaviour {
 					} else {tut_cfg_cbol=-36;}
 				}
 			} 
-			else 
+			else if (Conf_buy_canonball.activeSelf)
 			{
 			Conf_buy_canonball_HL_1.SetActive(!NEW_UI_aditional.singletne.UI_trum_storage_market.activeSelf);
 			Conf_buy_canonball_HL_2.SetActive(NEW_UI_aditional.singletne.UI_trum_storage_market.activeSelf);
@@ -378,7 +378,7 @@ public class Tutorial : MonoBehaviour {
 					} else {tut_cfg_heal=-36;}
 				}
 			} 
-			else 
+			else if (Conf_buy_heal.activeSelf)
 			{
 			Conf_buy_heal_HL_1.SetActive(!NEW_UI_aditional.singletne.UI_trum_storage_market.activeSelf);
 			Conf_buy_heal_HL_2.SetActive(NEW_UI_aditional.singletne.UI_trum_storage_market.activeSelf);
@@ -484,7 +484,7 @@ public class Tutorial : MonoBehaviour {
 					else {tut_jrn_frac=0;}
 				}
 			}
-			else
+			else if (Journ_frac.activeSelf)
 			{
 			Journ_frac_HL_1.SetActive(!NEW_UI_aditional.singletne.UI_Journal.activeSelf);
 			Journ_frac_HL_2.SetActive(NEW_UI_aditional.singletne.UI_Journal.activeSelf && !Journal.singletone.Status.activeSelf);
@@ -539,7 +539,7 @@ public class Tutorial : MonoBehaviour {
 					else {tut_jrn_strg=0;}
 				}
 			}
-			else
+			else if (Journ_storage.activeSelf)
 			{
 			Journ_storage_HL_1.SetActive(!NEW_UI_aditional.singletne.UI_Journal.activeSelf);
 			Journ_storage_HL_2.SetActive(NEW_UI_aditional.singletne.UI_Journal.activeSelf && !Journal.singletone.Goods.activeSelf);
