@@ -58,7 +58,7 @@ public class Monetiz : MonoBehaviour {
 	}
 
 	public void ResetMonetizFunctions(string ScriptText, bool FormWeb = false) {
-		string[] TXTarr = ScriptText.Split(new char[] { ' ', '\t', '\n' });
+		string[] TXTarr = ScriptText.Split(new char[] { ' ', '\t', '\n', '\r' });
 
 		int i = 0;
 		int imageIndex = -1;
