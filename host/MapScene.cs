@@ -49,7 +49,7 @@ public static class MapScene
 		map.MySelection = Child<SpriteRenderer>("MySelection", mt).transform;
 		map.MySelection.GetComponent<Renderer>().enabled = false;
 
-		// The player's marker: child 0 the ship picture, whose children 3 and 4 are the flags (Ship.3.cs:624).
+		// The player's marker: child 0 the ship picture, whose children 3 and 4 are the flags (Ship.SwimLooksSearch.cs:624).
 		map.ShipPoint = Child<Transform>("ShipPoint", mt);
 		ShipPicture(map.ShipPoint);
 		// Other players' markers have the same shape (H_Network:1248-1261).

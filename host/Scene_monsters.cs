@@ -81,7 +81,7 @@ public static class Scene_monsters
 	}
 
 	// The kraken: twelve tentacles around, a head, and the strike mark that hurts the ships under it. It lies in the
-	// water, with no hull for a ship placed beside it to be pushed off (the serpent keeps its hull to ram, Ship.6).
+	// water, with no hull for a ship placed beside it to be pushed off (the serpent keeps its hull to ram, Ship.AwakeCollision.cs).
 	static GameObject Kraken(GameObject shoot)
 	{
 		Ship s = Creature("Kraken", shoot);

@@ -175,7 +175,7 @@ public static class ShipPrefabs
 		s.Decor_PTCH = Decor(g, "Decor_PTCH", false, true);
 
 		s.BoardingMAIN = BuildBoarding(visual, s);
-		// The boarding areas at the two sides, off until the ship's sails are torn (Ship.7.cs).
+		// The boarding areas at the two sides, off until the ship's sails are torn (Ship.Update.cs).
 		s.BoardingArea1 = Side(g, "BoardingArea1", -0.5f);
 		s.BoardingArea2 = Side(g, "BoardingArea2", 0.5f);
 

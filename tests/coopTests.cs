@@ -127,7 +127,7 @@ public class CoopTests
 		bob.Type("call H_profile.SetName Bob;" + Join);
 		anne.Type("call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 0.5");
 		bob.Type("wait 0.7;call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 0.5");
-		// Short turns: a ship that is not heard of for some 10 s is taken over by the AI (Ship.7).
+		// Short turns: a ship that is not heard of for some 10 s is taken over by the AI (Ship.Update.cs).
 		foreach (string step in new[] { "wait 0.5", "wait 0.5" }) { anne.Type(step); bob.Type(step); }
 		// Bob buys and flies the Dominion colours, sails out, then stops with his sails torn (cheat key L).
 		bob.Type("call ConfigPanel.Call_Trum_Store_Storage;call ConfigPanel.Show_MARKET_TOWAR 19;call PredlogItem[0].ClickOnMe;call ConfigPanel.BUY_DEFAULT;"
