@@ -2144,9 +2144,6 @@ public class Events : MonoBehaviour {
                                 NE.SCR[tc_i].visualComponent.SetActive(false);
                             }
                         }
-                        // Runs the enabled event at once, allowing fights only when no enemy is in
-                        // aggro and the reward window is closed.
-                        NEW_DisablingEnablingEventsPoint(NE, NewControlling.EnemyInAGR == null && !NEW_UI_aditional.singletne.UI_evnt_revard.activeSelf, false);
                         //СБРОСТЬ ЗНАЧЕНИЕ В НОЛЬ
                         for (int ex_such = 0; ex_such < NE.SCR.Length; ex_such++)
                         {
@@ -2169,6 +2166,9 @@ public class Events : MonoBehaviour {
                             }
                         }
                         //СБРОСТЬ ЗНАЧЕНИЕ В НОЛЬ
+                        // Runs the enabled event at once, allowing fights only when no enemy is in
+                        // aggro and the reward window is closed.
+                        NEW_DisablingEnablingEventsPoint(NE, NewControlling.EnemyInAGR == null && !NEW_UI_aditional.singletne.UI_evnt_revard.activeSelf, false);
 
                         if (NE.NewQwestInJournal)
                         {

@@ -76,6 +76,20 @@ public sealed class GameRun : IDisposable
 		throw new TimeoutException("the host did not run the step");
 	}
 
+	// Copies the build's data files into BalancingDevMode in the working folder, where --dev reads them (the goods list
+	// and the language table as .csv, as H_LoadText_CSV reads them), each text passed through edit(file name, text).
+	public static string CopyDataForDevMode(Func<string, string, string> edit)
+	{
+		string res = Path.Combine(AppContext.BaseDirectory, "Resources"), dev = Path.Combine(AppContext.BaseDirectory, "BalancingDevMode");
+		foreach (string f in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(dev, Path.GetRelativePath(res, f).Replace("TowarList.txt", "TowarList.csv").Replace("Localization.txt", "Localization.csv"));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.WriteAllText(to, edit(Path.GetFileName(to), File.ReadAllText(f)));
+		}
+		return dev;
+	}
+
 	public void Dispose()
 	{
 		if (live != null)

@@ -21,19 +21,10 @@ public class StartTests
 	[InlineData("\r\n")]
 	public void DevModeReadsTheDataFilesFromTheBalancingFolder(string lineEnd)
 	{
-		// The data files copied into BalancingDevMode in the working folder (the goods list and the language table as
-		// .csv, as H_LoadText_CSV reads them); there the sloop's speed is 14 instead of 10.
-		string res = Path.Combine(AppContext.BaseDirectory, "Resources"), dev = Path.Combine(AppContext.BaseDirectory, "BalancingDevMode");
+		// The data files copied into BalancingDevMode; there the sloop's speed is 14 instead of 10.
+		string dev = GameRun.CopyDataForDevMode((name, text) => (name == "TowarList.csv" ? text.Replace("_Speed=10 ", "_Speed=14 ") : text).Replace("\n", lineEnd));
 		try
 		{
-			foreach (string f in Directory.GetFiles(res, "*", SearchOption.AllDirectories))
-			{
-				string to = Path.Combine(dev, Path.GetRelativePath(res, f).Replace("TowarList.txt", "TowarList.csv").Replace("Localization.txt", "Localization.csv"));
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.WriteAllText(to, File.ReadAllText(f).Replace("\n", lineEnd));
-			}
-			string goods = Path.Combine(dev, "TowarList.csv");
-			File.WriteAllText(goods, File.ReadAllText(goods).Replace("_Speed=10 ", "_Speed=14 "));
 			using var game = new GameRun();
 			string output = game.Play("call H_profile.SetName Anne;call H_Menu.MM_Play False;wait 2;call NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat;wait 3;screen", "--dev");
 			Assert.Contains("data: goods 57, loot lists 4, start items 16, ships 6, events 12, shop offers 5", output);

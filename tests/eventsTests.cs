@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 // Scripted events (Events_NEW run by Events.NEW_DisablingEnablingEventsPoint) and the journal.
@@ -92,5 +93,27 @@ public class EventStepTests
 		Assert.DoesNotContain("FightBAR0/Title", screens[2]);
 		Assert.Contains("ESCAPE", screens[3]);
 		Assert.Contains("Stat_Escape: 1 |", screens[3]);
+	}
+
+	// Events added in balancing mode: one that pays after an hour's wait, disabled at 9:00 and enabled again at 11:00
+	// by another (then disabled, so that only the start matters). Enabled again, it starts over: its wait is not passed at once.
+	[Fact]
+	public void AnEventEnabledAgainStartsOverWithItsCountersCleared()
+	{
+		const string added = "NEW_EVNT pay_once\nenabled\nIF_WAIT 1\nDO_FRAC_RATE 4 50\nIF_WAIT 1000\n\n"
+			+ "NEW_EVNT pay_off\nenabled\nIF_WAIT 2\nDO_DISABLE pay_once\n\n"
+			+ "NEW_EVNT pay_again\nenabled\nIF_WAIT 4\nDO_ENABLE pay_once\nDO_DISABLE pay_once\n\nEND_______________LOADING";
+		string dev = GameRun.CopyDataForDevMode((name, text) => name == "Events_NEW.txt" ? text.Replace("END_______________LOADING", added) : text);
+		try
+		{
+			using var game = new GameRun();
+			string output = game.Play(Play + "mouse 1200 700 down;mouse 1200 700 up;wait 5;key J;call Journal.ShowTab 3;screen", "--dev");
+			Assert.Contains("NewGlobalMap/Timer: 12:00", output);
+			Assert.Contains("Traders: +50 Neutral", output);
+		}
+		finally
+		{
+			Directory.Delete(dev, true);
+		}
 	}
 }
