@@ -228,7 +228,7 @@ public class Monetiz : MonoBehaviour {
 
 		if(FormWeb) {
 			for(int MF = MF_from; MF < MF_tol; MF++) {
-				WEB_www[MF - 5] = new WWW(ImageFilename[MF]);
+				if(!string.IsNullOrEmpty(ImageFilename[MF])) WEB_www[MF - 5] = new WWW(ImageFilename[MF]);
 				WEB_SpriteSetuped[MF - 5] = false;
 			}
 		} else if(H_Core.DEV_MODE) {
